@@ -30,18 +30,18 @@ namespace galrarel
         private void Beallitas_Load(object sender, EventArgs e)
         {
             // regPath is set only here, so the save handler depends on Load having run first.
-            regPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\galrarel";
+            regPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/galrarel";
             // The folder must exist before IniFile can create the file below. CreateDirectory does
             // nothing if the folder is already there.
-            Directory.CreateDirectory(mpath + "\\ini");
+            Directory.CreateDirectory(mpath + "/ini");
             int i;
             string s;
-            IniFile fn = new IniFile(mpath + "\\ini\\galrarel.ini");
+            IniFile fn = new IniFile(mpath + "/ini/galrarel.ini");
             // Defaults are written only when the file is missing. A key missing from an existing
             // file is not filled in.
-            if (!File.Exists(mpath + "\\ini\\galrarel.ini"))
+            if (!File.Exists(mpath + "/ini/galrarel.ini"))
             {
-                fn.IniWriteValue("param", "invoicepath", @"f:\navszla\");
+                fn.IniWriteValue("param", "invoicepath", "f:/navszla/");
                 fn.IniWriteValue("param", "offlinedir", @"nav2016");
                 fn.IniWriteValue("param", "ridprefix", "RID");
                 fn.IniWriteValue("param", "confreq", "20");
@@ -126,9 +126,9 @@ namespace galrarel
                 return;
             }
 
-            Directory.CreateDirectory(mpath + "\\ini");
+            Directory.CreateDirectory(mpath + "/ini");
             int i, j;
-            IniFile fn = new IniFile(mpath + "\\ini\\galrarel.ini");
+            IniFile fn = new IniFile(mpath + "/ini/galrarel.ini");
             fn.IniWriteValue("param", "invoicepath", textInvoicePath.Text);
             fn.IniWriteValue("param", "offlinedir", textOffline.Text);
             fn.IniWriteValue("param", "invoicemax", textInvoiceMax.Text);
@@ -192,11 +192,11 @@ namespace galrarel
             }
 
             // Directory.Exists already rejected empty text, so Length - 1 is at least 0. The ini
-            // key was written above without this appended backslash, while Form1 and dnreg.ini get
+            // key was written above without this appended slash, while Form1 and dnreg.ini get
             // the path with it.
-            if (textInvoicePath.Text.Substring(textInvoicePath.Text.Length - 1, 1) != "\\")
+            if (textInvoicePath.Text.Substring(textInvoicePath.Text.Length - 1, 1) != "/")
             {
-                textInvoicePath.Text += "\\";
+                textInvoicePath.Text += "/";
             }
 
             Form1.mszamlaxml_path = textInvoicePath.Text;
@@ -204,7 +204,7 @@ namespace galrarel
             Form1.jtendoPerc = j;
             FoSender.gbFelad_set();
 
-            IniFile regfn = new IniFile(regPath + "\\dnreg.ini");
+            IniFile regfn = new IniFile(regPath + "/dnreg.ini");
             regfn.IniWriteValue("REGISTRY", "run", textInvoicePath.Text.Trim());
 
             Close();

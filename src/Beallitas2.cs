@@ -19,7 +19,7 @@ namespace galrarel
         private void Beallitas2_Load(object sender, EventArgs e)
         {
             // This reads nav.ini directly under mpath, not the ini subfolder that Beallitas uses.
-            IniFile fn1 = new IniFile(mpath + "\\nav.ini");
+            IniFile fn1 = new IniFile(mpath + "/nav.ini");
             string s = fn1.IniReadValue("param", "autklxml");
             cbKimeno.Checked = false;
             // Only an exact "1" checks the box, so a missing or empty value means off.
@@ -32,7 +32,7 @@ namespace galrarel
 
         private void btOk_Click(object sender, EventArgs e)
         {
-            IniFile fn1 = new IniFile(mpath + "\\nav.ini");
+            IniFile fn1 = new IniFile(mpath + "/nav.ini");
             // Always writes "1" or "0", so the next load reads an explicit value.
             if (cbKimeno.Checked)
                 fn1.IniWriteValue("param", "autklxml", "1");

@@ -48,9 +48,9 @@ namespace galrarel
                 {
                     int d;
                     // Folders whose name is not an integer, such as "archive", are skipped.
-                    if (int.TryParse(dir.Substring(dir.LastIndexOf('\\') + 1),out d) && File.Exists(dir + "\\nav.ini"))
+                    if (int.TryParse(dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar) + 1),out d) && File.Exists(dir + "/nav.ini"))
                     {
-                        IniFile ini = new IniFile(dir + "\\nav.ini");
+                        IniFile ini = new IniFile(dir + "/nav.ini");
                         adoszam=ini.IniReadValue("connection", "tax");
                         csopadoszam = ini.IniReadValue("connection", "grouptax");
                         cegnev = ini.IniReadValue("connection", "name");
@@ -90,8 +90,8 @@ namespace galrarel
             {
                 return;
             }
-            // Cells[3] holds the folder path; it is passed with a trailing backslash.
-            Fadoszam f = new Fadoszam(dgAdoszamok.CurrentRow.Cells[3].Value.ToString()+"\\");
+            // Cells[3] holds the folder path; it is passed with a trailing slash.
+            Fadoszam f = new Fadoszam(dgAdoszamok.CurrentRow.Cells[3].Value.ToString()+"/");
             f.ShowDialog(this);
             // Read the row index before Clear, which drops the selection, so the same row can be
             // reselected after the reload.
@@ -124,7 +124,7 @@ namespace galrarel
 
         private void dgAdoszamok_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
-            Fadoszam f = new Fadoszam(dgAdoszamok.CurrentRow.Cells[3].Value.ToString()+"\\");
+            Fadoszam f = new Fadoszam(dgAdoszamok.CurrentRow.Cells[3].Value.ToString()+"/");
             f.ShowDialog(this);
             int index = dgAdoszamok.CurrentRow.Index;
             dgAdoszamok.Rows.Clear();
@@ -204,7 +204,7 @@ namespace galrarel
                 Company mceg = new Company();
                 // All settings are read before the folder is moved, because the path stops
                 // existing afterwards.
-                IniFile ini = new IniFile(dir + "\\nav.ini");
+                IniFile ini = new IniFile(dir + "/nav.ini");
                 mceg.adoszam = ini.IniReadValue("connection", "tax");
                 mceg.csopadoszam = ini.IniReadValue("connection", "grouptax");
                 mceg.CompanyName = ini.IniReadValue("connection", "name");
@@ -215,21 +215,21 @@ namespace galrarel
                 mceg.signkey = ini.IniReadValue("connection", "signkey");
                 mceg.exchangekey = ini.IniReadValue("connection", "exchangekey");
 
-                string mapa = dir.Substring(dir.LastIndexOf("\\") + 1);
-                // The archive folder sits beside the numbered taxpayer folders, e.g. <base>\3
-                // moves to <base>\archive\3.
-                string consp = dir.Substring(0, dir.LastIndexOf("\\") + 1) + "archive";
+                string mapa = dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                // The archive folder sits beside the numbered taxpayer folders, e.g. <base>/3
+                // moves to <base>/archive/3.
+                string consp = dir.Substring(0, dir.LastIndexOf(Path.DirectorySeparatorChar) + 1) + "archive";
                 if (!Directory.Exists(consp))
                 {
                     Directory.CreateDirectory(consp);
                 }
                 // An earlier archive of the same number is renamed with a "_yyyyMMdd_HHmmss"
                 // suffix, so the move below does not hit an existing target.
-                if (Directory.Exists(consp + "\\" + mapa))
+                if (Directory.Exists(consp + "/" + mapa))
                 {
-                    Directory.Move(consp + "\\" + mapa, consp + "\\" + mapa + DateTime.Now.ToString("_yyyyMMdd_HHmmss"));
+                    Directory.Move(consp + "/" + mapa, consp + "/" + mapa + DateTime.Now.ToString("_yyyyMMdd_HHmmss"));
                 }
-                Directory.Move(dir, consp + "\\" + mapa);
+                Directory.Move(dir, consp + "/" + mapa);
                 int index = dgAdoszamok.CurrentRow.Index;
                 dgAdoszamok.Rows.RemoveAt(index);
 
@@ -259,7 +259,7 @@ namespace galrarel
                 {
                 }
                 DateTime regidatum = new DateTime();
-                IniFile iniFileReg = new IniFile(Form1.regPath + "\\dnreg.ini");
+                IniFile iniFileReg = new IniFile(Form1.regPath + "/dnreg.ini");
                 string henyi = iniFileReg.IniReadValue("REGISTRY", "map");
                 if (henyi != string.Empty)
                 {

@@ -34,7 +34,7 @@ namespace galrarel
             mSzurtInit = 0;
             foreach (var item in directories)
             {
-                cbAdoszam.Items.Add(item.Substring(item.LastIndexOf('\\') + 1));
+                cbAdoszam.Items.Add(item.Substring(item.LastIndexOf(Path.DirectorySeparatorChar) + 1));
             }
 
             if (cbAdoszam.Items.Count > 0)

@@ -92,11 +92,11 @@ namespace galrarel
 
             if (mAdoszam == "Egyedi")
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.in");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.in");
             }
             else
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.ini");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.ini");
             }
 
             adoszam = cegIni.IniReadValue("connection", "tax");
@@ -390,14 +390,14 @@ namespace galrarel
                 foreach (string tmap in tdmap)
                 {
                     int num;
-                    bool isInt = Int32.TryParse(tmap.Substring(tmap.LastIndexOf('\\') + 1), out num);
+                    bool isInt = Int32.TryParse(tmap.Substring(tmap.LastIndexOf(Path.DirectorySeparatorChar) + 1), out num);
                     string tkod = String.Empty;
                     string cegleir = "";
                     string adoszMe = "";
 
-                    if (isInt && File.Exists(tmap + "\\nav.ini"))
+                    if (isInt && File.Exists(tmap + "/nav.ini"))
                     {
-                        IniFile cegIni = new IniFile(tmap + "\\nav.ini");
+                        IniFile cegIni = new IniFile(tmap + "/nav.ini");
                         tkod = cegIni.IniReadValue("connection", "tax");
                         tkod = tkod.Substring(0, 8);
                         cegleir = cegIni.IniReadValue("connection", "name");
@@ -627,25 +627,25 @@ namespace galrarel
                     {
                         // The folder uses the company's own prefix when a group number is set, and
                         // the file name always uses mtax. Example: datum "2024-03-15" gives the
-                        // folders 2024\03 and the file szamlak_<mtax>_20240315.csv.
+                        // folders 2024/03 and the file szamlak_<mtax>_20240315.csv.
                         if (mCsopTax == "")
                         {
-                            dosszie = mRootPath + mtax + @"\" + ((rbBejovo.Checked) ? "szamlab" : "szamla") + @"\"
-                          + lj.datum.Substring(0, 4) + @"\" + lj.datum.Replace("-", "").Substring(4, 2);
+                            dosszie = mRootPath + mtax + "/" + ((rbBejovo.Checked) ? "szamlab" : "szamla") + "/"
+                          + lj.datum.Substring(0, 4) + "/" + lj.datum.Replace("-", "").Substring(4, 2);
                         }
                         else
                         {
-                            dosszie = mRootPath + mCsopTax + @"\" + ((rbBejovo.Checked) ? "szamlab" : "szamla") + @"\"
-                          + lj.datum.Substring(0, 4) + @"\" + lj.datum.Replace("-", "").Substring(4, 2);
+                            dosszie = mRootPath + mCsopTax + "/" + ((rbBejovo.Checked) ? "szamlab" : "szamla") + "/"
+                          + lj.datum.Substring(0, 4) + "/" + lj.datum.Replace("-", "").Substring(4, 2);
                         }
 
                         Directory.CreateDirectory(dosszie);
-                        string fullFilename = dosszie + "\\szamlak_" + mtax + "_" + lj.datum.Replace("-", "") + ".csv";
+                        string fullFilename = dosszie + "/szamlak_" + mtax + "_" + lj.datum.Replace("-", "") + ".csv";
                         // An existing file for that day is moved aside under a timestamped name
                         // before being overwritten, so its earlier contents are kept.
                         if (File.Exists(fullFilename))
                         {
-                            File.Move(fullFilename, dosszie + "\\szamlak_" + mtax + "_" + lj.datum.Replace("-", "") + "_" + FoSender.idobelyeg(DateTime.Now) + ".cs");
+                            File.Move(fullFilename, dosszie + "/szamlak_" + mtax + "_" + lj.datum.Replace("-", "") + "_" + FoSender.idobelyeg(DateTime.Now) + ".cs");
                         }
                         File.WriteAllLines(fullFilename, lj.lista.ToArray());
                     }
@@ -723,12 +723,12 @@ namespace galrarel
 
             if (mAdoszam == "Egyedi")
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.in");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.in");
                 api = FoSender.DElasApi;
             }
             else
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.ini");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.ini");
                 api = FoSender.RFoInterfesz;
             }
 
@@ -830,11 +830,11 @@ namespace galrarel
 
             if (mAdoszam == "Egyedi")
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.in");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.in");
             }
             else
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.ini");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.ini");
             }
 
             adoszam = cegIni.IniReadValue("connection", "tax");
@@ -920,11 +920,11 @@ namespace galrarel
 
             if (mAdoszam == "Egyedi")
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.in");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.in");
             }
             else
             {
-                cegIni = new IniFile(mRootPath + "\\" + mAdoszam + "\\nav.ini");
+                cegIni = new IniFile(mRootPath + "/" + mAdoszam + "/nav.ini");
             }
 
             adoszam = cegIni.IniReadValue("connection", "tax");
@@ -1000,12 +1000,12 @@ namespace galrarel
             if (cbAdoszam.Text == "Egyedi")
             {
                 btEgyedi.Visible = true;
-                cegIni = new IniFile(mRootPath + cbAdoszam.Text + "\\nav.in");
+                cegIni = new IniFile(mRootPath + cbAdoszam.Text + "/nav.in");
             }
             else
             {
                 btEgyedi.Visible = false;
-                cegIni = new IniFile(mRootPath + cbAdoszam.Text + "\\nav.ini");
+                cegIni = new IniFile(mRootPath + cbAdoszam.Text + "/nav.ini");
             }
 
             // kimenő számlák xml rekordban történő mentése

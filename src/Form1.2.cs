@@ -88,9 +88,9 @@ namespace galrarel
                 }
             }
 
-            regPath = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\galrarel";
+            regPath = System.Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/galrarel";
             Directory.CreateDirectory(regPath);
-            IniFile regini = new IniFile(regPath + "\\dnreg.ini");
+            IniFile regini = new IniFile(regPath + "/dnreg.ini");
 
             TelepitesIdeje = System.DateTime.Now;
             tmp = regini.IniReadValue("REGISTRY", "map");
@@ -138,7 +138,7 @@ namespace galrarel
             {
                 kiterjPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             }
-            mpath = kiterjPath + "\\galrarel";
+            mpath = kiterjPath + "/galrarel";
             try
             {
                 string defval = regini.IniReadValue("REGISTRY", "default");
@@ -148,7 +148,7 @@ namespace galrarel
                     // first marker. Fields 1, 3 and 4 are the tax number, company name and email.
                     // Field 2 is not used. Any decrypt or format error is ignored and the defaults
                     // are kept.
-                    string[] ujadatok = CipherUtility.Decrypt<AesManaged>(defval, "REGISTRY_PASSWORD_PLACEHOLDER", "SALT_PLACEHOLDER").Split('|');
+                    string[] ujadatok = CipherUtility.Decrypt<AesManaged>(defval, "ENCRYPTION_PASSWORD", "salt").Split('|');
                     if (ujadatok.Length == 5 && ujadatok[0] == "adoszam")
                     {
                         RFoAdoszam = ujadatok[1];
@@ -161,11 +161,11 @@ namespace galrarel
 
             if (mszamlaxml_path != "" && RUzemmod != "U")
             {
-                // The path is normalised to end in a backslash, because later file names are
-                // appended directly to it. For example, "C:\\szamla" becomes "C:\\szamla\\".
-                if (mszamlaxml_path.Substring(mszamlaxml_path.Length - 1, 1) != "\\")
+                // The path is normalised to end in a slash, because later file names are
+                // appended directly to it. For example, "/home/szamla" becomes "/home/szamla/".
+                if (mszamlaxml_path.Substring(mszamlaxml_path.Length - 1, 1) != "/")
                 {
-                    mszamlaxml_path += "\\";
+                    mszamlaxml_path += "/";
                 }
                 if (!Directory.Exists(mszamlaxml_path))
                 {
@@ -175,7 +175,7 @@ namespace galrarel
                         // This covers a folder on a drive that is not yet available, such as a
                         // network share. Opening the drive root in Explorer can bring it up. FWait
                         // then waits up to 300 for the folder to appear.
-                        try { Process.Start("explorer.exe", mszamlaxml_path.Substring(0, 1) + ":\\"); } catch { }
+                        try { Process.Start("explorer.exe", mszamlaxml_path.Substring(0, 1) + ":/"); } catch { }
                         FWait fWait = new FWait(mszamlaxml_path, 300);
                         fWait.ShowDialog();
                     }
@@ -216,7 +216,7 @@ namespace galrarel
                             // Choosing "Yes" (try again) writes a marker file and restarts the
                             // whole process. Environment.Exit makes sure this instance is gone
                             // before the restarted one checks for duplicates.
-                            File.WriteAllLines(mpath + "\\tmp\\nih.txt", new string[] { "INPUT mappa nem elérhető dialog." });
+                            File.WriteAllLines(mpath + "/tmp/nih.txt", new string[] { "INPUT mappa nem elérhető dialog." });
                             Application.Restart();
                             Environment.Exit(0);
                         }
@@ -230,9 +230,9 @@ namespace galrarel
             {
                 try
                 {
-                    Directory.CreateDirectory(mpath + "\\tmp");
-                    Directory.CreateDirectory(mpath + "\\xml");
-                    Directory.CreateDirectory(mpath + "\\ini");
+                    Directory.CreateDirectory(mpath + "/tmp");
+                    Directory.CreateDirectory(mpath + "/xml");
+                    Directory.CreateDirectory(mpath + "/ini");
                 }
                 catch (Exception ex)
                 {
@@ -244,25 +244,25 @@ namespace galrarel
                 }
             }
 
-            if (File.Exists(mpath + "\\ini\\reg.ini"))
+            if (File.Exists(mpath + "/ini/reg.ini"))
             {
-                IniFile reginid = new IniFile(mpath + "\\ini\\reg.ini");
+                IniFile reginid = new IniFile(mpath + "/ini/reg.ini");
                 RFoSemail = reginid.IniReadValue("alap", "semail");
                 RFoMegrendelo = reginid.IniReadValue("alap", "megrendelo");
             }
 
-            if (File.Exists(mpath + "\\tmp\\" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup_0.exe"))
+            if (File.Exists(mpath + "/tmp/" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup_0.exe"))
             {
-                try { File.Delete(mpath + "\\tmp\\" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup_0.exe"); } catch { }
+                try { File.Delete(mpath + "/tmp/" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup_0.exe"); } catch { }
             }
-            if (File.Exists(mpath + "\\tmp\\" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup.exe"))
+            if (File.Exists(mpath + "/tmp/" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup.exe"))
             {
-                try { File.Delete(mpath + "\\tmp\\" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup.exe"); } catch { }
+                try { File.Delete(mpath + "/tmp/" + "galrarel" + RFoVerzio.Replace(".", "") + "_setup.exe"); } catch { }
             }
 
-            if (File.Exists(mpath + "\\tmp\\zarolt.txt"))
+            if (File.Exists(mpath + "/tmp/zarolt.txt"))
             {
-                foreach (var sor in File.ReadAllLines(mpath + "\\tmp\\zarolt.txt"))
+                foreach (var sor in File.ReadAllLines(mpath + "/tmp/zarolt.txt"))
                 {
                     zaroltXml.Add(sor);
                 }
@@ -275,12 +275,12 @@ namespace galrarel
             s = string.Empty;
             string invreq = string.Empty;
 
-            IniFile teszt = new IniFile(mpath + "\\ini\\galrarel.ini");
-            if (!File.Exists(mpath + "\\ini\\galrarel.ini"))
+            IniFile teszt = new IniFile(mpath + "/ini/galrarel.ini");
+            if (!File.Exists(mpath + "/ini/galrarel.ini"))
             {
                 if (mszamlaxml_path == "")
                 {
-                    mszamlaxml_path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\navszla\\";
+                    mszamlaxml_path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/navszla/";
                 }
                 try
                 {
@@ -288,7 +288,7 @@ namespace galrarel
                 }
                 catch
                 {
-                    mszamlaxml_path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\navszla\\";
+                    mszamlaxml_path = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/navszla/";
                 }
                 teszt.IniWriteValue("param", "invoicepath", mszamlaxml_path);
                 teszt.IniWriteValue("param", "offlinedir", "nav2016");
@@ -408,9 +408,9 @@ namespace galrarel
             SliderDate = System.DateTime.Now;
 
             bool hiba = false;
-            if (mszamlaxml_path.Substring(mszamlaxml_path.Length - 1, 1) != "\\")
+            if (mszamlaxml_path.Substring(mszamlaxml_path.Length - 1, 1) != "/")
             {
-                mszamlaxml_path += "\\";
+                mszamlaxml_path += "/";
             }
             if (RRegiXmlPath == string.Empty)
             {
@@ -514,9 +514,9 @@ namespace galrarel
 
             // The machine name is recorded once as the fingerprint. The file is not overwritten
             // later.
-            if (RUzemmod != "U" && !File.Exists(mpath + "\\tmp\\finger.txt"))
+            if (RUzemmod != "U" && !File.Exists(mpath + "/tmp/finger.txt"))
             {
-                string aa = mpath + "\\tmp\\finger.txt";
+                string aa = mpath + "/tmp/finger.txt";
                 string[] bb = new string[2];
                 bb[0] = System.DateTime.Now.ToString("yyyy.MM.dd") + "-én az ujjlenyomat:";
                 bb[1] = RFoUjjLenyomat;
@@ -597,7 +597,7 @@ namespace galrarel
                         blxmlNem = System.Environment.MachineName + "_" + c.csopadoszam + "_" + RFoVerzio.Replace(".", "") + "_BN";
                     }
 
-                    IniFile cegIni = new IniFile(mszamlaxml_path + c.adoszam + "\\nav.ini");
+                    IniFile cegIni = new IniFile(mszamlaxml_path + c.adoszam + "/nav.ini");
                     foreach (string regisztralt in myform1.Ftp_Regisztralt_Adoszamok)
                     {
                         if (regisztralt.Contains(klxmlIgen))
@@ -681,13 +681,13 @@ namespace galrarel
                     foreach (string dirtax in System.IO.Directory.GetDirectories(mszamlaxml_path))
                     {
                         int msvd = 0;
-                        bool valtax = int.TryParse((dirtax.Substring(dirtax.LastIndexOf('\\') + 1)), out msvd);
+                        bool valtax = int.TryParse((dirtax.Substring(dirtax.LastIndexOf(Path.DirectorySeparatorChar) + 1)), out msvd);
                         mSupportEmail = "";
                         if (valtax == true)
                         {
-                            if (System.IO.File.Exists(dirtax + "\\nav.ini"))
+                            if (System.IO.File.Exists(dirtax + "/nav.ini"))
                             {
-                                IniFile egyresz = new IniFile(dirtax + "\\nav.ini");
+                                IniFile egyresz = new IniFile(dirtax + "/nav.ini");
                                 // The tax number is cut to its first 8 characters. For example,
                                 // "12345678-2-42" becomes "12345678". If the key is missing, or
                                 // shorter than 8 characters, Substring throws. That exception is
@@ -714,19 +714,19 @@ namespace galrarel
                                 mpassword = egyresz.IniReadValue("connection", "password");
                                 if (mpassword != string.Empty)
                                 {
-                                    mpassword = StringCipher.Decrypt(mpassword, "CONNECTION_PASSWORD_PLACEHOLDER");
+                                    mpassword = StringCipher.Decrypt(mpassword, "CIPHER_KEY_PLACEHOLDER");
                                 }
 
                                 msignkey = egyresz.IniReadValue("connection", "signkey");
                                 if (msignkey != string.Empty)
                                 {
-                                    msignkey = StringCipher.Decrypt(msignkey, "CONNECTION_PASSWORD_PLACEHOLDER");
+                                    msignkey = StringCipher.Decrypt(msignkey, "CIPHER_KEY_PLACEHOLDER");
                                 }
 
                                 mexchangekey = egyresz.IniReadValue("connection", "exchangekey");
                                 if (mexchangekey != string.Empty)
                                 {
-                                    mexchangekey = StringCipher.Decrypt(mexchangekey, "CONNECTION_PASSWORD_PLACEHOLDER");
+                                    mexchangekey = StringCipher.Decrypt(mexchangekey, "CIPHER_KEY_PLACEHOLDER");
                                 }
 
                                 string miena = egyresz.IniReadValue("connection", "enable");
@@ -753,15 +753,15 @@ namespace galrarel
                                         }
                                         egyresz.IniWriteValue("connection", "semail", mSupportEmail);
                                     }
-                                    if (File.Exists(mpath + "\\ini\\reg.ini") && mSupportEmail != "" && mSupportEmail != RFoSemail)
+                                    if (File.Exists(mpath + "/ini/reg.ini") && mSupportEmail != "" && mSupportEmail != RFoSemail)
                                     {
-                                        IniFile reginid = new IniFile(mpath + "\\ini\\reg.ini");
+                                        IniFile reginid = new IniFile(mpath + "/ini/reg.ini");
                                         reginid.IniWriteValue("alap", "semail", mSupportEmail);
                                         RFoSemail = mSupportEmail;
                                     }
-                                    if (mSupportEmail != "" && !File.Exists(mpath + "\\ini\\reg.ini"))
+                                    if (mSupportEmail != "" && !File.Exists(mpath + "/ini/reg.ini"))
                                     {
-                                        IniFile reginid = new IniFile(mpath + "\\ini\\reg.ini");
+                                        IniFile reginid = new IniFile(mpath + "/ini/reg.ini");
                                         reginid.IniWriteValue("alap", "semail", mSupportEmail);
                                         reginid.IniWriteValue("alap", "email", mEmail);
                                         reginid.IniWriteValue("alap", "megrendelo", mMegrendelo);
@@ -791,14 +791,14 @@ namespace galrarel
                                     Company cr = new Company();
                                     cr.adoszam = mtax;
                                     cr.csopadoszam = mCsopTax;
-                                    cr.nev = mTaxName;
+                                    cr.CompanyName = mTaxName;
                                     cr.email = mEmail;
                                     cr.semail = mSupportEmail;
                                     cr.user = muser;
                                     cr.password = mpassword;
                                     cr.signkey = msignkey;
                                     cr.exchangekey = mexchangekey;
-                                    cr.rootpath = dirtax + "\\";
+                                    cr.rootpath = dirtax + "/";
                                     cr.interfesz = RFoInterfesz;
                                     cr.RID = mRIDPrefix;
                                     cr.enable = miena;
@@ -826,7 +826,7 @@ namespace galrarel
                 // The aszrec flag is written once, after at least one company has loaded.
                 if (RCegek.Count > 0 && !mAdoszamRogz)
                 {
-                    teszt = new IniFile(mpath + "\\ini\\galrarel.ini");
+                    teszt = new IniFile(mpath + "/ini/galrarel.ini");
                     teszt.IniWriteValue("param", "aszrec", "1");
                     mAdoszamRogz = true;
                 }
@@ -873,32 +873,32 @@ namespace galrarel
                 using (System.IO.Stream file = thisExe.GetManifestResourceStream("galrarel.invoiceData.xsd")) {
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(file)) {
                         string res = sr.ReadToEnd();
-                        File.WriteAllText(mpath + "\\tmp\\invoiceData.xsd", res);
+                        File.WriteAllText(mpath + "/tmp/invoiceData.xsd", res);
                     }
                 }
                 using (System.IO.Stream file = thisExe.GetManifestResourceStream("galrarel.invoiceBase.xsd")) {
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(file)) {
                         string res = sr.ReadToEnd();
-                        File.WriteAllText(mpath + "\\tmp\\invoiceBase.xsd", res);
+                        File.WriteAllText(mpath + "/tmp/invoiceBase.xsd", res);
                     }
                 }
                 using (System.IO.Stream file = thisExe.GetManifestResourceStream("galrarel.common.xsd")) {
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(file)) {
                         string res = sr.ReadToEnd();
-                        File.WriteAllText(mpath + "\\tmp\\common.xsd", res);
+                        File.WriteAllText(mpath + "/tmp/common.xsd", res);
                     }
                 }
                 using (System.IO.Stream file = thisExe.GetManifestResourceStream("galrarel.invoiceApi.xsd")) {
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(file)) {
                         string res = sr.ReadToEnd();
-                        File.WriteAllText(mpath + "\\tmp\\invoiceApi.xsd", res);
+                        File.WriteAllText(mpath + "/tmp/invoiceApi.xsd", res);
                     }
                 }
 
                 using (System.IO.Stream file = thisExe.GetManifestResourceStream("galrarel.23_2014_szamlasema.xsd")) {
                     using (System.IO.StreamReader sr = new System.IO.StreamReader(file)) {
                         string res = sr.ReadToEnd();
-                        File.WriteAllText(myform1.mpath + "\\tmp\\szamla.xsd", res);
+                        File.WriteAllText(myform1.mpath + "/tmp/szamla.xsd", res);
                     }
                 }
             }
@@ -914,8 +914,8 @@ namespace galrarel
             {
                 try
                 {
-                    dsNaplo1.dtMonitor.ReadXml(mpath + "\\tmp\\monitor.xml");
-                    dvnaploba_ir("MONITOR beolvasása " + mpath + "\\tmp mappából ! \n Ellenőrizze a " + mszamlaxml_path + "mentes\\monitor.xml-t!", false);
+                    dsNaplo1.dtMonitor.ReadXml(mpath + "/tmp/monitor.xml");
+                    dvnaploba_ir("MONITOR beolvasása " + mpath + "/tmp mappából ! \n Ellenőrizze a " + mszamlaxml_path + "mentes/monitor.xml-t!", false);
                     volt = false;
                 }
                 catch (Exception ex)
@@ -925,7 +925,7 @@ namespace galrarel
                     try
                     {
                         Directory.CreateDirectory(mszamlaxml_path + "mentes");
-                        File.Move(mpath + "\\tmp\\monitor.xml", mszamlaxml_path + "mentes\\monitor_" + idobelyeg(DateTime.Now) + ".xml");
+                        File.Move(mpath + "/tmp/monitor.xml", mszamlaxml_path + "mentes/monitor_" + idobelyeg(DateTime.Now) + ".xml");
                     }
                     catch { }
                 }
@@ -934,7 +934,7 @@ namespace galrarel
                     try
                     {
                         Directory.CreateDirectory(mszamlaxml_path + "mentes");
-                        File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "mentes\\monitor_" + idobelyeg(DateTime.Now) + ".xml");
+                        File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "mentes/monitor_" + idobelyeg(DateTime.Now) + ".xml");
                     }
                     catch { }
                 }
@@ -956,7 +956,7 @@ namespace galrarel
                         try
                         {
                             Directory.CreateDirectory(mszamlaxml_path + "mentes");
-                            File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "mentes\\monitor_" + idobelyeg(DateTime.Now) + ".xml");
+                            File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "mentes/monitor_" + idobelyeg(DateTime.Now) + ".xml");
                         }
                         catch { }
                     }
@@ -968,7 +968,7 @@ namespace galrarel
                     try
                     {
                         Directory.CreateDirectory(mszamlaxml_path + "mentes");
-                        File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "mentes\\monitor_" + idobelyeg(DateTime.Now) + ".xml");
+                        File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "mentes/monitor_" + idobelyeg(DateTime.Now) + ".xml");
                     }
                     catch { }
                 }
@@ -991,9 +991,9 @@ namespace galrarel
                     ma.Add("");
                     foreach (Company c in RCegek)
                     {
-                        ma.Add(c.adoszam + " " + c.nev);
+                        ma.Add(c.adoszam + " " + c.CompanyName);
                     }
-                    this.dvemailkuld(RCegek[0].email + ";galrarel@vendor.example", RCegek[0].semail, "UNINSTALL", "GALRAREL uninstallálva lett a(z) " + RCegek[0].nev + " cégnél", ma, null, 0, RCegek[0].nev, RCegek[0].adoszam, RCegek[0].email, "", "", "");
+                    this.dvemailkuld(RCegek[0].email + ";galrarel@vendor.example", RCegek[0].semail, "UNINSTALL", "GALRAREL uninstallálva lett a(z) " + RCegek[0].CompanyName + " cégnél", ma, null, 0, RCegek[0].CompanyName, RCegek[0].adoszam, RCegek[0].email, "", "", "");
                 }
                 else
                 {
@@ -1002,7 +1002,7 @@ namespace galrarel
                         string defval = regini.IniReadValue("REGISTRY", "default");
                         if (defval != "1" && defval != "")
                         {
-                            string[] ujadatok = CipherUtility.Decrypt<AesManaged>(defval, "REGISTRY_PASSWORD_PLACEHOLDER", "SALT_PLACEHOLDER").Split('|');
+                            string[] ujadatok = CipherUtility.Decrypt<AesManaged>(defval, "ENCRYPTION_PASSWORD", "salt").Split('|');
                             if (ujadatok.Length == 5 && ujadatok[0] == "adoszam")
                             {
                                 RFoAdoszam = ujadatok[1];
@@ -1035,7 +1035,7 @@ namespace galrarel
                         // its own separator. Errors in sending are ignored, so uninstall is not
                         // blocked.
                         Byte[] uzenet = Encoding.UTF8.GetBytes("GALRAREL\r" + c.adoszam + "\r"
-                            + System.Environment.MachineName + "\r" + c.nev + "\rV"
+                            + System.Environment.MachineName + "\r" + c.CompanyName + "\rV"
                             + Assembly.GetExecutingAssembly().GetName().Version + "\r" + c.email.Replace(";", ",") + "\r" + c.semail.Replace(";", ",") + "\r"
                             + "UNINSTALL\r"
                             + Utolso5Datuma + "\r" + helyiIp);

@@ -512,7 +512,7 @@ namespace galrarel
 		}
 
 		/// <summary>
-		/// Handles jtendo\*.xml for one company and returns early when the folder cannot be listed
+		/// Handles jtendo/*.xml for one company and returns early when the folder cannot be listed
 		/// or Kilep is set. A file whose log row is sent but has no transaction number is queried
 		/// first. If it is accepted, the number and index are stored and the file goes to jtett. If
 		/// the query gave no error message, the file is queued again; with an error message it
@@ -549,13 +549,13 @@ namespace galrarel
 				// today's jtett folder.
 				if (myform1.dsNaplo1.dtMonitor.Select("szamla='" + szuroSzamla + "' and adoszam='" + szuroAdoszam + "' and kuldes='OK' and status<>'ABORTED' and status<>'DONE' and status<>'DONE_WARN'").Count() > 0)
 				{
-					string text = tSzamla.fajlnev.Substring(tSzamla.fajlnev.LastIndexOf('\\') + 1);
-					// The date is cut up by position, so yyyy.MM.dd yields jtett\yyyy\MM\dd\.
+					string text = tSzamla.fajlnev.Substring(tSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+					// The date is cut up by position, so yyyy.MM.dd yields jtett/yyyy/MM/dd/.
 					string text2 = DateTime.Now.ToString("yyyy.MM.dd");
 					string text3 = text2.Substring(0, 4);
 					string text4 = text2.Substring(5, 2);
 					string text5 = text2.Substring(8, 2);
-					string text6 = mrootpath + "jtett\\" + text3 + "\\" + text4 + "\\" + text5 + "\\";
+					string text6 = mrootpath + "jtett/" + text3 + "/" + text4 + "/" + text5 + "/";
 					try
 					{
 						Directory.CreateDirectory(text6);
@@ -567,7 +567,7 @@ namespace galrarel
 							// jtendo for the next pass.
 							File.Move(text6 + text, text6 + text.Substring(0, text.Length - 4) + "_" + myform1.idobelyeg(DateTime.Now) + ".xml");
 						}
-						File.Move(mrootpath + "jtendo\\" + text, text6 + text);
+						File.Move(mrootpath + "jtendo/" + text, text6 + text);
 					}
 					catch
 					{
@@ -588,12 +588,12 @@ namespace galrarel
 					{
 						array2[0]["trszam"] = cQInvoiceData.trid;
 						array2[0]["tetel"] = cQInvoiceData.index;
-						string text7 = tSzamla.fajlnev.Substring(tSzamla.fajlnev.LastIndexOf('\\') + 1);
+						string text7 = tSzamla.fajlnev.Substring(tSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 						string text8 = DateTime.Now.ToString("yyyy.MM.dd");
 						string text9 = text8.Substring(0, 4);
 						string text10 = text8.Substring(5, 2);
 						string text11 = text8.Substring(8, 2);
-						string text12 = mrootpath + "jtett\\" + text9 + "\\" + text10 + "\\" + text11 + "\\";
+						string text12 = mrootpath + "jtett/" + text9 + "/" + text10 + "/" + text11 + "/";
 						try
 						{
 							Directory.CreateDirectory(text12);
@@ -601,7 +601,7 @@ namespace galrarel
 							{
 								File.Move(text12 + text7, text12 + text7.Substring(0, text7.Length - 4) + "_" + myform1.idobelyeg(DateTime.Now) + ".xml");
 							}
-							File.Move(mrootpath + "jtendo\\" + text7, text12 + text7);
+							File.Move(mrootpath + "jtendo/" + text7, text12 + text7);
 						}
 						catch
 						{
@@ -660,8 +660,8 @@ namespace galrarel
 				while (enumerator2.MoveNext())
 				{
 					TSzamla myHibasSzamla = enumerator2.Current;
-					string text13 = myHibasSzamla.fajlnev.Substring(myHibasSzamla.fajlnev.LastIndexOf('\\') + 1);
-					string text14 = mrootpath + "hibas\\";
+					string text13 = myHibasSzamla.fajlnev.Substring(myHibasSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+					string text14 = mrootpath + "hibas/";
 					string text15 = myHibasSzamla.fajlnev + " NEM OLVASHATÓ!";
 					// Without a collected error the message reads NEM OLVASHATÓ!.
 					if (myHibasSzamla.hibalista.Count > 0)

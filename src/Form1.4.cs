@@ -239,9 +239,9 @@ namespace galrarel
                     // Error file name: "hx_" + the XML file name + the first 8 characters of
                     // idobelyeg. Repeat errors within that span append to the same name through
                     // WriteAllLines overwrite.
-                    string hiba_file = "hx_" + xmlname.Substring(xmlname.LastIndexOf('\\') + 1) + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt";
+                    string hiba_file = "hx_" + xmlname.Substring(xmlname.LastIndexOf(Path.DirectorySeparatorChar) + 1) + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt";
                     // Written in code page 852 rather than UTF-8.
-                    File.WriteAllLines(mrootpath + "\\hiba\\" + hiba_file, hibalist.ToArray(), Encoding.GetEncoding(852));
+                    File.WriteAllLines(mrootpath + "/hiba/" + hiba_file, hibalist.ToArray(), Encoding.GetEncoding(852));
 
                     // monitor adatfeltöltés
                     DataRow monitorrow = myform1.dsNaplo1.dtMonitor.NewRow();
@@ -271,11 +271,11 @@ namespace galrarel
                         monitorrow["keltezes"] = JSzamla.kelte;
                     }
                     monitorrow["tetel"] = "";
-                    monitorrow["xmlfile"] = xmlname.Substring(xmlname.LastIndexOf('\\') + 1);
+                    monitorrow["xmlfile"] = xmlname.Substring(xmlname.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     monitorrow["hfile"] = hiba_file;
                     myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
 
-                    string[] naplofos = { xmlname.Substring(xmlname.LastIndexOf('\\') + 1) + " hibás!", "A számla nem kerül feladásra!" };
+                    string[] naplofos = { xmlname.Substring(xmlname.LastIndexOf(Path.DirectorySeparatorChar) + 1) + " hibás!", "A számla nem kerül feladásra!" };
                     // Faulty files are queued to be moved to the hibas folder only when they are
                     // not being sent anyway.
                     if (!RHibasJelent)
@@ -539,7 +539,7 @@ namespace galrarel
                     try
                     {
                         // Keeps a copy of the last request on disk. A failure to save is ignored.
-                        doc.Save(myform1.mpath + "\\xml\\ManageINvoice.xml");
+                        doc.Save(myform1.mpath + "/xml/ManageINvoice.xml");
                     }
                     catch
                     {
@@ -657,18 +657,18 @@ namespace galrarel
                                     monitorrow["teljesites"] = JSzamla.telj;
                                     monitorrow["keltezes"] = JSzamla.kelte;
                                     monitorrow["tetel"] = Q.index;
-                                    monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                    monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                     myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
-                                    string xmlname = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                    string xmlname = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                     DateTime datum = DateTime.Now;
                                     string datumev = datum.ToString("yyyy.MM.dd");
                                     string ev = datumev.Substring(0, 4);
                                     string honap = datumev.Substring(5, 2);
                                     string nap = datumev.Substring(8, 2);
-                                    // Archive path is jtett\yyyy\MM\dd. An existing file of the
+                                    // Archive path is jtett/yyyy/MM/dd. An existing file of the
                                     // same name is first renamed with a timestamp suffix so that
                                     // it is not overwritten.
-                                    string oldxml = mrootpath + "jtett\\" + ev + "\\" + honap + "\\" + nap + "\\";
+                                    string oldxml = mrootpath + "jtett/" + ev + "/" + honap + "/" + nap + "/";
                                     try
                                     {
                                         Directory.CreateDirectory(oldxml);
@@ -676,7 +676,7 @@ namespace galrarel
                                         {
                                             File.Move(oldxml + xmlname, oldxml + xmlname.Substring(0, xmlname.Length - 4) + "_" + myform1.idobelyeg(DateTime.Now) + ".xml");
                                         }
-                                        File.Move(mrootpath + "jtendo\\" + xmlname, oldxml + xmlname);
+                                        File.Move(mrootpath + "jtendo/" + xmlname, oldxml + xmlname);
                                     }
                                     catch
                                     {
@@ -707,7 +707,7 @@ namespace galrarel
                                         monitorrow["teljesites"] = JSzamla.telj;
                                         monitorrow["keltezes"] = JSzamla.kelte;
                                         monitorrow["tetel"] = "";
-                                        monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                        monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                         myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
                                     }
                                 }
@@ -756,15 +756,15 @@ namespace galrarel
                                     monitorrow["teljesites"] = JSzamla.telj;
                                     monitorrow["keltezes"] = JSzamla.kelte;
                                     monitorrow["tetel"] = Q.index;
-                                    monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                    monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                     myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
-                                    string xmlname = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                    string xmlname = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                     DateTime datum = DateTime.Now;
                                     string datumev = datum.ToString("yyyy.MM.dd");
                                     string ev = datumev.Substring(0, 4);
                                     string honap = datumev.Substring(5, 2);
                                     string nap = datumev.Substring(8, 2);
-                                    string oldxml = mrootpath + "jtett\\" + ev + "\\" + honap + "\\" + nap + "\\";
+                                    string oldxml = mrootpath + "jtett/" + ev + "/" + honap + "/" + nap + "/";
                                     try
                                     {
                                         Directory.CreateDirectory(oldxml);
@@ -772,7 +772,7 @@ namespace galrarel
                                         {
                                             File.Move(oldxml + xmlname, oldxml + xmlname.Substring(0, xmlname.Length - 4) + "_" + myform1.idobelyeg(DateTime.Now) + ".xml");
                                         }
-                                        File.Move(mrootpath + "jtendo\\" + xmlname, oldxml + xmlname);
+                                        File.Move(mrootpath + "jtendo/" + xmlname, oldxml + xmlname);
                                     }
                                     catch
                                     {
@@ -803,7 +803,7 @@ namespace galrarel
                                         monitorrow["teljesites"] = JSzamla.telj;
                                         monitorrow["keltezes"] = JSzamla.kelte;
                                         monitorrow["tetel"] = "";
-                                        monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                        monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                         myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
                                     }
                                 }
@@ -865,7 +865,7 @@ namespace galrarel
                                 monitorrow["teljesites"] = JSzamla.telj;
                                 monitorrow["keltezes"] = JSzamla.kelte;
                                 monitorrow["tetel"] = index.ToString().Trim();
-                                monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                 myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
                                 index = index + 1;
                             }
@@ -885,7 +885,7 @@ namespace galrarel
                             // idobelyeg. It is opened in append mode so that repeated failures add
                             // to the same file.
                             string hibafn = "mi" + rid + "_" + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt";
-                            fp_mihiba = new StreamWriter(mrootpath + "\\hiba\\" + hibafn, true);
+                            fp_mihiba = new StreamWriter(mrootpath + "/hiba/" + hibafn, true);
                             fp_mihiba.WriteLine("Számla beküldési hiba (ManageInvoice)");
                             fp_mihiba.WriteLine("Dátum:" + DateTime.Now.ToString());
                             fp_mihiba.WriteLine("Adószám:" + mtax);
@@ -925,7 +925,7 @@ namespace galrarel
                                 monitorrow["teljesites"] = JSzamla.telj;
                                 monitorrow["keltezes"] = JSzamla.kelte;
                                 monitorrow["tetel"] = index.ToString().Trim();
-                                monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                                monitorrow["xmlfile"] = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                 myform1.dsNaplo1.dtMonitor.Rows.Add(monitorrow);
                                 index = index + 1;
                             }
@@ -939,13 +939,13 @@ namespace galrarel
                         // service accepted or rejected them.
                         foreach (TSzamla JSzamla in Szamlak)
                         {
-                            string xmlname = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf('\\') + 1);
+                            string xmlname = JSzamla.fajlnev.Substring(JSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                             DateTime datum = DateTime.Now;
                             string datumev = datum.ToString("yyyy.MM.dd");
                             string ev = datumev.Substring(0, 4);
                             string honap = datumev.Substring(5, 2);
                             string nap = datumev.Substring(8, 2);
-                            string oldxml = mrootpath + "jtett\\" + ev + "\\" + honap + "\\" + nap + "\\";
+                            string oldxml = mrootpath + "jtett/" + ev + "/" + honap + "/" + nap + "/";
                             try
                             {
                                 Directory.CreateDirectory(oldxml);
@@ -953,7 +953,7 @@ namespace galrarel
                                 {
                                     File.Move(oldxml + xmlname, oldxml + xmlname.Substring(0, xmlname.Length - 4) + "_" + myform1.idobelyeg(DateTime.Now) + ".xml");
                                 }
-                                File.Move(mrootpath + "jtendo\\" + xmlname, oldxml + xmlname);
+                                File.Move(mrootpath + "jtendo/" + xmlname, oldxml + xmlname);
                             }
                             catch
                             {
@@ -982,8 +982,8 @@ namespace galrarel
             {
                 foreach (string hibaxml in hibasXmlek)
                 {
-                    string hname = hibaxml.Substring(hibaxml.LastIndexOf('\\') + 1);
-                    string oldxml = mrootpath + "hibas\\";
+                    string hname = hibaxml.Substring(hibaxml.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                    string oldxml = mrootpath + "hibas/";
                     try
                     {
                         Directory.CreateDirectory(oldxml);

@@ -216,7 +216,7 @@ namespace galrarel
                                 // exists in the invoice XML folder.
                                 if (System.IO.File.Exists(mszamlaxml_path + "log2.txt"))
                                 {
-                                    System.IO.File.WriteAllText(mrootpath + "\\response\\qisres_" + row["TRSZAM"].ToString() + ".xml", resp);
+                                    System.IO.File.WriteAllText(mrootpath + "/response/qisres_" + row["TRSZAM"].ToString() + ".xml", resp);
                                 }
 
                                 mTrszam = row["TRSZAM"].ToString();
@@ -326,12 +326,12 @@ namespace galrarel
                                             // xdate is read by fixed positions, assuming the
                                             // yyyy.MM.dd prefix used for the datum filter above.
                                             // The original XML is looked up under
-                                            // jtett\year\month\day.
+                                            // jtett/year/month/day.
                                             string ev = xdate.Substring(0, 4);
                                             string honap = xdate.Substring(5, 2);
                                             string nap2 = xdate.Substring(8, 2);
 
-                                            string koltseg = mrootpath + "jtett\\" + ev + "\\" + honap + "\\" + nap2 + "\\";
+                                            string koltseg = mrootpath + "jtett/" + ev + "/" + honap + "/" + nap2 + "/";
 
                                             // ProcessingNum counts consecutive responses that stay
                                             // in PROCESSING or SAVED. Any other status resets it.
@@ -370,7 +370,7 @@ namespace galrarel
                                                 {
                                                     System.IO.Directory.CreateDirectory(mrootpath + "hiba");
                                                     string hfile = "qis" + mTrszam + "_" + tindex + "_" + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt";
-                                                    string feldolgozaserrors = mrootpath + "\\hiba\\" + hfile;
+                                                    string feldolgozaserrors = mrootpath + "/hiba/" + hfile;
                                                     // The error file is written in code page 852 and
                                                     // named per transaction, item and day. A second run
                                                     // on the same day overwrites it.
@@ -779,7 +779,7 @@ namespace galrarel
                     string ev = sdate.Substring(0, 4);
                     string honap = sdate.Substring(5, 2);
                     string nap = sdate.Substring(8, 2);
-                    string koltseg = mrootpath + "szamla\\" + ev + "\\" + honap + "\\";
+                    string koltseg = mrootpath + "szamla/" + ev + "/" + honap + "/";
                     string file_name = koltseg + "szamlak_" + mtax + "_" + sdate.Replace(".", "");
                     string file_name_this = koltseg + "szamlak_" + mtax + "_" + sdate.Replace(".", "") + "_" + myform1.idobelyeg(DateTime.Now);
                     string mfile = file_name + ".csv";

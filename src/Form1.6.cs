@@ -36,7 +36,7 @@ namespace galrarel
             string hibalogfile = "konvhiba_" + string.Format("{0:yyyyMMddHHmmss}",DateTime.Now);
             // This log path is built once per run. The per-file error files below get their own
             // names.
-            string mmretsz = mrootpath + "hiba\\" + hibalogfile + ".txt";
+            string mmretsz = mrootpath + "hiba/" + hibalogfile + ".txt";
             List<string> elemList;
             List<string> hibasfilelist = new List<string>();
             bool smallBusInd = false;
@@ -146,25 +146,25 @@ namespace galrarel
                     {
                         // The timestamp makes the probe name unique. If a file with that name
                         // already exists, the move throws and the outer catch skips the file.
-                        File.Move(xmlfile, mrootpath + "hiba\\zarolt_" + yymmddhhind + ".xml");
+                        File.Move(xmlfile, mrootpath + "hiba/zarolt_" + yymmddhhind + ".xml");
                         if (!File.Exists(xmlfile))
                         {
                             // The locked list is changed through Invoke so that the change happens
                             // on the form's UI thread.
                             myform1.Invoke((MethodInvoker)(() => { zaroltXml.Remove(xmlfile); })); //visszatesszük
-                            File.Move(mrootpath + "hiba\\zarolt_" + yymmddhhind + ".xml", xmlfile); //visszatesszük
+                            File.Move(mrootpath + "hiba/zarolt_" + yymmddhhind + ".xml", xmlfile); //visszatesszük
                                                                                                           //archiválás
                             DateTime aktdat = DateTime.Now;
                             // Only the date part is kept, so all files archived on one day share
-                            // one yyyy\MM\dd folder.
+                            // one yyyy/MM/dd folder.
                             aktdat = aktdat.Date;
                             string yymmdd = aktdat.ToString("yyyyMMdd");
                             string datev = yymmdd.Substring(0, 4);
                             string datem = yymmdd.Substring(4, 2);
                             string dated = yymmdd.Substring(6, 2);
-                            // Example: a date of 2024-03-07 gives ...\<RRegiXmlPath>\2024\03\07\.
-                            string ujmappa = mrootpath + myform1.RRegiXmlPath + "\\" + datev + "\\" + datem + "\\" + dated + "\\";
-                            string fajlnev = xmlfile.Substring(xmlfile.LastIndexOf("\\") + 1);
+                            // Example: a date of 2024-03-07 gives .../<RRegiXmlPath>/2024/03/07/.
+                            string ujmappa = mrootpath + myform1.RRegiXmlPath + "/" + datev + "/" + datem + "/" + dated + "/";
+                            string fajlnev = xmlfile.Substring(xmlfile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                             try
                             {
                                 if (File.Exists(ujmappa + fajlnev))
@@ -224,7 +224,7 @@ namespace galrarel
                 int aktelem = 1;
                 // Reset per input file. It is reported below as this file's error count.
                 hibakSzama = 0;
-                string onlydir = xmlfile.Substring(xmlfile.LastIndexOf('\\') + 1);
+                string onlydir = xmlfile.Substring(xmlfile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 // Strips ".xml", leaving the bare name used in output, error and monitor names.
                 onlydir = onlydir.Substring(0, onlydir.Length - 4);
                 string[] parameters2 = new string[2];
@@ -235,7 +235,7 @@ namespace galrarel
 
                 dvnaploba_ir("nav2016 konvertálás séma ellenőrzés", false);
                 //Először sémaellenőrzés
-                validxml("http://schemas.nav.gov.hu/2013/szamla", myform1.mpath + "\\tmp\\szamla.xsd", xmlfile);
+                validxml("http://schemas.nav.gov.hu/2013/szamla", myform1.mpath + "/tmp/szamla.xsd", xmlfile);
 
                 foreach (string smahiba in myform1.MHibaLista)
                 {
@@ -252,7 +252,7 @@ namespace galrarel
                     //átmoszuk a jtendo mappába
                     try
                     {
-                        File.Move(xmlfile, mrootpath + "\\jtendo\\" + onlydir + ".xml");
+                        File.Move(xmlfile, mrootpath + "/jtendo/" + onlydir + ".xml");
                         //monitor frissítés
                         parameters2 = new string[] { onlydir + " - A -" };
                         naploba_ir("F", "NAV2016", parameters2);
@@ -317,7 +317,7 @@ namespace galrarel
                     // errors for the same file on the same day overwrite one file. The same name
                     // is the email attachment name.
                     string hibafajlnev = "trh" + onlydir + "_" + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt"; //ez lesz a mail csatolmány neve
-                    string hibafajl = mrootpath + "\\hiba\\" + hibafajlnev;
+                    string hibafajl = mrootpath + "/hiba/" + hibafajlnev;
                     try
                     {
                         // Code page 852 is used for per-file error lists. The summary file below
@@ -3290,7 +3290,7 @@ namespace galrarel
                                         // The name is the input name plus the invoice's index.
                                         // Example: "abc.xml" with two invoices gives abc_1.xml and
                                         // abc_2.xml. A save failure is silently ignored.
-                                        xdisrvdoc.Save(mrootpath + "\\jtendo\\" + onlydir + "_" + aktelem.ToString() + ".xml"); //iktatott nevével
+                                        xdisrvdoc.Save(mrootpath + "/jtendo/" + onlydir + "_" + aktelem.ToString() + ".xml"); //iktatott nevével
                                     }
                                     catch
                                     {
@@ -3304,7 +3304,7 @@ namespace galrarel
                                 // A conversion error file is named by day, like the schema error
                                 // file but with the "tre" prefix.
                                 string konvhibanev = "tre" + onlydir + "_" + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt";
-                                string konvhibafajl = mrootpath + "\\hiba\\" + konvhibanev;
+                                string konvhibafajl = mrootpath + "/hiba/" + konvhibanev;
                                 string[] konvhibasorok = { onlydir + ".xml\n", ex.Message };
                                 File.WriteAllLines(konvhibafajl, konvhibasorok, Encoding.GetEncoding(852));
                                 // The input file is added only when the list is still empty. Files
@@ -3450,7 +3450,7 @@ namespace galrarel
 
                         try
                         {
-                            xdisrvdoc.Save(mrootpath + "\\jtendo\\" + onlydir + "_" + aktelem.ToString() + ".xml"); //iktatott nevével
+                            xdisrvdoc.Save(mrootpath + "/jtendo/" + onlydir + "_" + aktelem.ToString() + ".xml"); //iktatott nevével
                         }
                         catch
                         {
@@ -3481,7 +3481,7 @@ namespace galrarel
                     {
                         // The summary file is named after the first listed input file, even if
                         // that file had no errors.
-                        string onlydir = aktXmlLista2016[0].Substring(aktXmlLista2016[0].LastIndexOf('\\') + 1);
+                        string onlydir = aktXmlLista2016[0].Substring(aktXmlLista2016[0].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                         onlydir = onlydir.Substring(0, onlydir.Length - 4);
 
                         konvfn = onlydir + "_" + myform1.idobelyeg(DateTime.Now) + ".txt";
@@ -3490,7 +3490,7 @@ namespace galrarel
                     {
                         konvfn = "nsh_" + myform1.idobelyeg(DateTime.Now) + ".txt";
                     }
-                    string konvhifajl = mrootpath + "\\hiba\\" + konvfn;
+                    string konvhifajl = mrootpath + "/hiba/" + konvfn;
                     // The summary file is attached to the email together with the collected error
                     // files.
                     hibasfilelist.Add(konvhifajl);
@@ -3530,8 +3530,8 @@ namespace galrarel
                 string datem = yymmdd.Substring(4, 2);
                 string dated = yymmdd.Substring(6, 2);
                 // Archived files are grouped by the day of processing.
-                string ujmappa = mrootpath + myform1.RRegiXmlPath + "\\" + datev + "\\" + datem + "\\" + dated + "\\";
-                string fajlnev = xmlfile.Substring(xmlfile.LastIndexOf("\\") + 1);
+                string ujmappa = mrootpath + myform1.RRegiXmlPath + "/" + datev + "/" + datem + "/" + dated + "/";
+                string fajlnev = xmlfile.Substring(xmlfile.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 try
                 {
                     if (File.Exists(ujmappa + fajlnev))

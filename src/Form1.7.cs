@@ -328,7 +328,7 @@ namespace galrarel
                         {
 
 
-                            var ini = new IniFile(mszamlaxml_path + ptax + @"\nav.ini");
+                            var ini = new IniFile(mszamlaxml_path + ptax + "/nav.ini");
 
 
                             String lastklxml = ini.IniReadValue("param", "lastklxml");
@@ -707,9 +707,9 @@ namespace galrarel
                 if (Directory.Exists(mrootpath))
                     exehelye = mrootpath;
                 else
-                    exehelye = mpath + "\\";
+                    exehelye = mpath + "/";
 
-                Directory.CreateDirectory(exehelye + "dvemail");
+                Directory.CreateDirectory(exehelye + "DVEMAIL");
 
                 //Volt-e már kuldes
                 foreach (string f in Directory.GetFiles(exehelye + "DVEMAIL", azonosito + "*.txt"))
@@ -735,7 +735,7 @@ namespace galrarel
             String szamlainfo = "";
             // A noemail file in the program folder turns off all sending but still reports
             // success.
-            if (File.Exists(mpath + "\\noemail") == true)
+            if (File.Exists(mpath + "/noemail") == true)
             { return true; }
 
             if (pfreq > 0)
@@ -747,7 +747,7 @@ namespace galrarel
             {
                 // The message is saved under rootpath first, and under the program folder if that
                 // fails. These files are what jeleztuk_korabban counts later.
-                File.WriteAllLines(mrootpath + "DVEMAIL\\" + azonosito + Form1.myform1.idobelyeg(DateTime.Now) + ".txt", puzenet);
+                File.WriteAllLines(mrootpath + "DVEMAIL/" + azonosito + Form1.myform1.idobelyeg(DateTime.Now) + ".txt", puzenet);
             }
             catch { vagyzero = false; }
 
@@ -755,7 +755,7 @@ namespace galrarel
             {
                 try
                 {
-                    File.WriteAllLines(mpath + "\\DVEMAIL\\" + azonosito + Form1.myform1.idobelyeg(DateTime.Now) + ".txt", puzenet);
+                    File.WriteAllLines(mpath + "/DVEMAIL/" + azonosito + Form1.myform1.idobelyeg(DateTime.Now) + ".txt", puzenet);
                 }
                 catch { }
             }
@@ -954,23 +954,23 @@ namespace galrarel
         private string dvrendszer()
         {
             string str = "";
-            if (File.Exists("f:\\psz\\torzs\\param.dbf") || File.Exists("c:\\psz\\torzs\\param.dbf"))
+            if (File.Exists("f:/psz/torzs/param.dbf") || File.Exists("c:/psz/torzs/param.dbf"))
             {
                 str = str + "PSZ;";
 
             }
-            if (File.Exists("f:\\belker\\torzs\\param.dbf"))
+            if (File.Exists("f:/belker/torzs/param.dbf"))
             {
                 str = str + "DVBOOK;";
 
             }
-            if (File.Exists("f:\\belker\\kker\\torzs\\param.dbf"))
+            if (File.Exists("f:/belker/kker/torzs/param.dbf"))
             {
                 str = str + "DVCASSA;";
 
             }
             // A second DVCASSA location may add the tag twice.
-            if (File.Exists("u:\\belker\\kker\\torzs\\param.dbf"))
+            if (File.Exists("u:/belker/kker/torzs/param.dbf"))
             {
                 str = str + "DVCASSA;";
 

@@ -158,7 +158,7 @@ namespace galrarel {
 
         /// <summary>
         /// Command-line entry: "E" checks the single tax number in padoszam and writes
-        /// munka\&lt;number&gt;.txt; "F" treats padoszam as a file of tax numbers and rewrites that
+        /// munka/&lt;number&gt;.txt; "F" treats padoszam as a file of tax numbers and rewrites that
         /// same file with one result per line. Both modes end the process through Environment.Exit,
         /// so the form is never shown.
         /// </summary>
@@ -178,7 +178,7 @@ namespace galrarel {
             // The output path is relative, so munka is created under the process's current working
             // directory, not beside the executable.
             if (parameter == "E") {
-                outputFile = "munka\\" + padoszam.Trim() + ".txt";
+                outputFile = "munka/" + padoszam.Trim() + ".txt";
                 // A tax number shorter than 8 characters is answered as invalid without any online
                 // query, and the process exits with code 0. A failure to write the answer gives
                 // exit code 1.
@@ -206,8 +206,8 @@ namespace galrarel {
             } catch {
                 AppData = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             }
-            mpath = AppData + "\\galrarel";
-            IniFile ini = new IniFile(mpath + "\\ini\\galrarel.ini");
+            mpath = AppData + "/galrarel";
+            IniFile ini = new IniFile(mpath + "/ini/galrarel.ini");
             // Only an explicit "0" under [param] teszt selects the production endpoint. A missing
             // key, an empty value or any other value selects the test endpoint.
             if (ini.IniReadValue("param", "teszt") == "0") {
@@ -215,9 +215,9 @@ namespace galrarel {
             } else {
                 interfaceUrl = "https://api-test.onlineszamla.nav.gov.hu";
             }
-            regPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "\\galrarel";
+            regPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "/galrarel";
             System.IO.Directory.CreateDirectory(regPath);
-            IniFile ini_path = new IniFile(regPath + "\\dnreg.ini");
+            IniFile ini_path = new IniFile(regPath + "/dnreg.ini");
             mszamlaxml_path = ini_path.IniReadValue("REGISTRY", "run");
             mmroot_path = mszamlaxml_path;
             try {
@@ -227,11 +227,11 @@ namespace galrarel {
                 // were collected up to that point, possibly none.
                 foreach (string adszam in System.IO.Directory.GetDirectories(mszamlaxml_path)) {
                     int folderNumber;
-                    bool isNumericFolder = int.TryParse(adszam.Substring(adszam.LastIndexOf('\\') + 1), out folderNumber);
+                    bool isNumericFolder = int.TryParse(adszam.Substring(adszam.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1), out folderNumber);
                     company = new Company();
                     if (isNumericFolder) {
-                        if (System.IO.File.Exists(adszam + "\\nav.ini")) {
-                            IniFile navIni = new IniFile(adszam + "\\nav.ini");
+                        if (System.IO.File.Exists(adszam + "/nav.ini")) {
+                            IniFile navIni = new IniFile(adszam + "/nav.ini");
                             // Substring(0, 8) throws when the stored tax value is shorter than 8
                             // characters. The empty catch below then ends the whole scan, not just
                             // this folder.
@@ -252,11 +252,11 @@ namespace galrarel {
                             // An empty value is left empty because there is nothing to decrypt.
                             // Only non-empty fields go through StringCipher.
                             if (password != string.Empty) {
-                                password = StringCipher.Decrypt(password, "PLACEHOLDER_PASSPHRASE");
+                                password = StringCipher.Decrypt(password, "CIPHER_KEY_PLACEHOLDER");
                             }
                             signKey = navIni.IniReadValue("connection", "signkey");
                             if (signKey != string.Empty) {
-                                signKey = StringCipher.Decrypt(signKey, "PLACEHOLDER_PASSPHRASE");
+                                signKey = StringCipher.Decrypt(signKey, "CIPHER_KEY_PLACEHOLDER");
                             }
                             company.adoszam = tax;
                             company.signkey = signKey;

@@ -60,8 +60,8 @@ namespace galrarel
             // With an empty filename, OK only closes the form.
             if (filename != "")
             {
-                // LastIndexOf returns -1 when there is no backslash, so the whole string is kept.
-                String targetfilename = filename.Substring(filename.LastIndexOf("\\") + 1);
+                // LastIndexOf returns -1 when there is no separator, so the whole string is kept.
+                String targetfilename = filename.Substring(filename.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 // Drops the last four characters, assuming a dot and three-letter extension; e.g.
                 // "a12.TXT" on machine PC7 becomes "a12_PC7.OLV".
                 targetfilename = targetfilename.Substring(0, targetfilename.Length - 4) + "_" + Environment.MachineName + ".OLV";

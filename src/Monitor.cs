@@ -102,7 +102,7 @@ namespace galrarel
                     szla = dataGridView1.CurrentRow.Cells[0].Value.ToString();
                     f = dataGridView1.CurrentCell.Value.ToString();
                     // Error files are looked for in hiba first, then in regi.
-                    fn = mpath + "\\" + adoszam + "\\hiba\\";
+                    fn = mpath + "/" + adoszam + "/hiba/";
 
                     if (File.Exists(fn + f))
                     {
@@ -111,7 +111,7 @@ namespace galrarel
                     }
                     else
                     {
-                        fn = mpath + "\\" + adoszam + "\\regi\\";
+                        fn = mpath + "/" + adoszam + "/regi/";
                         if (File.Exists(fn + f))
                         {
                             HibaNez X2 = new HibaNez(fn + f, "NAV által jelzett hiba", "Számlaszám: " + szla , "");
@@ -169,12 +169,12 @@ namespace galrarel
                     {
                         //2017.01.12.
                         //0123456789
-                        fn = mpath + "\\" + adoszam + "\\nav2016\\" + y2 + "\\" + m2 + "\\" + d2 + "\\";
+                        fn = mpath + "/" + adoszam + "/nav2016/" + y2 + "/" + m2 + "/" + d2 + "/";
                        
                     }
                     else
                     {
-                        fn = mpath + "\\" + adoszam + "\\jtett\\" + ev + "\\" + m + "\\" + d + "\\";
+                        fn = mpath + "/" + adoszam + "/jtett/" + ev + "/" + m + "/" + d + "/";
                     }
 
 
@@ -182,7 +182,7 @@ namespace galrarel
                     // for non-TRANS rows.
                     if (xmltype == "HIBA" && orastatus != "TRANS")
                     {
-                        fn = mpath + "\\" + adoszam + "\\hibas\\";
+                        fn = mpath + "/" + adoszam + "/hibas/";
                     }
 
 
@@ -195,7 +195,7 @@ namespace galrarel
                     else
                     {
                         //ha esetleg tramsnál jelenik még meg az xml file
-                        fn = mpath + "\\" + adoszam + "\\jtett\\" + y2 + "\\" + m2 + "\\" + d2 + "\\";
+                        fn = mpath + "/" + adoszam + "/jtett/" + y2 + "/" + m2 + "/" + d2 + "/";
                         if (File.Exists(fn + f))
                         {
                             HibaNez X2 = new HibaNez(fn + f, "Számla XML formátumban", "Számlaszám: " + szla , "");
@@ -261,13 +261,13 @@ namespace galrarel
                     // Only subfolders with a purely numeric name are scanned. A tax value shorter
                     // than 8 characters throws in Substring, and the catch below then ends the
                     // scan of the remaining folders.
-                    bool isNum = Int32.TryParse(subdir.Substring(subdir.LastIndexOf('\\') + 1), out num);
+                    bool isNum = Int32.TryParse(subdir.Substring(subdir.LastIndexOf(Path.DirectorySeparatorChar) + 1), out num);
                     string adoszam = string.Empty, nev = "";
                     if (isNum)
                     {
-                        if (File.Exists(subdir + "\\nav.ini"))
+                        if (File.Exists(subdir + "/nav.ini"))
                         {
-                            IniFile ini = new IniFile(subdir + "\\nav.ini");
+                            IniFile ini = new IniFile(subdir + "/nav.ini");
                             adoszam = ini.IniReadValue("connection", "tax");
                             adoszam = adoszam.Substring(0, 8);
                             nev = ini.IniReadValue("connection", "name");

@@ -108,7 +108,7 @@ namespace galrarel
         public int helyreallitottadat;
         /// <summary>
         /// The sender must be a Form1 or the cast throws. proot is the scan root and is expected to
-        /// end with a backslash, since file names are appended directly; the monthly archives are
+        /// end with a slash, since file names are appended directly; the monthly archives are
         /// read from Form1.mszamlaxml_path instead.
         /// </summary>
         public MonitorRecover(object sender, string proot)
@@ -137,7 +137,7 @@ namespace galrarel
             {
                 pdata = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
             }
-            string mcpath = pdata + "\\galrarel";
+            string mcpath = pdata + "/galrarel";
             // The table is cleared and reloaded from monitor.xml on each run, so repeated runs do
             // not stack restored rows.
             mDSNaplo.dtMonitor.Clear();            
@@ -182,21 +182,21 @@ namespace galrarel
             foreach (string dir in dirs)
             {
                 int value;
-                string fname = dir.Substring(dir.LastIndexOf('\\') + 1);
+                string fname = dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                 bool res = int.TryParse(fname, out value);
                 // This list is per company folder and lives across all scanned days, so only the
                 // first file found for an invoice number is processed in a run.
                 List<string> LSzamlak = new List<string>();
                 if (res == true)
                 {
-                    if (File.Exists(dir + "\\nav.ini"))
+                    if (File.Exists(dir + "/nav.ini"))
                     {
                         // The selection must be "MIND" or start with the 8-character tax number
                         // that matches the folder name. Any other text shorter than 8 characters
                         // makes Substring throw.
                         if (cbAdoszam.Text == "MIND" || cbAdoszam.Text.Substring(0, 8) == fname)
                         {
-                            IniFile ini = new IniFile(dir + "\\nav.ini");
+                            IniFile ini = new IniFile(dir + "/nav.ini");
                             mtax = ini.IniReadValue("connection", "tax");
                             // The tax value in nav.ini must be at least 8 characters long; only
                             // its first 8 are used, and a shorter value throws.
@@ -225,14 +225,14 @@ namespace galrarel
                                 // Password and sign key are stored encrypted in nav.ini and
                                 // decrypted with the fixed passphrase. An empty value is left
                                 // empty.
-                                mpassword = StringCipher.Decrypt(mpassword, "CIPHER_PASSPHRASE");
+                                mpassword = StringCipher.Decrypt(mpassword, "CIPHER_KEY_PLACEHOLDER");
                             }
                             msignkey = ini.IniReadValue("connection", "signkey");
                             if (msignkey != string.Empty)
                             {
-                                msignkey = StringCipher.Decrypt(msignkey, "CIPHER_PASSPHRASE");
+                                msignkey = StringCipher.Decrypt(msignkey, "CIPHER_KEY_PLACEHOLDER");
                             }
-                            mrootpath = dir + "\\";
+                            mrootpath = dir + "/";
                             // Counts days inclusively. A start date 3 days before today gives
                             // TotalDays 3, then napok 4, so the loop visits the start day, the
                             // next two days and today. A start date after today gives no
@@ -250,9 +250,9 @@ namespace galrarel
                                 // DoEvents keeps the form responsive. button1 stays disabled
                                 // meanwhile, so the scan cannot be started again.
                                 Application.DoEvents();
-                                // Expected layout is <company folder>\jtett\<year>\<month>\<day>,
+                                // Expected layout is <company folder>/jtett/<year>/<month>/<day>,
                                 // taken from the time stamp's first 8 characters.
-                                string relateddir = mrootpath + "jtett\\" + ev + "\\" + honap + "\\" + nap;
+                                string relateddir = mrootpath + "jtett/" + ev + "/" + honap + "/" + nap;
                                 if (Directory.Exists(relateddir))
                                 {                                    
                                     string[] sfiles = Directory.GetFiles(relateddir, "*.xml");
@@ -435,7 +435,7 @@ namespace galrarel
                                                     string hfname = "";
                                                     if (hfiles.Count() > 0)
                                                     {
-                                                        hfname = hfiles[0].Substring(hfiles[0].LastIndexOf("\\") + 1);
+                                                        hfname = hfiles[0].Substring(hfiles[0].LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                                         Status = "DONE_WARN";
                                                     }
                                                     else
@@ -466,7 +466,7 @@ namespace galrarel
                                                         drNew["teljesites"] = Teljesites;
                                                         drNew["keltezes"] = szamlakelte;
                                                         drNew["tetel"] = Tetel;
-                                                        drNew["xmlfile"] = sfname.Substring(sfname.LastIndexOf("\\") + 1);
+                                                        drNew["xmlfile"] = sfname.Substring(sfname.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                                         drNew["hfile"] = hfname;
                                                         drNew["status"] = Status;
                                                         mDSNaplo.dtMonitor.Rows.Add(drNew);
@@ -523,12 +523,12 @@ namespace galrarel
                     }
                 }
             }
-            // Files that failed to load are written to <AppData>\galrarel\tmp\hiba.txt, which needs
+            // Files that failed to load are written to <AppData>/galrarel/tmp/hiba.txt, which needs
             // the tmp folder to exist, and are shown in a separate window.
             if (HibasFajlok.Count > 0)
             {
-                File.WriteAllLines(mcpath + "\\tmp\\hiba.txt", HibasFajlok.ToArray());
-                HibaNez FormHibaNez = new HibaNez(mcpath + "\\tmp\\hiba.txt", "JTETT mappában talált hibás fájlok", "Számlaszám: ", "");
+                File.WriteAllLines(mcpath + "/tmp/hiba.txt", HibasFajlok.ToArray());
+                HibaNez FormHibaNez = new HibaNez(mcpath + "/tmp/hiba.txt", "JTETT mappában talált hibás fájlok", "Számlaszám: ", "");
                 FormHibaNez.Show();
             }
             // Archive read errors are also inserted into the list, and they suppress this message.
@@ -564,7 +564,7 @@ namespace galrarel
                 {
                     if (File.Exists(mszamlaxml_path + "monitor.xml"))
                     {
-                        File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "LOG\\monitorm" + FoSender.idobelyeg(System.DateTime.Now).Substring(0, 12) + ".xml");
+                        File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "LOG/monitorm" + FoSender.idobelyeg(System.DateTime.Now).Substring(0, 12) + ".xml");
                     }
                     mDSNaplo.dtMonitor.WriteXml(mszamlaxml_path + "monitor.xml", System.Data.XmlWriteMode.WriteSchema);
                     MessageBox.Show("A helyreállított adatok sikeresen mentve.\n Indítsa újra a GALRAREL-ot!", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -600,15 +600,15 @@ namespace galrarel
                 foreach (string dir in dirs)
                 {
                     int value;
-                    string fname = dir.Substring(dir.LastIndexOf('\\') + 1);
+                    string fname = dir.Substring(dir.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     bool res = int.TryParse(fname, out value);
                     string mtax = string.Empty;
                     string mname = "";
                     if (res == true)
                     {
-                        if (File.Exists(dir + "\\nav.ini"))
+                        if (File.Exists(dir + "/nav.ini"))
                         {
-                            IniFile ini = new IniFile(dir + "\\nav.ini");
+                            IniFile ini = new IniFile(dir + "/nav.ini");
                             mtax = ini.IniReadValue("connection", "tax");
                             mtax = mtax.Substring(0, 8);
                             mname = ini.IniReadValue("connection", "name");

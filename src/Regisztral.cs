@@ -121,13 +121,13 @@ namespace galrarel
 		{
 			ProductId.Text = RTermekID;
 			string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			mpath = localAppData + "\\galrarel";
+			mpath = localAppData + "/galrarel";
 			this.Text = "GALRAREL " + RFoVerzio + " regisztráció - " + FoSender.FocimInfo;
 			TelepitesIdeje = GetNetworkTime();
 			
-			regPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\galrarel";
+			regPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/galrarel";
 			Directory.CreateDirectory(regPath);
-			IniFile diniFile = new IniFile(mpath + "\\ini\\reg.ini");
+			IniFile diniFile = new IniFile(mpath + "/ini/reg.ini");
             bool ismeretlen = true;
             string regok = diniFile.IniReadValue("alap", "regoka");
             if (regok == string.Empty)
@@ -153,7 +153,7 @@ namespace galrarel
                 }
             }
 			
-			IniFile RiniFile = new IniFile(regPath + "\\dnreg.ini");
+			IniFile RiniFile = new IniFile(regPath + "/dnreg.ini");
 			string rmap = RiniFile.IniReadValue("REGISTRY", "map");
 			if (rmap != string.Empty)
 			{
@@ -219,7 +219,7 @@ namespace galrarel
 			drDate = GetNetworkTime();
 			email    = textEmail.Text.Trim();
 			cegnev   = textNev.Text.Trim();
-			string cpRegKot = mpath + "\\ini\\" + RFoAdoszam + "_" + Environment.MachineName + "_" + FoSender.idobelyeg(drDate) + ".txt";
+			string cpRegKot = mpath + "/ini/" + RFoAdoszam + "_" + Environment.MachineName + "_" + FoSender.idobelyeg(drDate) + ".txt";
 			if (email == string.Empty || cegnev == string.Empty)
 			{
 				MessageBox.Show("Töltse ki az adatokat!", "HIBA", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -248,9 +248,9 @@ namespace galrarel
 						foreach (Company RCeg in FoSender.RCegek)
 						{
 							string pf = mszamlaxml_path + RCeg.adoszam;
-							if (File.Exists(pf + "\\nav.ini"))
+							if (File.Exists(pf + "/nav.ini"))
 							{
-								IniFile dnavFile = new IniFile(pf + "\\nav.ini");
+								IniFile dnavFile = new IniFile(pf + "/nav.ini");
 								dnavFile.IniWriteValue("connection", "email", email);
 								dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
 							}
@@ -270,7 +270,7 @@ namespace galrarel
                         FoSender.FocimInfo = " LEJÁRT A 30 NAPOS DEMO";
                     }
                 }
-				IniFile diniFile0 = new IniFile(mpath + "\\ini\\reg.ini");
+				IniFile diniFile0 = new IniFile(mpath + "/ini/reg.ini");
 				diniFile0.IniWriteValue("alap", "datum", regDate.ToString("yyyy.MM.dd"));
 				diniFile0.IniWriteValue("alap", "cegnev", cegnev);
 				diniFile0.IniWriteValue("alap", "email", email);
@@ -285,7 +285,7 @@ namespace galrarel
 					diniFile0.IniWriteValue("alap", "regoka", cbRegOka.Text);
 				}
                 string regKey = CipherUtility.Encrypt<System.Security.Cryptography.AesManaged>("adoszam" + "|" + textAdoszam.Text + "|" + regDate + "|" + cegnev + "|" + email + "" + "" + "" + "", "ENCRYPTION_PASSWORD", "salt");
-                IniFile RiniFile = new IniFile(regPath + "\\dnreg.ini");
+                IniFile RiniFile = new IniFile(regPath + "/dnreg.ini");
 				RiniFile.IniWriteValue("REGISTRY", "default", regKey);
 				FoSender.RFoAdoszam = textAdoszam.Text;
 				FoSender.RFoCegnev = cegnev;
@@ -342,9 +342,9 @@ namespace galrarel
 					foreach (Company RCeg in FoSender.RCegek)
 					{
 						string pf = mszamlaxml_path + RCeg.adoszam;
-						if (File.Exists(pf + "\\nav.ini"))
+						if (File.Exists(pf + "/nav.ini"))
 						{
-							IniFile dnavFile = new IniFile(pf + "\\nav.ini");
+							IniFile dnavFile = new IniFile(pf + "/nav.ini");
 							dnavFile.IniWriteValue("connection", "email", pEmail);
 							dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
 						}
@@ -354,7 +354,7 @@ namespace galrarel
 
 			DateTime drDate;
 			drDate = GetNetworkTime();
-			string cpRegKot = mpath + "\\ini\\" + RFoAdoszam + "_" + Environment.MachineName + "_" + FoSender.idobelyeg(drDate) + ".txt";
+			string cpRegKot = mpath + "/ini/" + RFoAdoszam + "_" + Environment.MachineName + "_" + FoSender.idobelyeg(drDate) + ".txt";
 			email = textEmail.Text.Trim();
 			ceg = textNev.Text.Trim();
 			if (email == string.Empty || ceg == string.Empty)
@@ -388,7 +388,7 @@ namespace galrarel
 						}
 					}
 					string oka = "";
-					IniFile diniFile0 = new IniFile(mpath + "\\ini\\reg.ini");
+					IniFile diniFile0 = new IniFile(mpath + "/ini/reg.ini");
 					diniFile0.IniWriteValue("alap", "datum", pregDate.ToString("yyyy.MM.dd"));
 					diniFile0.IniWriteValue("alap", "cegnev", pCegnev);
 					diniFile0.IniWriteValue("alap", "email", pEmail);
@@ -415,7 +415,7 @@ namespace galrarel
                     FoSender.nincsengedely_oka = "";
                 }
                 string regKey = CipherUtility.Encrypt<System.Security.Cryptography.AesManaged>("adoszam" + "|" + textAdoszam.Text + "|" + pregDate + "|" + pCegnev + "|" + pEmail + "" + "" + "" + "", "ENCRYPTION_PASSWORD", "salt");
-                IniFile RiniFile = new IniFile(regPath + "\\dnreg.ini");
+                IniFile RiniFile = new IniFile(regPath + "/dnreg.ini");
 					RiniFile.IniWriteValue("REGISTRY", "default", regKey);
                     //email elküldése
                 List<string> uzenetl = new List<string>();
@@ -446,9 +446,9 @@ namespace galrarel
                     try
                     {
                         var ftpClient = new dvftp("ftp://203.0.113.10", "FTP_USER", "FTP_PASSWORD");
-                        File.WriteAllLines(mpath + "\\tmp\\" + fn, uzenetl.ToArray());
+                        File.WriteAllLines(mpath + "/tmp/" + fn, uzenetl.ToArray());
                         ftpClient.delete("regker/" + fn + ".reg");
-                        ftpClient.upload("regker/" + fn, mpath + "\\tmp\\" + fn);
+                        ftpClient.upload("regker/" + fn, mpath + "/tmp/" + fn);
                     }
                     catch
                     {
@@ -469,7 +469,7 @@ namespace galrarel
                                                RFoVerzio, "ENCRYPTION_PASSWORD", "salt");
 			if (regcode.Trim() == ID.Trim())
 			{
-				IniFile RiniFile = new IniFile(regPath + "\\dnreg.ini");
+				IniFile RiniFile = new IniFile(regPath + "/dnreg.ini");
 				RiniFile.IniWriteValue("REGISTRY", "ID", ID);
 				MessageBox.Show("A GALRAREL regisztrálása megtörtént!\nSikeres használatot kíván a Jalratix és Sollarix Szoftver Kft.!", "Regisztrálás", MessageBoxButtons.OK, MessageBoxIcon.Information);
 				FoSender.engedelyezve = true;
@@ -591,8 +591,8 @@ namespace galrarel
 		}
         private void btUninstall_Click(object sender, EventArgs e)
         {
-            if (!File.Exists(Application.StartupPath + "\\Uninstall.exe")) {
-                MessageBox.Show("Nem létezik " + Application.StartupPath + "\\Uninstall.exe", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if (!File.Exists(Application.StartupPath + "/Uninstall.exe")) {
+                MessageBox.Show("Nem létezik " + Application.StartupPath + "/Uninstall.exe", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Error);
             } else {
                 if (MessageBox.Show("Biztosan uninstalláni akarja a GALRAREL-ot?", "GALRAREL", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
@@ -650,7 +650,7 @@ namespace galrarel
 
         private void button1_Click(object sender, EventArgs e)
         {
-            IniFile diniFile0 = new IniFile(mpath + "\\ini\\reg.ini");
+            IniFile diniFile0 = new IniFile(mpath + "/ini/reg.ini");
             diniFile0.IniWriteValue("alap", "semail", textBoxSemail.Text);
             if (cbRegOka.Text == "Egyéb")
             {
@@ -699,7 +699,7 @@ namespace galrarel
 
         private void Regisztral_FormClosing(object sender, FormClosingEventArgs e)
         {
-            IniFile RiniFile = new IniFile(regPath + "\\dnreg.ini");
+            IniFile RiniFile = new IniFile(regPath + "/dnreg.ini");
             string regKey = RiniFile.IniReadValue("REGISTRY", "default");
             if (regKey == "1" || regKey == "")
             {

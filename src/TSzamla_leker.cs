@@ -62,12 +62,12 @@ namespace galrarel
                         int i;
                         // Only subfolders whose name parses as an Int32 and that contain a nav.ini
                         // file count as companies.
-                        if ((Int32.TryParse(sPath.Substring(sPath.LastIndexOf('\\') + 1), out i)) && (System.IO.File.Exists(sPath + "\\nav.ini")))
+                        if ((Int32.TryParse(sPath.Substring(sPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1), out i)) && (System.IO.File.Exists(sPath + "/nav.ini")))
                         {
                             Company ujceg = new Company();
                             try
                             {
-                                IniFile myIni = new IniFile(sPath + "\\nav.ini");
+                                IniFile myIni = new IniFile(sPath + "/nav.ini");
                                 string tax = myIni.IniReadValue("connection", "tax");
                                 // A value shorter than eight characters throws here. The catch
                                 // below then leaves this folder out of Cegek.
@@ -113,28 +113,28 @@ namespace galrarel
                                 string autklxml = myIni.IniReadValue("param", "autklxml");
                                 // Only the exact value "1" switches these flags on. A missing or
                                 // any other value leaves them false.
-                                ujceg.autklxml = false;
+                                ujceg.AutoOutgoingXml = false;
                                 if (autklxml == "1")
                                 {
-                                    ujceg.autklxml =true;
+                                    ujceg.AutoOutgoingXml =true;
                                 }
                                 string autblxml = myIni.IniReadValue("param", "autblxml");
-                                ujceg.autblxml = false;
+                                ujceg.AutoIncomingXml = false;
                                 if (autblxml == "1")
                                 {
-                                    ujceg.autblxml = true;
+                                    ujceg.AutoIncomingXml = true;
                                 }
 
                                 ujceg.adoszam = tax;
                                 ujceg.csopadoszam = grouptax;
                                 ujceg.email = email;
-                                ujceg.nev = name;
+                                ujceg.CompanyName = name;
                                 ujceg.semail = semail;
                                 ujceg.user = user;
                                 ujceg.password = password;
                                 ujceg.exchangekey = exchangekey;
                                 ujceg.signkey = signkey;
-                                ujceg.rootpath = sPath + "\\";
+                                ujceg.rootpath = sPath + "/";
                                 ujceg.enable = enable;
                                 if (email_stop2 == "1")
                                 {
@@ -214,8 +214,8 @@ namespace galrarel
                     {
                         // Each log entry is a pair of files: .nkg holds the message and .nkd holds
                         // "OK", both sharing the same timestamped name.
-                        System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", "Számlák lekérdezése elindult...", System.Text.Encoding.UTF8);
-                        System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
+                        System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", "Számlák lekérdezése elindult...", System.Text.Encoding.UTF8);
+                        System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
                     }
                     catch
                     {
@@ -226,7 +226,7 @@ namespace galrarel
 
                     // The inbound query runs only when autblxml is set. Its results are not read
                     // back here.
-                    if (ceg.autblxml)
+                    if (ceg.AutoIncomingXml)
                     {
                         CQID blcq = new CQID((object)myform1, mRIDPrefix, ceg.adoszam, ceg.user, ceg.password, ceg.signkey, pkezd, pvege, monData, RFoInterfesz, true);
                         blcq.Direction = "INBOUND";
@@ -235,25 +235,25 @@ namespace galrarel
 
                     // The outbound query runs when either the form-wide AutInvQuery or this
                     // company's autklxml is true.
-                    if ((myform1.AutInvQuery)||(ceg.autklxml))
+                    if ((myform1.AutInvQuery)||(ceg.AutoOutgoingXml))
                     {
 
-                        CQID cq = new CQID((object)myform1, mRIDPrefix, ceg.adoszam, ceg.user, ceg.password, ceg.signkey, pkezd, pvege, monData, RFoInterfesz, ceg.autklxml);
+                        CQID cq = new CQID((object)myform1, mRIDPrefix, ceg.adoszam, ceg.user, ceg.password, ceg.signkey, pkezd, pvege, monData, RFoInterfesz, ceg.AutoOutgoingXml);
                         cq.Direction = "OUTBOUND";
                         cq.Indit();
                         ido_jelzo = myform1.idobelyeg(DateTime.Now);
-                        System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", cq.ln.Count.ToString() + " nap lekérve.", System.Text.Encoding.UTF8);
-                        System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
+                        System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", cq.ln.Count.ToString() + " nap lekérve.", System.Text.Encoding.UTF8);
+                        System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkg_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
 
                         if (cq.ln.Count > 0)
                         {
                             //*** fájl kiirás
                             foreach (CDateList cd in cq.ln)
                             {
-                                // The folder is szamla\<first four characters of
-                                // datum>\<characters 4–5 of datum with dashes removed>, which
+                                // The folder is szamla/<first four characters of
+                                // datum>/<characters 4–5 of datum with dashes removed>, which
                                 // nests each day under year and month folders.
-                                cp = ceg.rootpath + "szamla\\" + cd.datum.Substring(0, 4) + "\\" + cd.datum.Replace("-", "").Substring(4, 2);
+                                cp = ceg.rootpath + "szamla/" + cd.datum.Substring(0, 4) + "/" + cd.datum.Replace("-", "").Substring(4, 2);
                                 try
                                 {
                                     System.IO.Directory.CreateDirectory(cp);
@@ -264,17 +264,17 @@ namespace galrarel
                                     else { cegname = ceg.csopadoszam; }
                                     // An existing day file is kept unless patir is true. napihiba
                                     // counts only the files actually written in this run.
-                                    if (System.IO.File.Exists(cp + "\\szamlak_" + cegname + "_" + cd.datum.Replace("-", "") + ".csv"))
+                                    if (System.IO.File.Exists(cp + "/szamlak_" + cegname + "_" + cd.datum.Replace("-", "") + ".csv"))
                                     {
                                         if (patir)
                                         {
-                                            System.IO.File.WriteAllLines(cp + "\\szamlak_" + cegname + "_" + cd.datum.Replace("-", "") + ".csv", cd.lista.ToArray());
+                                            System.IO.File.WriteAllLines(cp + "/szamlak_" + cegname + "_" + cd.datum.Replace("-", "") + ".csv", cd.lista.ToArray());
                                             napihiba++;
                                         }
                                     }
                                     else
                                     {
-                                        System.IO.File.WriteAllLines(cp + "\\szamlak_" + cegname + "_" + cd.datum.Replace("-", "") + ".csv", cd.lista.ToArray());
+                                        System.IO.File.WriteAllLines(cp + "/szamlak_" + cegname + "_" + cd.datum.Replace("-", "") + ".csv", cd.lista.ToArray());
                                         napihiba++;
                                     }
                                 }
@@ -284,8 +284,8 @@ namespace galrarel
                         ido_jelzo = myform1.idobelyeg(DateTime.Now);
                         if (cq.hiba_uzenet != "")
                         {
-                            System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", "HIBA : " + cq.hiba_uzenet, System.Text.Encoding.UTF8);
-                            System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
+                            System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", "HIBA : " + cq.hiba_uzenet, System.Text.Encoding.UTF8);
+                            System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
                             // A reported error wins over any day count. The written days stay on
                             // disk, and the company is queued for a retry.
                             napihiba = -1;
@@ -293,13 +293,13 @@ namespace galrarel
                         }
                         else if (napihiba == 0)
                         {
-                            System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", "Az utolsó lekérdezés óta új számla nem készült. (" + ceg.adoszam + ")", System.Text.Encoding.UTF8);
-                            System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
+                            System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", "Az utolsó lekérdezés óta új számla nem készült. (" + ceg.adoszam + ")", System.Text.Encoding.UTF8);
+                            System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
                         }
                         else
                         {
-                            System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", napihiba.ToString() + " nap számláinak lekérdezése a NAV-tól megtörtént. (" + ceg.adoszam + ")", System.Text.Encoding.UTF8);
-                            System.IO.File.WriteAllText(ceg.rootpath + "jtett\\nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
+                            System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkg", napihiba.ToString() + " nap számláinak lekérdezése a NAV-tól megtörtént. (" + ceg.adoszam + ")", System.Text.Encoding.UTF8);
+                            System.IO.File.WriteAllText(ceg.rootpath + "jtett/nkv_" + ceg.adoszam + "_" + ido_jelzo + ".nkd", "OK");
                         }
                     }
                 }
