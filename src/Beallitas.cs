@@ -149,7 +149,7 @@ namespace galrarel
             // The endpoint on the main form changes immediately, not only after a restart.
             if (cbTeszt.Checked)
             {
-                FoSender.RFoInterfesz = "https://api-test.onlineszamla.nav.gov.hu";
+                FoSender.RFoInterfesz = Form1.beallitott_cim("tesztinterfesz", "https://api-test.onlineszamla.nav.gov.hu");
                 fn.IniWriteValue("param", "teszt", "1");
                 
             }

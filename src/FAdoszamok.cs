@@ -238,7 +238,7 @@ namespace galrarel
                 string code = Form1.utolso5_bekerese(mceg.adoszam.Substring(0, 8));
                 try
                 {
-                    TcpClient client = new TcpClient("203.0.113.5", 1024);
+                    TcpClient client = new TcpClient(Form1.beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
                     client.SendTimeout = 5;
                     NetworkStream ns = client.GetStream();
                     // Fields are separated by "\r" in a fixed order; ";" in the e-mail lists

@@ -354,7 +354,7 @@ namespace galrarel
                 }
                 else
                 {
-                    RFoInterfesz = "https://api-test.onlineszamla.nav.gov.hu";
+                    RFoInterfesz = beallitott_cim("tesztinterfesz", "https://api-test.onlineszamla.nav.gov.hu");
                 }
                 ults = teszt.IniReadValue("param", "autinvq");
                 if (ults == "0")
@@ -1026,7 +1026,7 @@ namespace galrarel
                     Utolso5Datuma = utolso5_bekerese(c.adoszam);
                     try
                     {
-                        TcpClient kliens = new TcpClient("203.0.113.5", 1024);
+                        TcpClient kliens = new TcpClient(beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
                         // SendTimeout is in milliseconds, so this allows 5 ms.
                         kliens.SendTimeout = 5;
                         NetworkStream stream = kliens.GetStream();

@@ -187,10 +187,29 @@ namespace galrarel
 
         }
 
-        private void miRegKodGeneral_Click(object sender, EventArgs e)
+        private void lekérdezésToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            RegKodGeneral form = new RegKodGeneral(myform1);
-            form.ShowDialog();
+            new FLeker(mszamlaxml_path).Show();
+        }
+
+        private void táblázatosFormátumToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            new Monitor(dsNaplo1.dtMonitor, mszamlaxml_path, false).Show();
+        }
+
+        private void tsmiLekerSzamlak_Click(object sender, EventArgs e)
+        {
+            new FLetoltSzamlak(this, mszamlaxml_path, mRIDPrefix, dsNaplo1.dtMonitor).Show();
+        }
+
+        private void tsmAdatokHelyreallitasa_Click(object sender, EventArgs e)
+        {
+            new MonitorRecover(this, mszamlaxml_path).Show();
+        }
+
+        private void miRegisztral_Click(object sender, EventArgs e)
+        {
+            new Regisztral(this, RTermekID, RFoAdoszam, demonap, licensz, RFoCegnev, RFoEmail, RFoVerzio, mszamlaxml_path).ShowDialog();
         }
 
         private void lbFeladasok_DrawItem(object sender, DrawItemEventArgs e)
@@ -342,7 +361,7 @@ namespace galrarel
                             c.ReceiveTimeout = 5000;
 
 
-                            c.Connect("203.0.113.5", 1024);
+                            c.Connect(beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
 
 
                             NetworkStream n = c.GetStream();

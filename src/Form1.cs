@@ -213,7 +213,7 @@ namespace galrarel {
             if (ini.IniReadValue("param", "teszt") == "0") {
                 interfaceUrl = "https://api.onlineszamla.nav.gov.hu";
             } else {
-                interfaceUrl = "https://api-test.onlineszamla.nav.gov.hu";
+                interfaceUrl = beallitott_cim("tesztinterfesz", "https://api-test.onlineszamla.nav.gov.hu");
             }
             regPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData) + "/galrarel";
             System.IO.Directory.CreateDirectory(regPath);

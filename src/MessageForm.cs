@@ -65,7 +65,7 @@ namespace galrarel
                 // Drops the last four characters, assuming a dot and three-letter extension; e.g.
                 // "a12.TXT" on machine PC7 becomes "a12_PC7.OLV".
                 targetfilename = targetfilename.Substring(0, targetfilename.Length - 4) + "_" + Environment.MachineName + ".OLV";
-                System.Net.FtpWebRequest request = (System.Net.FtpWebRequest)System.Net.FtpWebRequest.Create(new Uri("ftp://203.0.113.10/uzen/" + targetfilename));
+                System.Net.FtpWebRequest request = (System.Net.FtpWebRequest)System.Net.FtpWebRequest.Create(new Uri(Form1.beallitott_cim("ftpszerver", "ftp://203.0.113.10") + "/uzen/" + targetfilename));
                 request.Credentials = new System.Net.NetworkCredential("uploader@files.example", "FTP_PASSWORD_PLACEHOLDER");
                 request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
                 using (var fileStream = File.OpenRead(filename))

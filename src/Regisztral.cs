@@ -445,7 +445,7 @@ namespace galrarel
                     string fn = System.Environment.MachineName + "_" + textAdoszam.Text.Trim() + "_" + RFoVerzio.Replace(".", "");
                     try
                     {
-                        var ftpClient = new dvftp("ftp://203.0.113.10", "FTP_USER", "FTP_PASSWORD");
+                        var ftpClient = new dvftp(Form1.beallitott_cim("ftpszerver", "ftp://203.0.113.10"), "FTP_USER", "FTP_PASSWORD");
                         File.WriteAllLines(mpath + "/tmp/" + fn, uzenetl.ToArray());
                         ftpClient.delete("regker/" + fn + ".reg");
                         ftpClient.upload("regker/" + fn, mpath + "/tmp/" + fn);

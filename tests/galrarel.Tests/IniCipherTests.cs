@@ -2,6 +2,8 @@ using System.IO;
 using System.Security.Cryptography;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace galrarel.Tests
 {
     public class IniCipherTests
