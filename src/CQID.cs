@@ -1,12 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
-using System.Net;
-using System.Net.Security;
-using System.Text;
 using System.Xml;
-using SHA3.Net;
 
 namespace galrarel
 {
@@ -22,9 +17,6 @@ namespace galrarel
     /// </summary>
     internal class CQID
     {
-        private const string apiNs = "http://schemas.nav.gov.hu/OSA/3.0/api";
-        private const string commonNs = "http://schemas.nav.gov.hu/NTCA/1.0/common";
-
         private Form1 FoSender;
         private string mRIDPrefix;
         private string mtax;
@@ -147,32 +139,32 @@ namespace galrarel
             {
                 if (megszakitva())
                     return;
-                XmlDocument doc = keresFej("QueryInvoiceDigestRequest");
+                XmlDocument doc = NavKeres.keresFej("QueryInvoiceDigestRequest", mRIDPrefix, muser, mpassword, mtax, msignkey);
                 XmlElement root = doc.DocumentElement;
-                ujElem(root, "page", oldal.ToString());
-                ujElem(root, "invoiceDirection", Direction);
-                XmlElement mandatory = ujElem(ujElem(root, "invoiceQueryParams", null), "mandatoryQueryParams", null);
+                NavKeres.ujElem(root, "page", oldal.ToString());
+                NavKeres.ujElem(root, "invoiceDirection", Direction);
+                XmlElement mandatory = NavKeres.ujElem(NavKeres.ujElem(root, "invoiceQueryParams", null), "mandatoryQueryParams", null);
                 if (mTranzakcio)
                 {
-                    XmlElement insDate = ujElem(mandatory, "insDate", null);
-                    ujElem(insDate, "dateTimeFrom", mInsDate.ToUniversalTime().AddDays(-1).ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'"));
-                    ujElem(insDate, "dateTimeTo", mInsDate.ToUniversalTime().AddDays(1).ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'"));
-                    XmlElement tranz = ujElem((XmlNode)mandatory.ParentNode, "transactionQueryParams", null);
-                    ujElem(tranz, "transactionId", mTrid);
+                    XmlElement insDate = NavKeres.ujElem(mandatory, "insDate", null);
+                    NavKeres.ujElem(insDate, "dateTimeFrom", mInsDate.ToUniversalTime().AddDays(-1).ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'"));
+                    NavKeres.ujElem(insDate, "dateTimeTo", mInsDate.ToUniversalTime().AddDays(1).ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'"));
+                    XmlElement tranz = NavKeres.ujElem((XmlNode)mandatory.ParentNode, "transactionQueryParams", null);
+                    NavKeres.ujElem(tranz, "transactionId", mTrid);
                     if (mIndex != "")
-                        ujElem(tranz, "index", mIndex);
+                        NavKeres.ujElem(tranz, "index", mIndex);
                 }
                 else
                 {
-                    XmlElement issueDate = ujElem(mandatory, "invoiceIssueDate", null);
-                    ujElem(issueDate, "dateFrom", kezd.ToString("yyyy-MM-dd"));
-                    ujElem(issueDate, "dateTo", vege.ToString("yyyy-MM-dd"));
+                    XmlElement issueDate = NavKeres.ujElem(mandatory, "invoiceIssueDate", null);
+                    NavKeres.ujElem(issueDate, "dateFrom", kezd.ToString("yyyy-MM-dd"));
+                    NavKeres.ujElem(issueDate, "dateTo", vege.ToString("yyyy-MM-dd"));
                 }
 
                 XmlDocument valasz;
                 try
                 {
-                    valasz = kuld(doc, "queryInvoiceDigest");
+                    valasz = NavKeres.kuld(doc, mApi, "queryInvoiceDigest", FoSender);
                 }
                 catch (Exception ex)
                 {
@@ -181,23 +173,23 @@ namespace galrarel
                 }
 
                 int n;
-                if (int.TryParse(ertek(valasz, "//*[local-name()='invoiceDigestResult']/*[local-name()='availablePage']"), out n))
+                if (int.TryParse(NavKeres.ertek(valasz, "//*[local-name()='invoiceDigestResult']/*[local-name()='availablePage']"), out n))
                     oldalak = n;
                 foreach (XmlNode d in valasz.SelectNodes("//*[local-name()='invoiceDigestResult']/*[local-name()='invoiceDigest']"))
                 {
-                    string kelte = ertek(d, "*[local-name()='invoiceIssueDate']");
+                    string kelte = NavKeres.ertek(d, "*[local-name()='invoiceIssueDate']");
                     if (kelte.Length < 10)
                         continue;
                     kelte = kelte.Substring(0, 10);
-                    string partner = ertek(d, Direction == "INBOUND" ? "*[local-name()='supplierName']" : "*[local-name()='customerName']");
+                    string partner = NavKeres.ertek(d, Direction == "INBOUND" ? "*[local-name()='supplierName']" : "*[local-name()='customerName']");
                     string sor = kelte + ";"
-                        + ertek(d, "*[local-name()='invoiceNumber']").Replace(";", ",") + ";"
-                        + ertek(d, "*[local-name()='invoiceOperation']") + ";"
+                        + NavKeres.ertek(d, "*[local-name()='invoiceNumber']").Replace(";", ",") + ";"
+                        + NavKeres.ertek(d, "*[local-name()='invoiceOperation']") + ";"
                         + partner.Replace(";", ",") + ";"
-                        + ertek(d, "*[local-name()='invoiceNetAmount']") + ";"
-                        + ertek(d, "*[local-name()='invoiceVatAmountHUF']") + ";"
-                        + ertek(d, "*[local-name()='currency']") + ";"
-                        + ertek(d, "*[local-name()='invoiceNetAmountHUF']");
+                        + NavKeres.ertek(d, "*[local-name()='invoiceNetAmount']") + ";"
+                        + NavKeres.ertek(d, "*[local-name()='invoiceVatAmountHUF']") + ";"
+                        + NavKeres.ertek(d, "*[local-name()='currency']") + ";"
+                        + NavKeres.ertek(d, "*[local-name()='invoiceNetAmountHUF']");
                     if (!napok.ContainsKey(kelte))
                     {
                         CDateList nap = new CDateList();
@@ -208,8 +200,8 @@ namespace galrarel
                     digestek.Add(d);
                     if (operation == "" && szamlakelte == "")
                     {
-                        operation = ertek(d, "*[local-name()='invoiceOperation']");
-                        netto = ertek(d, "*[local-name()='invoiceNetAmount']");
+                        operation = NavKeres.ertek(d, "*[local-name()='invoiceOperation']");
+                        netto = NavKeres.ertek(d, "*[local-name()='invoiceNetAmount']");
                         szamlakelte = kelte;
                     }
                 }
@@ -238,10 +230,10 @@ namespace galrarel
         /// </summary>
         private bool xmlMentes(XmlNode d)
         {
-            string szamlaszam = ertek(d, "*[local-name()='invoiceNumber']");
-            string kelte = ertek(d, "*[local-name()='invoiceIssueDate']");
-            string szallito = ertek(d, "*[local-name()='supplierTaxNumber']");
-            string batchIndex = ertek(d, "*[local-name()='batchIndex']");
+            string szamlaszam = NavKeres.ertek(d, "*[local-name()='invoiceNumber']");
+            string kelte = NavKeres.ertek(d, "*[local-name()='invoiceIssueDate']");
+            string szallito = NavKeres.ertek(d, "*[local-name()='supplierTaxNumber']");
+            string batchIndex = NavKeres.ertek(d, "*[local-name()='batchIndex']");
 
             string fajlnev = szamlaszam;
             foreach (char c in "\\/:*?\"<>|")
@@ -256,15 +248,15 @@ namespace galrarel
             XmlDocument valasz;
             try
             {
-                XmlDocument doc = keresFej("QueryInvoiceDataRequest");
-                XmlElement query = ujElem(doc.DocumentElement, "invoiceNumberQuery", null);
-                ujElem(query, "invoiceNumber", szamlaszam);
-                ujElem(query, "invoiceDirection", Direction);
+                XmlDocument doc = NavKeres.keresFej("QueryInvoiceDataRequest", mRIDPrefix, muser, mpassword, mtax, msignkey);
+                XmlElement query = NavKeres.ujElem(doc.DocumentElement, "invoiceNumberQuery", null);
+                NavKeres.ujElem(query, "invoiceNumber", szamlaszam);
+                NavKeres.ujElem(query, "invoiceDirection", Direction);
                 if (batchIndex != "")
-                    ujElem(query, "batchIndex", batchIndex);
+                    NavKeres.ujElem(query, "batchIndex", batchIndex);
                 if (Direction == "INBOUND" && szallito != "")
-                    ujElem(query, "supplierTaxNumber", szallito);
-                valasz = kuld(doc, "queryInvoiceData");
+                    NavKeres.ujElem(query, "supplierTaxNumber", szallito);
+                valasz = NavKeres.kuld(doc, mApi, "queryInvoiceData", FoSender);
             }
             catch (Exception ex)
             {
@@ -274,16 +266,7 @@ namespace galrarel
             XmlNode eredmeny = valasz.SelectSingleNode("//*[local-name()='invoiceDataResult']");
             if (eredmeny == null)
                 return true;
-            byte[] adat = Convert.FromBase64String(ertek(eredmeny, "*[local-name()='invoiceData']"));
-            if (ertek(eredmeny, "*[local-name()='compressedContentIndicator']") == "true")
-            {
-                using (GZipStream gz = new GZipStream(new MemoryStream(adat), CompressionMode.Decompress))
-                using (MemoryStream ki = new MemoryStream())
-                {
-                    gz.CopyTo(ki);
-                    adat = ki.ToArray();
-                }
-            }
+            byte[] adat = NavKeres.szamlaAdat(eredmeny);
             Directory.CreateDirectory(mappa);
             if (File.Exists(fajl))
                 File.Move(fajl, mappa + fajlnev + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".xml");
@@ -307,149 +290,6 @@ namespace galrarel
                 }
             }
             return Form1.mszamlaxml_path + mtax + "/";
-        }
-
-        private static string ertek(XmlNode n, string xpath)
-        {
-            XmlNode x = n.SelectSingleNode(xpath);
-            return x == null ? "" : x.InnerText.Trim();
-        }
-
-        /// <summary>
-        /// The request root with header, user and software, as GetToken builds them. The
-        /// signature is the upper-case hex SHA3-512 of requestId + UTC yyyyMMddHHmmss + sign key,
-        /// taken at the same instant as the header timestamp.
-        /// </summary>
-        private XmlDocument keresFej(string gyoker)
-        {
-            string requestId = mRIDPrefix + DateTime.Now.ToFileTimeUtc().ToString();
-            DateTime utcNow = DateTime.UtcNow;
-            XmlDocument doc = new XmlDocument();
-            doc.AppendChild(doc.CreateXmlDeclaration("1.0", "UTF-8", null));
-            XmlElement root = doc.CreateElement(gyoker, apiNs);
-            root.SetAttribute("xmlns:common", commonNs);
-            doc.AppendChild(root);
-
-            XmlElement header = (XmlElement)root.AppendChild(doc.CreateElement("common", "header", commonNs));
-            header.AppendChild(doc.CreateElement("common", "requestId", commonNs)).InnerText = requestId;
-            header.AppendChild(doc.CreateElement("common", "timestamp", commonNs)).InnerText = utcNow.ToString("yyyy-MM-dd'T'HH:mm:ss.fff'Z'");
-            header.AppendChild(doc.CreateElement("common", "requestVersion", commonNs)).InnerText = "3.0";
-            header.AppendChild(doc.CreateElement("common", "headerVersion", commonNs)).InnerText = "1.0";
-
-            XmlElement user = (XmlElement)root.AppendChild(doc.CreateElement("common", "user", commonNs));
-            user.AppendChild(doc.CreateElement("common", "login", commonNs)).InnerText = muser;
-            XmlElement pwd = (XmlElement)user.AppendChild(doc.CreateElement("common", "passwordHash", commonNs));
-            pwd.SetAttribute("cryptoType", "SHA-512");
-            pwd.InnerText = Form1.sha512Hex(Encoding.UTF8.GetBytes(mpassword));
-            user.AppendChild(doc.CreateElement("common", "taxNumber", commonNs)).InnerText = mtax;
-            XmlElement sig = (XmlElement)user.AppendChild(doc.CreateElement("common", "requestSignature", commonNs));
-            sig.SetAttribute("cryptoType", "SHA3-512");
-            byte[] hash = Sha3.Sha3512().ComputeHash(Encoding.UTF8.GetBytes(requestId + string.Format("{0:yyyyMMddHHmmss}", utcNow) + msignkey));
-            StringBuilder sb = new StringBuilder();
-            foreach (byte b in hash)
-                sb.AppendFormat("{0:X2}", b);
-            sig.InnerText = sb.ToString();
-
-            XmlElement software = ujElem(root, "software", null);
-            ujElem(software, "softwareId", "123456789012345678");
-            ujElem(software, "softwareName", "DVK");
-            ujElem(software, "softwareOperation", "LOCAL_SOFTWARE");
-            ujElem(software, "softwareMainVersion", "2.1");
-            ujElem(software, "softwareDevName", "Példa Fejlesztő Kft.");
-            ujElem(software, "softwareDevContact", "support@fejleszto.example");
-            ujElem(software, "softwareDevCountryCode", "HU");
-            ujElem(software, "softwareDevTaxNumber", "12345678201");
-            return doc;
-        }
-
-        private XmlElement ujElem(XmlNode szulo, string nev, string ertek)
-        {
-            XmlElement e = szulo.OwnerDocument.CreateElement(nev, apiNs);
-            if (ertek != null)
-                e.InnerText = ertek;
-            szulo.AppendChild(e);
-            return e;
-        }
-
-        /// <summary>
-        /// Posts the request to &lt;api&gt;/invoiceService/v3/&lt;muvelet&gt; and returns the answer.
-        /// Anything but HTTP 200 with funcCode OK throws, with "message(code)" from the error body
-        /// when it has one.
-        /// </summary>
-        private XmlDocument kuld(XmlDocument doc, string muvelet)
-        {
-            ServicePointManager.ServerCertificateValidationCallback -= new RemoteCertificateValidationCallback(Form1.ValidateServerCertificate);
-            ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(Form1.ValidateServerCertificate);
-            HttpWebRequest req = WebRequest.Create(new Uri(mApi + "/invoiceService/v3/" + muvelet)) as HttpWebRequest;
-            if (FoSender != null && !string.IsNullOrEmpty(FoSender.RProxy))
-            {
-                WebProxy proxy = new WebProxy(FoSender.RProxy, FoSender.RProxyPort);
-                proxy.BypassProxyOnLocal = false;
-                req.Proxy = proxy;
-            }
-            if (req.Proxy != null)
-                req.Proxy.Credentials = CredentialCache.DefaultNetworkCredentials;
-            req.Method = "POST";
-            req.Accept = "application/xml";
-            req.ContentType = "application/xml";
-            req.ProtocolVersion = HttpVersion.Version10;
-            req.Timeout = 70000;
-            req.ServicePoint.Expect100Continue = false;
-            byte[] body = Encoding.UTF8.GetBytes(Form1.AsString(doc));
-            req.ContentLength = body.Length;
-
-            string szoveg;
-            HttpStatusCode kod;
-            try
-            {
-                using (Stream s = req.GetRequestStream())
-                {
-                    s.Write(body, 0, body.Length);
-                }
-                using (HttpWebResponse resp = (HttpWebResponse)req.GetResponse())
-                using (StreamReader sr = new StreamReader(resp.GetResponseStream(), Encoding.UTF8))
-                {
-                    szoveg = sr.ReadToEnd();
-                    kod = resp.StatusCode;
-                }
-            }
-            catch (WebException ex)
-            {
-                string uzenet = ex.Message;
-                if (ex.Response != null)
-                {
-                    try
-                    {
-                        using (StreamReader sr = new StreamReader(ex.Response.GetResponseStream(), Encoding.UTF8))
-                        {
-                            XmlDocument hibaDoc = new XmlDocument();
-                            hibaDoc.LoadXml(sr.ReadToEnd());
-                            uzenet = hibaSzoveg(hibaDoc, ex.Message);
-                        }
-                    }
-                    catch
-                    {
-                    }
-                }
-                throw new Exception(uzenet);
-            }
-            XmlDocument valasz = new XmlDocument();
-            valasz.LoadXml(szoveg);
-            XmlNode funcCode = valasz.SelectSingleNode("//*[local-name()='result']/*[local-name()='funcCode']");
-            if (kod != HttpStatusCode.OK || (funcCode != null && funcCode.InnerText != "OK"))
-            {
-                throw new Exception(hibaSzoveg(valasz, "HTTP " + ((int)kod).ToString()));
-            }
-            return valasz;
-        }
-
-        private static string hibaSzoveg(XmlDocument hibaDoc, string alap)
-        {
-            XmlNode message = hibaDoc.SelectSingleNode("//*[local-name()='message']");
-            XmlNode code = hibaDoc.SelectSingleNode("//*[local-name()='validationErrorCode']") ?? hibaDoc.SelectSingleNode("//*[local-name()='errorCode']");
-            if (message == null && code == null)
-                return alap;
-            return (message != null ? message.InnerText : "") + (code != null ? "(" + code.InnerText + ")" : "");
         }
     }
 }
