@@ -139,7 +139,7 @@ namespace galrarel
                 if (JSzamla.tipus == PTipus)
                 {
                     // Módosító és érvénytelenítő esetén nem mehet ha az eredeti számlaszám nem lett elfogadva!
-                    if (JSzamla.tipus == TSzamla.SendTipus.SEND || JSzamla.tipus == TSzamla.SendTipus.GZIP)
+                    if (JSzamla.tipus == TSzamla.SendTipus.NORMAL || JSzamla.tipus == TSzamla.SendTipus.GZIP)
                     {
                         // STORNO and MODIFY invoices are held back until the referenced original
                         // invoice is reported as accepted. A held-back invoice is logged only once

@@ -481,6 +481,8 @@ namespace galrarel
                     msignkey = c.signkey;
                     mexchangekey = c.exchangekey;
 
+                    // The converter saves into the queue folder without creating it.
+                    Directory.CreateDirectory(mrootpath + "jtendo");
                     offxml2online();
                     Read_jtendo(c);
                     GetSzamla_statuszok(c);
