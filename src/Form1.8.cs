@@ -789,11 +789,7 @@ namespace galrarel
                     try
                     {
                         Directory.CreateDirectory(uzenPath);
-                        using (System.Net.WebClient wc = new System.Net.WebClient())
-                        {
-                            wc.Credentials = new System.Net.NetworkCredential("FTP_USER", "FTP_PASSWORD");
-                            wc.DownloadFile(ftpCim + "/uzen/" + fn, mpath + "/tmp/" + fn);
-                        }
+                        ftpClient.download("uzen/" + fn, mpath + "/tmp/" + fn);
                         File.Move(mpath + "/tmp/" + fn, uzenPath + fn);
                     }
                     catch { }
@@ -859,11 +855,7 @@ namespace galrarel
                 {
                     if (!File.Exists(setup))
                     {
-                        using (System.Net.WebClient wc = new System.Net.WebClient())
-                        {
-                            wc.Credentials = new System.Net.NetworkCredential("FTP_USER", "FTP_PASSWORD");
-                            wc.DownloadFile(ftpCim + "/galrarel" + uj + "_setup.exe", setup0);
-                        }
+                        new dvftp(ftpCim, "FTP_USER", "FTP_PASSWORD").download("galrarel" + uj + "_setup.exe", setup0);
                         File.Move(setup0, setup);
                         dvnaploba_ir("Új GALRAREL verzió letöltve: " + setup, false);
                     }
@@ -890,6 +882,22 @@ namespace galrarel
             Process.Start(ujSetup);
             telepitoIndit = true;
             Close();
+        }
+
+        private bool loadLefutott = false;
+
+        /// <summary>
+        /// Load is raised once, as on Windows. Mono recreates the window handle whenever
+        /// ShowInTaskbar changes (tray restore, minimize) and raises Load again each time.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            if (loadLefutott)
+            {
+                return;
+            }
+            loadLefutott = true;
+            base.OnLoad(e);
         }
     }
 }

@@ -342,21 +342,5 @@ namespace galrarel
         }
 
         #endregion
-
-        private bool loadLefutott = false;
-
-        /// <summary>
-        /// Load is raised once, as on Windows. Mono recreates the window handle whenever
-        /// ShowInTaskbar changes (tray restore, minimize) and raises Load again each time.
-        /// </summary>
-        protected override void OnLoad(System.EventArgs e)
-        {
-            if (loadLefutott)
-            {
-                return;
-            }
-            loadLefutott = true;
-            base.OnLoad(e);
-        }
     }
 }

@@ -65,6 +65,20 @@ namespace galrarel
         }
 
         /// <summary>
+        /// Downloads a remote file to a new local file. Errors are thrown to the caller.
+        /// </summary>
+        public void download(string remoteFile, string localFile)
+        {
+            FtpWebRequest request = keres(remoteFile, WebRequestMethods.Ftp.DownloadFile);
+            using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+            using (Stream responseStream = response.GetResponseStream())
+            using (FileStream fileStream = File.Create(localFile))
+            {
+                responseStream.CopyTo(fileStream);
+            }
+        }
+
+        /// <summary>
         /// The names in a remote folder (NLST), one per entry, e.g. "regker". On any error the
         /// list is empty.
         /// </summary>

@@ -9,7 +9,9 @@
 #     started yet, it writes the same dnreg.ini [REGISTRY] default entry (the program's own
 #     CipherUtility, dated the install day as Regisztral dates it) and reg.ini [alap] datum,
 #     cegnev, email. Without it the first start opens Regisztral on the Xvfb display.
-#  4. starts the NAV stand-in on 127.0.0.1:<port> (stubs/nav/navstub.txt),
+#  4. starts the NAV stand-in on 127.0.0.1:<port> (stubs/nav/navstub.txt) and the vendor's FTP
+#     (stubs/vendor/ftp.py, port 21) and message server (stubs/vendor/tcp.sh, port 1024) stand-ins,
+#     logging to $TMPDIR/galrarel-vendor-ftp.log and galrarel-vendor-tcp.log,
 #  5. runs src/bin/Debug/net48/galrarel.exe under xvfb-run with the trayer system tray (Debian
 #     has no stalonetray here), printing DISPLAY and XAUTHORITY for xdotool/import, and stops
 #     the tray and the NAV stand-in when the program ends.
@@ -47,7 +49,11 @@ fi
 
 mono stubs/nav/bin/Debug/net48/navstub.exe "$port" stubs/nav/navstub.txt &
 nav=$!
-trap 'kill $nav 2>/dev/null' EXIT
+/usr/bin/python3 stubs/vendor/ftp.py 2> "${TMPDIR:-/tmp}/galrarel-vendor-ftp.log" &
+ftp=$!
+sh stubs/vendor/tcp.sh > "${TMPDIR:-/tmp}/galrarel-vendor-tcp.log" &
+tcp=$!
+trap 'kill $nav $ftp $tcp 2>/dev/null' EXIT
 xvfb-run -a -s "-screen 0 1024x768x24" bash -c '
     echo "DISPLAY=$DISPLAY XAUTHORITY=$XAUTHORITY"
     trayer --edge top --align left --widthtype pixel --width 64 --heighttype pixel --height 24 --transparent false &

@@ -61,6 +61,8 @@ namespace galrarel.Tests
                 Assert.Contains("START", File.ReadAllText(naplo));
                 Assert.True(File.Exists(root + "galrarel.run"));
 
+                // The timer saves monitor.xml too: what is there after Kilépés is the closing's save.
+                File.Delete(root + "monitor.xml");
                 // The tray icon is the first one in trayer (top left); its menu: Megnyitás, Kilépés.
                 Xdotool("mousemove 12 12 click 3 sleep 1 mousemove 40 45 click 1", x);
                 Assert.True(start.WaitForExit(60000), "program did not exit");
