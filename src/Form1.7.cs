@@ -658,7 +658,7 @@ namespace galrarel
                 string line = "";
                 List<String> linek = new List<string>();
                 if (ttt.HibaUzenet != string.Empty)
-                { line = eladoadoszam + "; Az adószám nem ellenőrizhető (Hibakód:" + ttt.HibaUzenet + ")"; }
+                { line = eladoadoszam + "; Az adószám nem ellenőrizhető (Hibakód:" + ttt.HibaUzenet + ")"; linek.Add(line); }
                 else if (ttt.Ervenyes == true)
                 {
                     line = eladoadoszam + "; " + ttt.adozoNeve + ";" + ttt.adozoCime;
@@ -671,7 +671,7 @@ namespace galrarel
 
                 }
                 else
-                { line = eladoadoszam + "; NEM ÉRVÉNYES"; }
+                { line = eladoadoszam + "; NEM ÉRVÉNYES"; linek.Add(line); }
 
 
 

@@ -8,6 +8,10 @@ namespace galrarel.Properties
     /// </summary>
     internal static class Resources
     {
+        // One object per icon: the timer sets the tray icon every 2 s from its own thread, and a new
+        // Icon each time made Mono's tray window paint with a bitmap the setter had just disposed.
+        private static Icon mGalrarel, mDvnavp2;
+
         private static Icon ikon(string nev)
         {
             using (System.IO.Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("galrarel." + nev + ".ico"))
@@ -16,12 +20,12 @@ namespace galrarel.Properties
 
         internal static Icon galrarel
         {
-            get { return ikon("galrarel"); }
+            get { return mGalrarel ?? (mGalrarel = ikon("galrarel")); }
         }
 
         internal static Icon dvnavp2
         {
-            get { return ikon("dvnavp2"); }
+            get { return mDvnavp2 ?? (mDvnavp2 = ikon("dvnavp2")); }
         }
     }
 }

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace galrarel.Tests
+{
+    /// <summary>Tax number checks against the NAV stand-in: the ell/dvnava requests and QTaxPayer.</summary>
+    public class TaxNumberTests : IClassFixture<NavStubFixture>
+    {
+        const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        static void S(object o, string nev, object v) => typeof(Form1).GetField(nev, B).SetValue(o, v);
+        readonly NavStubFixture nav;
+        readonly string root = Path.Combine(Path.GetTempPath(), "taxnumbertests_" + Guid.NewGuid().ToString("N")) + "/";
+
+        public TaxNumberTests(NavStubFixture f)
+        {
+            nav = f;
+            Directory.CreateDirectory(root + "ell");
+            Form1.mszamlaxml_path = root;
+        }
+
+        // An interactive-mode timer step (TELJES, licence in force) whose upload pass and update
+        // check are not due, so only the ell/dvnava requests are worked through.
+        [Fact]
+        public void dvnava_request_is_answered_for_valid_invalid_and_unreachable()
+        {
+            Form1 f = new Form1("A");
+            S(f, "RFoUzemmod", "TELJES");
+            S(null, "aTimer", new System.Timers.Timer());
+            S(f, "ujabbErtesito", DateTime.Now);
+            S(f, "DLastStatusLeker", DateTime.Now);
+            S(f, "miConFreq", int.MaxValue);
+            f.engedelyezve = f.licensz = true;
+            Company c = new Company { adoszam = nav.Tax, user = nav.Login, password = nav.Password, signkey = nav.SignKey, interfesz = nav.Api, RID = "AE" };
+            f.RCegek.Add(c);
+            Action lepes = () => typeof(Form1).GetMethod("OnTimedEvent", B).Invoke(f, new object[] { null, EventArgs.Empty });
+            try
+            {
+                File.WriteAllText(root + "ell/dvnava_" + nav.Taxpayer[1] + ".txt", "");
+                File.WriteAllText(root + "ell/dvnava_99999999.txt", "");
+                lepes();
+                Assert.Equal(new[] { "dvnava_" + nav.Taxpayer[1] + ".tx", "dvnava_99999999.tx" }, Directory.GetFiles(root + "ell").Select(Path.GetFileName).OrderBy(n => n));
+                string[] ervenyes = File.ReadAllLines(root + "ell/dvnava_" + nav.Taxpayer[1] + ".tx");
+                Assert.StartsWith(nav.Taxpayer[1] + "; " + nav.Taxpayer[2] + ";" + nav.Taxpayer[6] + " " + nav.Taxpayer[7], ervenyes[0]);
+                Assert.Contains("Rövid név: " + nav.Taxpayer[3], ervenyes);
+                Assert.Equal(new[] { "99999999; NEM ÉRVÉNYES" }, File.ReadAllLines(root + "ell/dvnava_99999999.tx"));
+
+                c.interfesz = "http://127.0.0.1:1";
+                File.WriteAllText(root + "ell/dvnava_99999999.txt", "");
+                lepes();
+                Assert.StartsWith("99999999; Az adószám nem ellenőrizhető (Hibakód:", File.ReadAllLines(root + "ell/dvnava_99999999.tx").Single());
+            }
+            finally
+            {
+                f.fsRun?.Close();
+                Directory.Delete(root, true);
+            }
+        }
+
+        // miQtp's handler opens QTaxPayer over the invoice root's companies; its query shows the
+        // registry's data for a valid number and NEM ÉRVÉNYES for an unknown one.
+        [Fact]
+        public void QTaxPayer_from_its_menu_handler_checks_a_valid_and_an_invalid_number()
+        {
+            Directory.CreateDirectory(root + nav.Tax);
+            File.WriteAllLines(root + nav.Tax + "/nav.ini", new[] { "[connection]", "tax=" + nav.Tax + "-2-41", "name=Példa Kft.", "user=" + nav.Login,
+                "password=" + StringCipher.Encrypt(nav.Password, "CIPHER_KEY_PLACEHOLDER"), "signkey=" + StringCipher.Encrypt(nav.SignKey, "CIPHER_KEY_PLACEHOLDER") });
+            Form1 f = new Form1("A");
+            f.RFoInterfesz = nav.Api;
+            Form1.mRIDPrefix = "RID";
+            typeof(Form1).GetMethod("adószámEllenőrzésToolStripMenuItem_Click", B).Invoke(f, new object[] { null, EventArgs.Empty });
+            QTaxPayer q = Application.OpenForms.OfType<QTaxPayer>().Single();
+            Func<string, string> leker = szam =>
+            {
+                q.Controls.Find("textAdoszam", true)[0].Text = szam;
+                ((Button)q.Controls.Find("btLeker", true)[0]).PerformClick();
+                Control e = q.Controls.Find("textEredmeny", true)[0];
+                for (int i = 0; i < 100 && e.Text.StartsWith("Lekérdezés folyamatban"); i++) { Application.DoEvents(); Thread.Sleep(100); }
+                return e.Text;
+            };
+            try
+            {
+                Assert.Equal(nav.Tax + " Példa Kft.", q.Controls.Find("cbCeg", true)[0].Text);
+                string[] sorok = leker(nav.Taxpayer[1] + "-2-02").Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+                Assert.Equal(new[] { nav.Taxpayer[1] + " - ÉRVÉNYES", "Név: " + nav.Taxpayer[2] }, sorok.Take(2));
+                Assert.StartsWith("Cím: " + nav.Taxpayer[6] + " " + nav.Taxpayer[7], sorok[2]);
+                Assert.Equal("99999999 - NEM ÉRVÉNYES", leker("99999999"));
+            }
+            finally
+            {
+                q.Close();
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
