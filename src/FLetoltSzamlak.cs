@@ -44,6 +44,7 @@ namespace galrarel
         private List<DataDownInvoice> listSzamlaAdatok;
         public static string mmszamlatol;
         List<CDateList> LekerLista = new List<CDateList>();
+        string mLekerIrany = "OUTBOUND";
 
         public FLetoltSzamlak(object sender, string mrp, string pRID, DSNaplo.dtMonitorDataTable pData)
 
@@ -155,6 +156,13 @@ namespace galrarel
             // the grid and text boxes can be updated directly.
             await Task.Run(() => { leker.Indit(); });
 
+            // The previous query's rows go whatever came back, so a cancelled, failed or empty
+            // query leaves none on screen. The same listSzamlaAdatok instance is bound again below.
+            // Setting DataSource to null first makes the grid drop the old binding and read the
+            // refilled list.
+            dataGridView1.DataSource = null;
+            listSzamlaAdatok.Clear();
+
             // After a cancel the flag is cleared so the next query runs. LekerLista is emptied so
             // Mentés writes nothing from the cancelled run.
             if (Form1.stop_CQID == true)
@@ -176,10 +184,8 @@ namespace galrarel
             if (leker.ln.Count > 0)
             {
                 dataGridView1.SuspendLayout();
-                // The same listSzamlaAdatok instance is bound again below. Setting DataSource to
-                // null first makes the grid drop the old binding and read the refilled list.
-                dataGridView1.DataSource = null;
-                listSzamlaAdatok.Clear();
+                // Mentés saves the lists under the direction they were queried in.
+                mLekerIrany = leker.Direction;
 
                 // minden lekérdezett napi listát betesz a LekerLista tömbbe
                 foreach (CDateList lj in leker.ln)
@@ -198,50 +204,7 @@ namespace galrarel
                         string[] strArray = lstr.Split(';');
                         bool errflag = false;
                         string tenznemjel;
-                        bool szuresflag = true;
-                        string aktszamla = strArray[1].Trim();
-
-                        // számla tól - ig szűrés
-                        if (textSzamlatol.Text != String.Empty)
-                        {
-                            // If the filter text has digits, only the digits are compared as
-                            // numbers, e.g. "SZ-2024/0042" becomes 20240042. If it has none (-1),
-                            // the comparison is a case-insensitive string compare.
-                            long tolnum = getnum_instr(textSzamlatol.Text);
-                            if (tolnum == -1)
-                            {
-                                if (String.Compare(aktszamla, textSzamlatol.Text.Trim(), true) < 0)
-                                    szuresflag = (false);
-                            }
-                            else
-                            {
-                                // An invoice number with no digits gives -1. That is below every
-                                // "from" number, so the row is filtered out here, but it passes a
-                                // numeric "to" bound.
-                                long aktnum = getnum_instr(aktszamla);
-                                if (aktnum < tolnum)
-                                    szuresflag = (false);
-                            }
-
-                        }
-
-                        // számláig szűrés
-                        if (textSzamlaig.Text != String.Empty)
-                        {
-                            long ignum = getnum_instr(textSzamlaig.Text);
-                            if (ignum == -1)
-                            {
-                                if (String.Compare(aktszamla, textSzamlaig.Text.Trim(), true) > 0)
-                                    szuresflag = (false);
-                            }
-                            else
-                            {
-                                long aktnum = getnum_instr(aktszamla);
-                                if (aktnum > ignum)
-                                    szuresflag = (false);
-                            }
-
-                        }
+                        bool szuresflag = szamlaszures(strArray[1].Trim());
 
                         tenznemjel = strArray[6];
                         // The currency of the first line read, filtered or not, sets the currency
@@ -490,6 +453,10 @@ namespace galrarel
 
             dataGridView1.Columns[8].Visible = false;
 
+            // Mono draws no cell text whose line does not fit the row, and the rows' 11.25 pt font
+            // is higher than the default row, so the row height follows the font.
+            dataGridView1.RowTemplate.Height = dataGridView1.RowsDefaultCellStyle.Font.Height + 6;
+
             // kimenő számlát néznek
             if (rbKimeno.Checked)
             {
@@ -500,6 +467,58 @@ namespace galrarel
                 dataGridView1.Columns["dgvcVevo"].HeaderText = "Szállító";
             }
 
+        }
+
+        /// <summary>
+        /// The invoice-number filter of the "Számla száma" from/to boxes. The grid and the totals
+        /// both use it, so the totals add up the rows that the grid shows.
+        /// </summary>
+        private bool szamlaszures(string aktszamla)
+        {
+            bool szuresflag = true;
+
+            // számla tól - ig szűrés
+            if (textSzamlatol.Text != String.Empty)
+            {
+                // If the filter text has digits, only the digits are compared as
+                // numbers, e.g. "SZ-2024/0042" becomes 20240042. If it has none (-1),
+                // the comparison is a case-insensitive string compare.
+                long tolnum = getnum_instr(textSzamlatol.Text);
+                if (tolnum == -1)
+                {
+                    if (String.Compare(aktszamla, textSzamlatol.Text.Trim(), true) < 0)
+                        szuresflag = (false);
+                }
+                else
+                {
+                    // An invoice number with no digits gives -1. That is below every
+                    // "from" number, so the row is filtered out here, but it passes a
+                    // numeric "to" bound.
+                    long aktnum = getnum_instr(aktszamla);
+                    if (aktnum < tolnum)
+                        szuresflag = (false);
+                }
+
+            }
+
+            // számláig szűrés
+            if (textSzamlaig.Text != String.Empty)
+            {
+                long ignum = getnum_instr(textSzamlaig.Text);
+                if (ignum == -1)
+                {
+                    if (String.Compare(aktszamla, textSzamlaig.Text.Trim(), true) > 0)
+                        szuresflag = (false);
+                }
+                else
+                {
+                    long aktnum = getnum_instr(aktszamla);
+                    if (aktnum > ignum)
+                        szuresflag = (false);
+                }
+
+            }
+            return szuresflag;
         }
 
         /// <summary>
@@ -531,22 +550,7 @@ namespace galrarel
                         string[] strArray = lstr.Split(';');
                         bool errflag = false;
                         string tenznemjel;
-                        bool szuresflag = true;
-                        string aktszamla = strArray[1].Trim();
-
-                        // The invoice number filter here uses only the case-insensitive string
-                        // compare, with no digit extraction.
-                        if (textSzamlatol.Text != String.Empty)
-                        {
-                            if (String.Compare(aktszamla, textSzamlatol.Text.Trim(), true) < 0)
-                                szuresflag = false;
-                        }
-
-                        if (textSzamlaig.Text != String.Empty)
-                        {
-                            if (String.Compare(aktszamla, textSzamlaig.Text.Trim(), true) > 0)
-                                szuresflag = false;
-                        }
+                        bool szuresflag = szamlaszures(strArray[1].Trim());
                         tenznemjel = strArray[6];
 
                         // Olyan lekérdezés lehet, hogy a számlákban nincs meg a pénznem, akkor nem keletkezik hiba, mert lehet, hogy csak
@@ -558,9 +562,10 @@ namespace galrarel
                             string s2 = strArray[5].Replace('.', dsep);
                             string s3 = strArray[7].Replace('.', dsep);
 
-                            dvalue = Convert.ToDouble(s1);
-                            dvalueAfa = Convert.ToDouble(s2);
-                            dvalueAfaHUF = Convert.ToDouble(s3);
+                            // An empty amount counts as 0, as in the grid.
+                            dvalue = ((s1 == "") ? 0 : Convert.ToDouble(s1));
+                            dvalueAfa = ((s2 == "") ? 0 : Convert.ToDouble(s2));
+                            dvalueAfaHUF = ((s3 == "") ? 0 : Convert.ToDouble(s3));
 
                         }
                         catch
@@ -630,12 +635,12 @@ namespace galrarel
                         // folders 2024/03 and the file szamlak_<mtax>_20240315.csv.
                         if (mCsopTax == "")
                         {
-                            dosszie = mRootPath + mtax + "/" + ((rbBejovo.Checked) ? "szamlab" : "szamla") + "/"
+                            dosszie = mRootPath + mtax + "/" + ((mLekerIrany == "INBOUND") ? "szamlab" : "szamla") + "/"
                           + lj.datum.Substring(0, 4) + "/" + lj.datum.Replace("-", "").Substring(4, 2);
                         }
                         else
                         {
-                            dosszie = mRootPath + mCsopTax + "/" + ((rbBejovo.Checked) ? "szamlab" : "szamla") + "/"
+                            dosszie = mRootPath + mCsopTax + "/" + ((mLekerIrany == "INBOUND") ? "szamlab" : "szamla") + "/"
                           + lj.datum.Substring(0, 4) + "/" + lj.datum.Replace("-", "").Substring(4, 2);
                         }
 
@@ -809,8 +814,8 @@ namespace galrarel
 
         private void btMegszakit_Click(object sender, EventArgs e)
         {
-            // Only sets the shared flag that the running CQID is expected to poll. Only
-            // btLeker_Click and the constructor clear it again.
+            // Only sets the shared flag that the running CQID polls. The constructor and the
+            // query and export handlers clear it again when their run ends.
             Form1.stop_CQID = true;
             labelFolyamatban.Text = "Megszakítás folyamatban ...";
         }
@@ -887,6 +892,13 @@ namespace galrarel
             await Task.Run(() => { leker.Indit(); });
             labelFolyamatban.Visible = false;
             btMegszakit.Visible = false;
+            // A cancelled export clears the shared flag, as btLeker_Click does, so later queries
+            // and the automatic lists run again; it reports nothing and is not dated in [param].
+            if (Form1.stop_CQID == true)
+            {
+                Form1.stop_CQID = false;
+                return;
+            }
 
             if (leker.hiba_uzenet != "")
             {
@@ -896,7 +908,8 @@ namespace galrarel
             {
                 MessageBox.Show(leker.xmlDarab.ToString() + " db XML lekérdezése és mentése sikeresen befejezödött.", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            // The export date is written to [param] whether or not hiba_uzenet was set.
+            // Unless cancelled, the export date is written to [param] whether or not hiba_uzenet
+            // was set.
             cegIni.IniWriteValue("param", "lastklxml", DateTime.Now.ToString("yyyy.MM.dd"));
             Application.DoEvents();
             return;
@@ -977,6 +990,13 @@ namespace galrarel
             await Task.Run(() => { leker.Indit(); });
             labelFolyamatban.Visible = false;
             btMegszakit.Visible = false;
+            // A cancelled export clears the shared flag, as btLeker_Click does, so later queries
+            // and the automatic lists run again; it reports nothing and is not dated in [param].
+            if (Form1.stop_CQID == true)
+            {
+                Form1.stop_CQID = false;
+                return;
+            }
             if (leker.hiba_uzenet != "")
             {
                 MessageBox.Show("A számla lekérdezés során hiba lépett fel.\nHiba: " + leker.hiba_uzenet + "\nPróbálja meg később!", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -148,9 +148,11 @@ namespace galrarel
                 return myMon.Invoke((MethodInvoker)(() => { listBox1.Items.Clear(); }));
             });
             dtAMon.Clear();
-            DateTime d1 = dtpStart.Value;
+            // d1 is the first day of the start month, so the start month's archive is read even when
+            // today's day of month is earlier than the start date's.
+            DateTime d1 = dtpStart.Value.Date.AddDays(1 - dtpStart.Value.Day);
             DateTime d2 = DateTime.Now;
-            // Walks back one month at a time from today to the start date. The first 6 characters
+            // Walks back one month at a time from today to the start month. The first 6 characters
             // of the time stamp pick the month file, so a stamp beginning yyyyMM gives
             // "monitor_yyyyMM.xml". Missing months are skipped.
             for (DateTime itt = d2; itt >= d1; itt = itt.AddMonths(-1))
@@ -564,14 +566,22 @@ namespace galrarel
                 {
                     if (File.Exists(mszamlaxml_path + "monitor.xml"))
                     {
+                        Directory.CreateDirectory(mszamlaxml_path + "LOG");
                         File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "LOG/monitorm" + FoSender.idobelyeg(System.DateTime.Now).Substring(0, 12) + ".xml");
                     }
                     mDSNaplo.dtMonitor.WriteXml(mszamlaxml_path + "monitor.xml", System.Data.XmlWriteMode.WriteSchema);
+                    // The running program still holds the table without the restored rows. It
+                    // must not save that over the file before the restart asked for below, so
+                    // until then it treats its table as one that could not be read.
+                    Form1.monitorxmlok = false;
                     MessageBox.Show("A helyreállított adatok sikeresen mentve.\n Indítsa újra a GALRAREL-ot!", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     Form1.dvnaploba_ir("Adatok helyreállítása lefutott." + helyreallitottadat.ToString() + " adat helyreállítva", false);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    // Nothing was saved: no notice goes out and the window stays open.
+                    MessageBox.Show("A helyreállított adatok mentése nem sikerült!\n" + ex.Message, "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
                 List<string> LKuld = new List<string>();
                 LKuld.Add("A MONITOR.XML-be " + helyreallitottadat.ToString() + " tétel helyreállításra került!");
