@@ -89,7 +89,7 @@ namespace galrarel.Tests
         }
 
         /// <summary>tokenExchange, manageInvoice and the first status query, which decides it.</summary>
-        void Send(string number, string issueDate)
+        public void Send(string number, string issueDate)
         {
             byte[] enc = Convert.FromBase64String(Node(Post("tokenExchange", Request("TokenExchangeRequest", "", "")), "encodedExchangeToken"));
             Aes aes = Aes.Create();
