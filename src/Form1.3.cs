@@ -546,7 +546,7 @@ namespace galrarel
 				string szuroSzamla = (tSzamla.szamlaszam ?? "").Replace("'", "''");
 				string szuroAdoszam = (myCeg.adoszam ?? "").Replace("'", "''");
 				// An invoice logged as sent but not yet in a final status has its file moved to
-				// today's jtett folder.
+				// today's jtett folder and is not queued again.
 				if (myform1.dsNaplo1.dtMonitor.Select("szamla='" + szuroSzamla + "' and adoszam='" + szuroAdoszam + "' and kuldes='OK' and status<>'ABORTED' and status<>'DONE' and status<>'DONE_WARN'").Count() > 0)
 				{
 					string text = tSzamla.fajlnev.Substring(tSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
@@ -572,6 +572,7 @@ namespace galrarel
 					catch
 					{
 					}
+					continue;
 				}
 				flag = true;
 				DataRow[] array2 = myform1.dsNaplo1.dtMonitor.Select("szamla='" + szuroSzamla + "' and adoszam='" + szuroAdoszam + "' and kuldes='OK' and trszam=''");
@@ -627,7 +628,7 @@ namespace galrarel
 			}
 			// Invoices are grouped by softName + softVersion and each group is ordered by
 			// FajlDatuma. The whole group is passed once per type it contains, in the order
-			// NORMAL, ANNUL, GZIP.
+			// NORMAL, ANNUL, GZIP; Szamlakat_bekuld takes only the invoices of that type.
 			using (IEnumerator<IGrouping<string, string>> enumerator = (from p in list
 				group p.softId by (p.softName + p.softVersion)).GetEnumerator())
 			{

@@ -15,7 +15,7 @@ namespace galrarel
 
         /// <summary>
         /// Builds one manage request from JSzamlak, sends it and logs each included invoice in the
-        /// monitor table. Only invoices whose tipus equals PTipus are checked here, and the loop
+        /// monitor table. Only invoices whose tipus equals PTipus are taken, and the loop
         /// stops early once the transaction limit or the size cap is reached, so not every element
         /// of JSzamlak is processed in one call.
         /// </summary>
@@ -133,6 +133,11 @@ namespace galrarel
                 if (Kilep)
                 {
                     return;
+                }
+                // Invoices of another type go in their own request.
+                if (JSzamla.tipus != PTipus)
+                {
+                    continue;
                 }
 
                 // ellenőrzés

@@ -39,8 +39,6 @@ namespace galrarel
             string mmretsz = mrootpath + "hiba/" + hibalogfile + ".txt";
             List<string> elemList;
             List<string> hibasfilelist = new List<string>();
-            bool smallBusInd = false;
-            bool periodicalInd = false;
 
             elemList = new List<string>();
             // Source numbers always use '.' as the decimal point. Each parse swaps '.' for the
@@ -409,6 +407,8 @@ namespace galrarel
                             string sorszam = string.Empty; //a számla sorszáma és az állomány neve
                             string operationtype = string.Empty; //a számla státusza.
                             string szlatipus = string.Empty;
+                            bool smallBusInd = false;
+                            bool periodicalInd = false;
 
                             try
                             {
@@ -865,9 +865,7 @@ namespace galrarel
                                     }
                                 }
 
-                                // smallBusInd is declared outside both loops. Once an invoice sets
-                                // it to true, it stays true for every later invoice and file in
-                                // this run. The same holds for periodicalInd.
+                                // smallBusInd and periodicalInd start false for every invoice.
                                 if (szamlakibocsato["kisadozo"] != null)
                                 {
                                     if (szamlakibocsato["kisadozo"].InnerText.ToUpper() == "TRUE")

@@ -766,6 +766,8 @@ namespace galrarel
             {
                 // The message is saved under rootpath first, and under the program folder if that
                 // fails. These files are what jeleztuk_korabban counts later.
+                if (Directory.Exists(mrootpath))
+                    Directory.CreateDirectory(mrootpath + "DVEMAIL");
                 File.WriteAllLines(mrootpath + "DVEMAIL/" + azonosito + Form1.myform1.idobelyeg(DateTime.Now) + ".txt", puzenet);
             }
             catch { vagyzero = false; }
@@ -774,6 +776,7 @@ namespace galrarel
             {
                 try
                 {
+                    Directory.CreateDirectory(mpath + "/DVEMAIL");
                     File.WriteAllLines(mpath + "/DVEMAIL/" + azonosito + Form1.myform1.idobelyeg(DateTime.Now) + ".txt", puzenet);
                 }
                 catch { }

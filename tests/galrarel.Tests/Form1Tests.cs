@@ -13,13 +13,13 @@ namespace galrarel.Tests
     public class Form1Tests
     {
         const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        static object F(object o, string nev) => typeof(Form1).GetField(nev, B).GetValue(o);
-        static void S(object o, string nev, object v) => typeof(Form1).GetField(nev, B).SetValue(o, v);
-        static object M(object o, string nev, params object[] a) => typeof(Form1).GetMethod(nev, B).Invoke(o, a);
+        internal static object F(object o, string nev) => typeof(Form1).GetField(nev, B).GetValue(o);
+        internal static void S(object o, string nev, object v) => typeof(Form1).GetField(nev, B).SetValue(o, v);
+        internal static object M(object o, string nev, params object[] a) => typeof(Form1).GetMethod(nev, B).Invoke(o, a);
 
         // An automatic-mode Form1 (no dialogs) whose invoice root and program folder are a new
         // temporary folder.
-        static Form1 UjForm(out string root)
+        internal static Form1 UjForm(out string root)
         {
             root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + "/";
             Directory.CreateDirectory(root + "tmp");
@@ -29,7 +29,7 @@ namespace galrarel.Tests
             return f;
         }
 
-        static DSNaplo.dtMonitorDataTable Monitor(Form1 f) => ((DSNaplo)F(f, "dsNaplo1")).dtMonitor;
+        internal static DSNaplo.dtMonitorDataTable Monitor(Form1 f) => ((DSNaplo)F(f, "dsNaplo1")).dtMonitor;
 
         static void Sor(DataTable t, params string[] ertekek)
         {
@@ -85,7 +85,7 @@ namespace galrarel.Tests
             Assert.False(File.Exists(root + "tmp/monitor.xml"));
         }
 
-        static string Demo(DateTime kezdete) => CipherUtility.Encrypt<AesManaged>("adoszam|12345678241|" + kezdete + "|Példa Kft.|a@company.example", "ENCRYPTION_PASSWORD", "salt");
+        internal static string Demo(DateTime kezdete) => CipherUtility.Encrypt<AesManaged>("adoszam|12345678241|" + kezdete + "|Példa Kft.|a@company.example", "ENCRYPTION_PASSWORD", "salt");
 
         [Fact]
         public void reg_ellenor_permits_only_a_running_demo_without_registration()
