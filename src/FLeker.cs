@@ -55,28 +55,37 @@ namespace galrarel
             }
             var lines = new List<string>();
             sElem elem;
-            // idobelyeg returns yyyyMMddHHmmss, so the first six characters are year and month
-            // (yyyyMM). Only the current month's log file is read.
-            string datestamp = idobelyeg(DateTime.Now).Substring(0, 6);
             string mSzuresSzamla = textSzamla.Text.ToString();
             string mOutput = mRootPath + tbOutput.Text.ToString();
-            string mInput = mRootPath + "galrarel_" + datestamp + ".txt";
-            string mInput_tmp = mRootPath + "dvanv_" + datestamp + ".tmp";
-            // Reading works on a copy of the log. File.Copy throws if the target already exists,
-            // so a leftover copy is deleted first. File.Delete does nothing when the file is
-            // absent.
-            File.Delete(mInput_tmp);
-            if (File.Exists(mInput))
+            // idobelyeg returns yyyyMMddHHmmss, so the first six characters are year and month
+            // (yyyyMM). A period reads the log of every month from dtp1 to dtp2, an invoice number
+            // the current month's log.
+            DateTime mHonap = rbIdoszak.Checked ? dtp1.Value : DateTime.Now;
+            string mUtolsoHonap = idobelyeg(rbIdoszak.Checked ? dtp2.Value : DateTime.Now).Substring(0, 6);
+            var mSorok = new List<string>();
+            for (; idobelyeg(mHonap).Substring(0, 6).CompareTo(mUtolsoHonap) <= 0; mHonap = mHonap.AddMonths(1))
             {
-                File.Copy(mInput, mInput_tmp);
+                string datestamp = idobelyeg(mHonap).Substring(0, 6);
+                string mInput = mRootPath + "galrarel_" + datestamp + ".txt";
+                string mInput_tmp = mRootPath + "dvanv_" + datestamp + ".tmp";
+                // Reading works on a copy of the log. File.Copy throws if the target already exists,
+                // so a leftover copy is deleted first. File.Delete does nothing when the file is
+                // absent.
+                File.Delete(mInput_tmp);
+                if (File.Exists(mInput))
+                {
+                    File.Copy(mInput, mInput_tmp);
+                    mSorok.AddRange(File.ReadAllLines(mInput_tmp));
+                    File.Delete(mInput_tmp);
+                }
             }
             szurtSorok.Clear();
             rtbNaplo.Clear();
-            if (File.Exists(mInput_tmp))
+            if (mSorok.Count > 0)
             {
                 string mTipus;
                 bool mAddLine;
-                var mText = File.ReadAllLines(mInput_tmp);
+                var mText = mSorok.ToArray();
                 int mI = 0;
 
                 mTipus = string.Empty;
@@ -149,9 +158,8 @@ namespace galrarel
                         lines.Add(item);
                         mI++;
                         // Continuation lines start with two spaces. The first line without them is
-                        // left for the outer loop as the next record. Because of the Length - 1
-                        // bound, the file's last line is never taken as a continuation.
-                        while (mI < mText.Length - 1)
+                        // left for the outer loop as the next record.
+                        while (mI < mText.Length)
                         {
                             item = mText[mI];
                             if (!(item.StartsWith("  ")))
@@ -227,7 +235,6 @@ namespace galrarel
                     rtbNaplo.Text = System.IO.File.ReadAllText(mOutput);
                 }
             }
-            File.Delete(mInput_tmp);
         }
         /// <summary>
         /// Index of the next line to print, carried across PrintPage calls. button2_Click resets it
@@ -326,8 +333,9 @@ namespace galrarel
                 documento.PrinterSettings = ssp_print_dialog.PrinterSettings;
                 documento.PrintPage += new PrintPageEventHandler(PrintPage);
                 documento.PrinterSettings.DefaultPageSettings.Margins = margins;
-                // First throws InvalidOperationException if the printer offers no A4 size.
-                PaperSize psize = ssp_print_dialog.PrinterSettings.PaperSizes.Cast<PaperSize>().First(size => size.Kind == PaperKind.A4);
+                // First throws InvalidOperationException if the printer offers no A4 size. Mono
+                // reports a CUPS printer's A4 as Kind Custom, so the name counts too.
+                PaperSize psize = ssp_print_dialog.PrinterSettings.PaperSizes.Cast<PaperSize>().First(size => size.Kind == PaperKind.A4 || size.PaperName == "A4");
                 documento.DefaultPageSettings.PaperSize = psize;
                 documento.Print();
                 documento.PrintPage -= new PrintPageEventHandler(PrintPage);

@@ -517,17 +517,18 @@ namespace galrarel
             try
             { 
              // The same filter as hibaJelentese marks unsettled aborted or failed uploads. Any
-             // such row switches the tray icon to the error icon.
+             // such row switches the tray icon to the error icon. The icon is set on the window's
+             // thread: Mono repaints the tray icon there and throws on a bitmap replaced meanwhile.
              if (dsNaplo1.dtMonitor.Select("(status='ABORTED' or kuldes='HIBA') and (rendezve=0 or rendezve is NULL)").Count() > 0)
                 {
-                    myform1.notifyIcon1.Icon = galrarel.Properties.Resources.dvnavp2;
+                    myform1.Invoke((MethodInvoker)delegate { myform1.notifyIcon1.Icon = galrarel.Properties.Resources.dvnavp2; });
                     if ((DateTime.Now - navhibaErtesito).TotalMinutes > 60)
                     {
                         navhibaErtesito = DateTime.Now;
                     }
                 }
               else
-                    myform1.notifyIcon1.Icon = galrarel.Properties.Resources.galrarel;
+                    myform1.Invoke((MethodInvoker)delegate { myform1.notifyIcon1.Icon = galrarel.Properties.Resources.galrarel; });
             }
             catch { }
 

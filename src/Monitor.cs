@@ -300,7 +300,8 @@ namespace galrarel
             int days = Convert.ToInt32((stop - start).TotalDays);
 
             // Resets to the rows passed in before the monthly files are merged on top, so each
-            // click starts from the same base.
+            // click starts from the same base. The ticks go back to those rows first.
+            rendezve_atadasa();
             dtMon.Clear();
             FMonitor.CopyToDataTable(dtMon, LoadOption.OverwriteChanges);
 
@@ -428,11 +429,17 @@ namespace galrarel
         }
       
 
-        /// <summary>
-        /// Copies each changed rendezve value back to the caller's table by ID. AcceptChanges then
-        /// marks the caller's rows as unchanged, so their RowState no longer shows these edits.
-        /// </summary>
         private void Monitor_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            rendezve_atadasa();
+        }
+
+        /// <summary>
+        /// Copies each changed rendezve value back to the caller's table by ID and asks the Form1
+        /// timer to save monitor.xml. AcceptChanges then marks the caller's rows as unchanged, so
+        /// their RowState no longer shows these edits.
+        /// </summary>
+        private void rendezve_atadasa()
         {
             foreach (DataRow rw in dtMon.Rows)
             {
@@ -441,6 +448,7 @@ namespace galrarel
                     if ((rw["ID"].ToString() == rw2["ID"].ToString()) && (rw2["rendezve"].ToString() != rw["rendezve"].ToString()))
                     {
                         rw2["rendezve"] = rw["rendezve"];
+                        Form1.monitor_mentes_kell = true;
                     }
                 }
             }
@@ -491,6 +499,19 @@ namespace galrarel
         /// </summary>
         private void dataGridView1_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.ColumnIndex == 9 && !dataGridView1.Columns[9].ReadOnly)
+            {
+                // A tick can drop the row from the filtered view. Mono's grid then keeps its current
+                // cell on the dropped row and throws on the next click, so the cell is left before
+                // the tick is written to the row.
+                object ertek = dataGridView1.CurrentCell.EditedFormattedValue;
+                DataRowView sor = (DataRowView)dataGridView1.CurrentRow.DataBoundItem;
+                dataGridView1.CancelEdit();
+                dataGridView1.CurrentCell = null;
+                sor["rendezve"] = ertek;
+                Form1.monitor_mentes_kell = true;
+                return;
+            }
             dataGridView1.CommitEdit(DataGridViewDataErrorContexts.Commit);
         }
 

@@ -4,7 +4,7 @@ using System.Reflection;
 namespace galrarel.Properties
 {
     /// <summary>
-    /// The program's icons, embedded from Resources/*.ico (blank placeholders): galrarel (normal) and dvnavp2 (error).
+    /// The program's icons, embedded from Resources/*.ico (placeholders): galrarel (normal, blank) and dvnavp2 (error, plain red).
     /// </summary>
     internal static class Resources
     {
