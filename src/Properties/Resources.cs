@@ -4,12 +4,12 @@ using System.Reflection;
 namespace galrarel.Properties
 {
     /// <summary>
-    /// The program's icons, embedded from Resources/*.ico (placeholders): galrarel (normal, blank) and dvnavp2 (error, plain red).
+    /// The program's icons, embedded from Resources/*.ico (blank placeholders): galrarel (normal) and dvnavp2 (error).
     /// </summary>
     internal static class Resources
     {
-        // One object per icon: the timer sets the tray icon every 2 s from its own thread, and a new
-        // Icon each time made Mono's tray window paint with a bitmap the setter had just disposed.
+        // One object per icon: the timer sets the tray icon every 2 s, and a new Icon each time
+        // made Mono's tray window paint with a bitmap the setter had just disposed.
         private static Icon mGalrarel, mDvnavp2;
 
         private static Icon ikon(string nev)

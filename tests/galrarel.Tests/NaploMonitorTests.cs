@@ -141,16 +141,17 @@ namespace galrarel.Tests
             DSNaplo.dtMonitorDataTable t = Tabla(f);
             Assert.NotEqual(IntPtr.Zero, f.Handle);
             NotifyIcon ikon = (NotifyIcon)F(typeof(Form1), f, "notifyIcon1");
-            Func<Color> szin = () => { M(typeof(Form1), f, "OnTimedEvent", null, EventArgs.Empty); return ikon.Icon.ToBitmap().GetPixel(8, 8); };
+            Func<string, bool> ez = nev => { M(typeof(Form1), f, "OnTimedEvent", null, EventArgs.Empty);
+                return ikon.Icon == typeof(Form1).Assembly.GetType("galrarel.Properties.Resources").GetProperty(nev, B).GetValue(null); };
             try
             {
                 Sor(t, "A1", "DONE", "OK");
                 Sor(t, "A2", "ABORTED", "OK", true);
-                Assert.Equal(0, szin().A);
+                Assert.True(ez("galrarel"));
                 Sor(t, "A3", null, "HIBA");
-                Assert.Equal(Color.FromArgb(255, 204, 0, 0), szin());
+                Assert.True(ez("dvnavp2"));
                 t.Select("szamla='A3'")[0]["rendezve"] = true;
-                Assert.Equal(0, szin().A);
+                Assert.True(ez("galrarel"));
             }
             finally
             {
