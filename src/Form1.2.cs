@@ -429,7 +429,12 @@ namespace galrarel
                     // galrarel.run in the invoice folder works as a lock file for a running instance.
                     // A full instance keeps it open through fsRun, so deleting it only succeeds
                     // when no other instance holds it. If the delete fails, another instance is
-                    // running.
+                    // running. Under Mono an open file can be deleted, so there the lock the
+                    // instance holds on fsRun is what fails.
+                    using (FileStream zar = new FileStream(mszamlaxml_path + "galrarel.run", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    {
+                        zar.Lock(0, 1);
+                    }
                     File.Delete(mszamlaxml_path + "galrarel.run");
                 }
                 catch
@@ -532,6 +537,7 @@ namespace galrarel
                     // open handle is what makes the delete attempt above fail for any later
                     // instance.
                     fsRun = File.Create(mszamlaxml_path + "galrarel.run");
+                    fsRun.Lock(0, 1);
                     dvnaploba_ir("************  GALRAREL ELINDULT ************", false);
                 }
                 catch (Exception ex)

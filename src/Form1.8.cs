@@ -899,5 +899,18 @@ namespace galrarel
             loadLefutott = true;
             base.OnLoad(e);
         }
+
+        /// <summary>
+        /// A start that closes the form in Load (U, a second instance in A) ends as on Windows:
+        /// Mono's Show reads Handle once more after Load, which must not recreate a disposed form.
+        /// </summary>
+        protected override void CreateHandle()
+        {
+            if (IsDisposed)
+            {
+                return;
+            }
+            base.CreateHandle();
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace galrarel.Tests
             return feltetel();
         }
 
-        // The README's start (stubs/start.sh) with one complete company folder and the demo entry:
+        // The README's start (stubs/start.sh) with one complete company folder and a running demo:
         // the company loads, START is logged; the tray's Kilépés saves monitor.xml and removes galrarel.run.
         [Fact]
         public void Start_BetoltiACeget_NaplozStartot_KilepeskorMent()
@@ -40,12 +40,15 @@ namespace galrarel.Tests
                 "signkey=" + StringCipher.Encrypt("4f-9a2c-7e51d0b3c8a6TESZTALAIRO1", "CIPHER_KEY_PLACEHOLDER"),
                 "exchangekey=" + StringCipher.Encrypt("TesztCsereKulcs1", "CIPHER_KEY_PLACEHOLDER") });
             if (File.Exists(dnreg)) File.Delete(dnreg);
+            // The running demo is the test's own entry, as Regisztral's Demo button writes it.
+            Directory.CreateDirectory(Path.GetDirectoryName(dnreg));
+            new IniFile(dnreg).IniWriteValue("REGISTRY", "default", CipherUtility.Encrypt<System.Security.Cryptography.AesManaged>(
+                "adoszam|12345678241|" + DateTime.Now.Date + "|Példa Kereskedő Kft.|teszt@company.example", "ENCRYPTION_PASSWORD", "salt"));
 
             var psi = new ProcessStartInfo("setsid", "bash stubs/start.sh " + root + " 18089")
             { WorkingDirectory = repo, UseShellExecute = false, RedirectStandardOutput = true };
             psi.EnvironmentVariables["HOME"] = tmp;
             psi.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
-            psi.EnvironmentVariables["GALRAREL_DEMO"] = "12345678241;Példa Kereskedő Kft.;teszt@company.example";
             var start = Process.Start(psi);
             try
             {
