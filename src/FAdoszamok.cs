@@ -124,6 +124,10 @@ namespace galrarel
 
         private void dgAdoszamok_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (dgAdoszamok.CurrentRow == null)
+            {
+                return;
+            }
             Fadoszam f = new Fadoszam(dgAdoszamok.CurrentRow.Cells[3].Value.ToString()+"/");
             f.ShowDialog(this);
             int index = dgAdoszamok.CurrentRow.Index;

@@ -603,7 +603,9 @@ namespace galrarel
                         blxmlNem = System.Environment.MachineName + "_" + c.csopadoszam + "_" + RFoVerzio.Replace(".", "") + "_BN";
                     }
 
-                    IniFile cegIni = new IniFile(mszamlaxml_path + c.adoszam + "/nav.ini");
+                    // A group member's folder is named by its own number, not by c.adoszam (the
+                    // group number).
+                    IniFile cegIni = new IniFile(c.rootpath + "nav.ini");
                     foreach (string regisztralt in myform1.Ftp_Regisztralt_Adoszamok)
                     {
                         if (regisztralt.Contains(klxmlIgen))

@@ -347,7 +347,7 @@ namespace galrarel
                         {
 
 
-                            var ini = new IniFile(mszamlaxml_path + ptax + "/nav.ini");
+                            var ini = new IniFile(mrootpath + "nav.ini");
 
 
                             String lastklxml = ini.IniReadValue("param", "lastklxml");

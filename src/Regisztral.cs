@@ -335,23 +335,6 @@ namespace galrarel
 			if( MessageBox.Show("Valóban regisztrációs számot igényel?" , "GALRAREL regisztráció", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No ) {
 				return;
 			}
-			if (FoSender.RCegek.Count > 0)
-			{
-				if (MessageBox.Show("Módosítsam az összes korábban felvett adószámhoz a korábban rögzített email címeket az itt megadottakra?", "galrarel", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
-				{
-					foreach (Company RCeg in FoSender.RCegek)
-					{
-						string pf = mszamlaxml_path + RCeg.adoszam;
-						if (File.Exists(pf + "/nav.ini"))
-						{
-							IniFile dnavFile = new IniFile(pf + "/nav.ini");
-							dnavFile.IniWriteValue("connection", "email", pEmail);
-							dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
-						}
-					}
-				}
-			}
-
 			DateTime drDate;
 			drDate = GetNetworkTime();
 			string cpRegKot = mpath + "/ini/" + RFoAdoszam + "_" + Environment.MachineName + "_" + FoSender.idobelyeg(drDate) + ".txt";
@@ -374,6 +357,23 @@ namespace galrarel
 				lines.Add("Telepítés ideje: " + TelepitesIdeje.ToString("yyyy.MM.dd"));
 				lines.Add("Gép azonosítója: " + Environment.MachineName);
 				File.WriteAllLines(cpRegKot, lines, Encoding.UTF8);
+				// The typed e-mails go into the nav.ini files only once they are checked.
+				if (FoSender.RCegek.Count > 0)
+				{
+					if (MessageBox.Show("Módosítsam az összes korábban felvett adószámhoz a korábban rögzített email címeket az itt megadottakra?", "galrarel", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+					{
+						foreach (Company RCeg in FoSender.RCegek)
+						{
+							string pf = mszamlaxml_path + RCeg.adoszam;
+							if (File.Exists(pf + "/nav.ini"))
+							{
+								IniFile dnavFile = new IniFile(pf + "/nav.ini");
+								dnavFile.IniWriteValue("connection", "email", pEmail);
+								dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
+							}
+						}
+					}
+				}
 					pregDate = DateTime.Now.Date.AddDays(RDemoNap - 30);
 					if (!RLicensz) {
 						FoSender.DemoValidTo = pregDate.AddDays(30);

@@ -23,7 +23,7 @@ namespace galrarel.Tests
 
         // The vendor FTP stand-in (stubs/vendor/ftp.py) serving <tmp>/ftp, and an automatic-mode
         // Form1 whose galrarel.ini (XDG_CONFIG_HOME) points ftpszerver at it; mpath is <tmp>/prog.
-        static void Futtat(Action<string, Form1> teszt, params string[] ftpFajlok)
+        internal static void Futtat(Action<string, Form1> teszt, params string[] ftpFajlok)
         {
             string repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(VendorTests).Assembly.Location), "../../../../.."));
             string tmp = Path.Combine(Path.GetTempPath(), "galrarel_vendor_" + Guid.NewGuid().ToString("N"));
