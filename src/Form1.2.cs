@@ -459,6 +459,9 @@ namespace galrarel
                             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
                             if (MessageBox.Show(msg, title, buttons, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                             {
+                                // Under Mono a tray icon still shown at exit is removed by its
+                                // finalizer after the X connection is gone, which crashes.
+                                notifyIcon1.Visible = false;
                                 Environment.Exit(0);
                                 return;
                             }
