@@ -429,7 +429,12 @@ namespace galrarel
                     // galrarel.run in the invoice folder works as a lock file for a running instance.
                     // A full instance keeps it open through fsRun, so deleting it only succeeds
                     // when no other instance holds it. If the delete fails, another instance is
-                    // running.
+                    // running. Under Mono an open file can be deleted, so there the lock the
+                    // instance holds on fsRun is what fails.
+                    using (FileStream zar = new FileStream(mszamlaxml_path + "galrarel.run", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    {
+                        zar.Lock(0, 1);
+                    }
                     File.Delete(mszamlaxml_path + "galrarel.run");
                 }
                 catch
@@ -454,6 +459,9 @@ namespace galrarel
                             MessageBoxButtons buttons = MessageBoxButtons.YesNo;
                             if (MessageBox.Show(msg, title, buttons, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                             {
+                                // Under Mono a tray icon still shown at exit is removed by its
+                                // finalizer after the X connection is gone, which crashes.
+                                notifyIcon1.Visible = false;
                                 Environment.Exit(0);
                                 return;
                             }
@@ -532,6 +540,7 @@ namespace galrarel
                     // open handle is what makes the delete attempt above fail for any later
                     // instance.
                     fsRun = File.Create(mszamlaxml_path + "galrarel.run");
+                    fsRun.Lock(0, 1);
                     dvnaploba_ir("************  GALRAREL ELINDULT ************", false);
                 }
                 catch (Exception ex)
@@ -597,7 +606,9 @@ namespace galrarel
                         blxmlNem = System.Environment.MachineName + "_" + c.csopadoszam + "_" + RFoVerzio.Replace(".", "") + "_BN";
                     }
 
-                    IniFile cegIni = new IniFile(mszamlaxml_path + c.adoszam + "/nav.ini");
+                    // A group member's folder is named by its own number, not by c.adoszam (the
+                    // group number).
+                    IniFile cegIni = new IniFile(c.rootpath + "nav.ini");
                     foreach (string regisztralt in myform1.Ftp_Regisztralt_Adoszamok)
                     {
                         if (regisztralt.Contains(klxmlIgen))
