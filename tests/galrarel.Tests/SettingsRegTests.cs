@@ -124,8 +124,6 @@ namespace galrarel.Tests
             "signkey=" + StringCipher.Encrypt("4f-9a2c-7e51d0b3c8a6TESZTALAIRO1", "CIPHER_KEY_PLACEHOLDER"),
             "exchangekey=" + StringCipher.Encrypt("TesztCsereKulcs1", "CIPHER_KEY_PLACEHOLDER"));
 
-        static string Demo(DateTime kezdete) => CipherUtility.Encrypt<AesManaged>("adoszam|12345678241|" + kezdete + "|Példa Kft.|teszt@company.example", "ENCRYPTION_PASSWORD", "salt");
-
         // The built program as a process with Futtat's galrarel.ini, after the installer stand-in
         // (invoice root <tmp>/prog/).
         static int Program(string tmp, string mod)
@@ -179,7 +177,7 @@ namespace galrarel.Tests
                 File.WriteAllText(root + "11223344/nav.ini", NavIni("11223344-2-02", "17777777-5-44"));
                 new IniFile(tmp + "/cfg/galrarel/ini/galrarel.ini").IniWriteValue("param", "confreq", "1");
                 Directory.CreateDirectory(Path.GetDirectoryName(Dnreg));
-                new IniFile(Dnreg).IniWriteValue("REGISTRY", "default", Demo(DateTime.Now.Date));
+                new IniFile(Dnreg).IniWriteValue("REGISTRY", "default", Form1Tests.Demo(DateTime.Now.Date));
                 Assert.Equal(0, Program(tmp, "A"));
                 Assert.Equal("1", new IniFile(root + "11223344/nav.ini").IniReadValue("param", "autklxml"));
                 Assert.False(Directory.Exists(root + "17777777"));
@@ -213,14 +211,14 @@ namespace galrarel.Tests
                 Assert.Equal(new[] { "Regisztral" }, urlapok);
                 f.RUzemmod = "A";
 
-                reg.IniWriteValue("REGISTRY", "default", Demo(DateTime.Now.Date.AddDays(-30)));
+                reg.IniWriteValue("REGISTRY", "default", Form1Tests.Demo(DateTime.Now.Date.AddDays(-30)));
                 M(f, "reg_ellenor", "LOAD");
                 Assert.Equal(" LEJÁRT A 30 NAPOS DEMO", f.FocimInfo);
                 feladas();
                 Thread.Sleep(1000);
                 Assert.Equal("", kapott.ToString());
 
-                reg.IniWriteValue("REGISTRY", "default", Demo(DateTime.Now.Date.AddDays(-10)));
+                reg.IniWriteValue("REGISTRY", "default", Form1Tests.Demo(DateTime.Now.Date.AddDays(-10)));
                 M(f, "reg_ellenor", "LOAD");
                 feladas();
                 Assert.Contains("GALRAREL\r12345678\r", Kapott(kapott, "GALRAREL"));

@@ -11,8 +11,6 @@ namespace galrarel.Tests
     /// <summary>Tax number checks against the NAV stand-in: the ell/dvnava requests and QTaxPayer.</summary>
     public class TaxNumberTests : IClassFixture<NavStubFixture>
     {
-        const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        static void S(object o, string nev, object v) => typeof(Form1).GetField(nev, B).SetValue(o, v);
         readonly NavStubFixture nav;
         readonly string root = Path.Combine(Path.GetTempPath(), "taxnumbertests_" + Guid.NewGuid().ToString("N")) + "/";
 
@@ -29,15 +27,15 @@ namespace galrarel.Tests
         public void dvnava_request_is_answered_for_valid_invalid_and_unreachable()
         {
             Form1 f = new Form1("A");
-            S(f, "RFoUzemmod", "TELJES");
-            S(null, "aTimer", new System.Timers.Timer());
-            S(f, "ujabbErtesito", DateTime.Now);
-            S(f, "DLastStatusLeker", DateTime.Now);
-            S(f, "miConFreq", int.MaxValue);
+            Form1Tests.S(f, "RFoUzemmod", "TELJES");
+            Form1Tests.S(null, "aTimer", new System.Timers.Timer());
+            Form1Tests.S(f, "ujabbErtesito", DateTime.Now);
+            Form1Tests.S(f, "DLastStatusLeker", DateTime.Now);
+            Form1Tests.S(f, "miConFreq", int.MaxValue);
             f.engedelyezve = f.licensz = true;
             Company c = new Company { adoszam = nav.Tax, user = nav.Login, password = nav.Password, signkey = nav.SignKey, interfesz = nav.Api, RID = "AE" };
             f.RCegek.Add(c);
-            Action lepes = () => typeof(Form1).GetMethod("OnTimedEvent", B).Invoke(f, new object[] { null, EventArgs.Empty });
+            Action lepes = () => Form1Tests.M(f, "OnTimedEvent", null, EventArgs.Empty);
             try
             {
                 File.WriteAllText(root + "ell/dvnava_" + nav.Taxpayer[1] + ".txt", "");
@@ -72,7 +70,7 @@ namespace galrarel.Tests
             Form1 f = new Form1("A");
             f.RFoInterfesz = nav.Api;
             Form1.mRIDPrefix = "RID";
-            typeof(Form1).GetMethod("adószámEllenőrzésToolStripMenuItem_Click", B).Invoke(f, new object[] { null, EventArgs.Empty });
+            Form1Tests.M(f, "adószámEllenőrzésToolStripMenuItem_Click", null, EventArgs.Empty);
             QTaxPayer q = Application.OpenForms.OfType<QTaxPayer>().Single();
             Func<string, string> leker = szam =>
             {
