@@ -197,6 +197,23 @@ namespace galrarel
         }
 
         /// <summary>
+        /// Takes the rows that Adatok helyreállítása restored into dtMonitor and saves it, so that
+        /// the later saves of the running program keep them.
+        /// </summary>
+        public static void monitor_potlasa(DataRow[] sorok)
+        {
+            lock (monitorZar)
+            {
+                foreach (DataRow dr in sorok)
+                {
+                    myform1.dsNaplo1.dtMonitor.ImportRow(dr);
+                }
+                myform1.dsNaplo1.AcceptChanges();
+            }
+            monitor_mentese(false);
+        }
+
+        /// <summary>
         /// Moves the rows of earlier months into &lt;root&gt;monitor_&lt;yyyyMM&gt;.xml (the month of their
         /// datum), merging into an existing archive, then saves the monitor. Rows that still wait
         /// for a status (transaction number set, status empty, RECEIVED, PROCESSING or SAVED) stay,

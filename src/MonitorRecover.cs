@@ -176,6 +176,8 @@ namespace galrarel
             if (File.Exists(mszamlaxml_path + "monitor.xml"))
             {
                 mDSNaplo.dtMonitor.ReadXml(mszamlaxml_path + "monitor.xml");
+                // The rows read count as unchanged: the restored rows are the added ones.
+                mDSNaplo.dtMonitor.AcceptChanges();
             }
             // Only subfolders whose name parses as an int and that contain nav.ini are treated as
             // companies. Names too long for an int are skipped as well.
@@ -570,16 +572,16 @@ namespace galrarel
                         File.Move(mszamlaxml_path + "monitor.xml", mszamlaxml_path + "LOG/monitorm" + FoSender.idobelyeg(System.DateTime.Now).Substring(0, 12) + ".xml");
                     }
                     mDSNaplo.dtMonitor.WriteXml(mszamlaxml_path + "monitor.xml", System.Data.XmlWriteMode.WriteSchema);
-                    // The running program still holds the table without the restored rows. It
-                    // must not save that over the file before the restart asked for below, so
-                    // until then it treats its table as one that could not be read.
-                    Form1.monitorxmlok = false;
+                    // The running program still holds its table without the restored rows: it
+                    // takes them in and saves, so its later saves keep them and its own new rows.
+                    Form1.monitor_potlasa(mDSNaplo.dtMonitor.Select("", "", DataViewRowState.Added));
                     MessageBox.Show("A helyreállított adatok sikeresen mentve.\n Indítsa újra a GALRAREL-ot!", "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     Form1.dvnaploba_ir("Adatok helyreállítása lefutott." + helyreallitottadat.ToString() + " adat helyreállítva", false);
                 }
                 catch (Exception ex)
                 {
-                    // Nothing was saved: no notice goes out and the window stays open.
+                    // The old monitor.xml may already be in LOG/, the new one not written: no
+                    // notice goes out and the window stays open, so Mentés can be pressed again.
                     MessageBox.Show("A helyreállított adatok mentése nem sikerült!\n" + ex.Message, "GALRAREL", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }

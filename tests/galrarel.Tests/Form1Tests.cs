@@ -10,7 +10,21 @@ using Xunit;
 
 namespace galrarel.Tests
 {
-    public class Form1Tests
+    // Base of the test classes that set Form1's static fields: regPath, monitorxmlok, aTimer and
+    // Kilep are put back when each test ends, so no result depends on the order of the tests.
+    public abstract class Form1Statikusok : IDisposable
+    {
+        static readonly string[] nevek = { "regPath", "monitorxmlok", "aTimer", "Kilep" };
+        readonly object[] ertekek = nevek.Select(n => Form1Tests.F(null, n)).ToArray();
+
+        public virtual void Dispose()
+        {
+            for (int i = 0; i < nevek.Length; i++)
+                Form1Tests.S(null, nevek[i], ertekek[i]);
+        }
+    }
+
+    public class Form1Tests : Form1Statikusok
     {
         const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         internal static object F(object o, string nev) => typeof(Form1).GetField(nev, B).GetValue(o);
@@ -31,7 +45,7 @@ namespace galrarel.Tests
 
         internal static DSNaplo.dtMonitorDataTable Monitor(Form1 f) => ((DSNaplo)F(f, "dsNaplo1")).dtMonitor;
 
-        static void Sor(DataTable t, params string[] ertekek)
+        internal static void Sor(DataTable t, params string[] ertekek)
         {
             DataRow r = t.NewRow();
             foreach (string e in ertekek)

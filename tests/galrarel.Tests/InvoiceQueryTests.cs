@@ -14,7 +14,7 @@ namespace galrarel.Tests
     /// 2024-03-01 and INV/3 of 2024-03-05 in EUR): FLetoltSzamlak's handlers, TSzamla_leker's
     /// daily run and MonitorRecover's rebuild and save.
     /// </summary>
-    public class InvoiceQueryTests : IClassFixture<NavStubFixture>, IDisposable
+    public class InvoiceQueryTests : Form1Statikusok, IClassFixture<NavStubFixture>
     {
         const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         readonly NavStubFixture nav;
@@ -36,9 +36,10 @@ namespace galrarel.Tests
             dobozZaro.Start();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             dobozZaro.Dispose();
+            base.Dispose();
         }
 
         static Control C(Form f, string nev) => f.Controls.Find(nev, true)[0];
@@ -56,7 +57,7 @@ namespace galrarel.Tests
         // A program whose invoice root is root (and its own folder too, for MonitorRecover's mail).
         Form1 Program(string root)
         {
-            Directory.CreateDirectory(root);
+            Directory.CreateDirectory(root + "tmp");
             Form1 f = new Form1("A") { RFoInterfesz = nav.Api };
             typeof(Form1).GetField("mpath", B).SetValue(f, root.TrimEnd('/'));
             Form1.mszamlaxml_path = root;
@@ -109,7 +110,6 @@ namespace galrarel.Tests
         public void FLetoltSzamlak_interval_query_shows_the_invoices_and_Mentes_files_them_by_the_queried_direction()
         {
             FLetoltSzamlak f = Ablak(nav.Root + "lista/", out string ceg);
-            bool ok = Form1.monitorxmlok;
             Form1.monitorxmlok = true;
             try
             {
@@ -133,7 +133,6 @@ namespace galrarel.Tests
             }
             finally
             {
-                Form1.monitorxmlok = ok;
                 f.Close();
             }
         }
@@ -233,52 +232,49 @@ namespace galrarel.Tests
         static void Sor(string fajl, params string[] ertekek)
         {
             DSNaplo.dtMonitorDataTable t = new DSNaplo.dtMonitorDataTable();
-            DataRow r = t.NewRow();
-            foreach (string e in ertekek)
-                r[e.Substring(0, e.IndexOf('='))] = e.Substring(e.IndexOf('=') + 1);
-            t.Rows.Add(r);
+            Form1Tests.Sor(t, ertekek);
             t.WriteXml(fajl, XmlWriteMode.WriteSchema);
         }
 
         [Fact]
-        public void MonitorRecover_rebuilds_a_removed_row_and_Mentes_saves_it_for_the_next_start()
+        public void MonitorRecover_rebuilds_a_removed_row_Mentes_saves_it_and_the_running_program_keeps_it()
         {
             string root = nav.Root + "vissza/";
             MonitorRecover m = Helyreallito(root, DateTime.Now, out CQInvoiceData q);
             Sor(root + "monitor.xml", "adoszam=" + nav.Tax, "szamla=INV/1");
-            bool ok = Form1.monitorxmlok;
-            try
-            {
-                ((Button)C(m, "button1")).PerformClick();
-                Var(() => C(m, "button1").Enabled, 30);
-                Assert.Equal("1", C(m, "textRecoverNumber").Text);
-                Assert.Contains(((ListBox)C(m, "listBox1")).Items.Cast<string>(), s => s.StartsWith(nav.Tax + " INV/3 CREATE 2024.03.05 " + q.trid + " DONE a számla helyreállítva"));
+            // The running program's table, as its start read monitor.xml.
+            DSNaplo.dtMonitorDataTable fut = Form1Tests.Monitor((Form1)typeof(MonitorRecover).GetField("FoSender", B).GetValue(m));
+            fut.ReadXml(root + "monitor.xml");
+            ((Button)C(m, "button1")).PerformClick();
+            Var(() => C(m, "button1").Enabled, 30);
+            Assert.Equal("1", C(m, "textRecoverNumber").Text);
+            Assert.Contains(((ListBox)C(m, "listBox1")).Items.Cast<string>(), s => s.StartsWith(nav.Tax + " INV/3 CREATE 2024.03.05 " + q.trid + " DONE a számla helyreállítva"));
 
-                Form1.monitorxmlok = true;
-                ((Button)C(m, "button2")).PerformClick();
-                DSNaplo.dtMonitorDataTable mentett = new DSNaplo.dtMonitorDataTable();
-                mentett.ReadXml(root + "monitor.xml");
-                DataRow uj = mentett.Select("szamla='INV/3'").Single();
-                Assert.Equal(new object[] { nav.Tax, q.trid, q.index, "CREATE", "DONE", "-", "OK", "Teszt", "C1", "inv3_1.xml" },
-                    new[] { "adoszam", "trszam", "tetel", "operation", "status", "rid", "kuldes", "softname", "cegkod", "xmlfile" }.Select(c => uj[c]));
-                Assert.Single(mentett.Select("szamla='INV/1'"));
-                Assert.Single(Directory.GetFiles(root + "LOG", "monitorm*.xml"));
-                // The running program must not save its older table over the file before the restart.
-                Assert.False(Form1.monitorxmlok);
-                Assert.True(m.IsDisposed);
-            }
-            finally
-            {
-                Form1.monitorxmlok = ok;
-            }
+            Form1.monitorxmlok = true;
+            ((Button)C(m, "button2")).PerformClick();
+            DSNaplo.dtMonitorDataTable mentett = new DSNaplo.dtMonitorDataTable();
+            mentett.ReadXml(root + "monitor.xml");
+            DataRow uj = mentett.Select("szamla='INV/3'").Single();
+            Assert.Equal(new object[] { nav.Tax, q.trid, q.index, "CREATE", "DONE", "-", "OK", "Teszt", "C1", "inv3_1.xml" },
+                new[] { "adoszam", "trszam", "tetel", "operation", "status", "rid", "kuldes", "softname", "cegkod", "xmlfile" }.Select(c => uj[c]));
+            Assert.Single(mentett.Select("szamla='INV/1'"));
+            Assert.Single(Directory.GetFiles(root + "LOG", "monitorm*.xml"));
+            Assert.True(m.IsDisposed);
+
+            // A row the running program adds after that is saved with the restored one at Kilépés.
+            Form1Tests.Sor(fut, "adoszam=" + nav.Tax, "szamla=INV/4");
+            Form1Tests.M(null, "monitor_mentese", false);
+            mentett.Clear();
+            mentett.ReadXml(root + "monitor.xml");
+            Assert.Equal(new[] { "INV/1", "INV/3", "INV/4" }, mentett.Rows.Cast<DataRow>().Select(r => r["szamla"].ToString()).OrderBy(s => s));
         }
 
         [Fact]
         public void MonitorRecover_reads_the_start_months_archive_and_restores_no_row_it_holds()
         {
             string root = nav.Root + "archiv/";
-            // The last day of the previous month: on most days later than today's day of month.
-            DateTime kezdet = DateTime.Now.Date.AddDays(-DateTime.Now.Day);
+            // The last moment of the previous month: later than today a month ago, on any day.
+            DateTime kezdet = DateTime.Now.Date.AddDays(1 - DateTime.Now.Day).AddTicks(-1);
             MonitorRecover m = Helyreallito(root, kezdet, out CQInvoiceData q);
             Sor(root + "monitor_" + kezdet.ToString("yyyyMM") + ".xml", "adoszam=" + nav.Tax, "szamla=INV/3", "trszam=" + q.trid, "tetel=" + q.index);
             ((Button)C(m, "button1")).PerformClick();

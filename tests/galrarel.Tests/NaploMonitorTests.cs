@@ -10,10 +10,10 @@ using Xunit;
 namespace galrarel.Tests
 {
     /// <summary>
-    /// Issue 14's jobs through their handlers: FLeker's listing, the Monitor's unsettled-errors view
+    /// The log and monitor jobs through their handlers: FLeker's listing, the Monitor's unsettled-errors view
     /// with a rendezve tick, and the tray icon switch in Form1's timer.
     /// </summary>
-    public class NaploMonitorTests
+    public class NaploMonitorTests : Form1Statikusok
     {
         const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         static object F(Type t, object o, string nev) => t.GetField(nev, B).GetValue(o);
@@ -135,11 +135,10 @@ namespace galrarel.Tests
         public void Timer_shows_the_error_icon_while_an_aborted_or_failed_row_is_unsettled()
         {
             Form1 f = UjForm(out string root);
-            FieldInfo timer = typeof(Form1).GetField("aTimer", B);
-            object regi = timer.GetValue(null);
-            timer.SetValue(null, new System.Timers.Timer());
+            typeof(Form1).GetField("aTimer", B).SetValue(null, new System.Timers.Timer());
             DSNaplo.dtMonitorDataTable t = Tabla(f);
-            Assert.NotEqual(IntPtr.Zero, f.Handle);
+            // The timer sets the icon through Invoke, which needs the window's handle.
+            IntPtr h = f.Handle;
             NotifyIcon ikon = (NotifyIcon)F(typeof(Form1), f, "notifyIcon1");
             Func<string, bool> ez = nev => { M(typeof(Form1), f, "OnTimedEvent", null, EventArgs.Empty);
                 return ikon.Icon == typeof(Form1).Assembly.GetType("galrarel.Properties.Resources").GetProperty(nev, B).GetValue(null); };
@@ -156,7 +155,6 @@ namespace galrarel.Tests
             finally
             {
                 ((FileStream)F(typeof(Form1), f, "fsRun"))?.Close();
-                timer.SetValue(null, regi);
                 f.Dispose();
             }
         }

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace galrarel.Tests
 {
-    public class SettingsRegTests
+    public class SettingsRegTests : Form1Statikusok
     {
         const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         const string Dnreg = "/usr/share/galrarel/dnreg.ini";
@@ -88,7 +88,7 @@ namespace galrarel.Tests
 
         // VendorTests' FTP stand-in and automatic-mode Form1 (mpath <tmp>/prog, galrarel.ini under
         // <tmp>/cfg), with tcpszerver=127.0.0.1 and what reaches the message server; dnreg.ini
-        // starts empty and is restored.
+        // starts as the installer stand-in leaves it (invoice root <tmp>/prog/) and is restored.
         static void Futtat(Action<string, Form1, StringBuilder> teszt, params string[] ftp)
         {
             string mentes = File.Exists(Dnreg) ? File.ReadAllText(Dnreg) : null;
@@ -99,6 +99,7 @@ namespace galrarel.Tests
                 if (mentes != null) File.Delete(Dnreg);
                 VendorTests.Futtat((tmp, f) =>
                 {
+                    Process.Start(new ProcessStartInfo("bash", "stubs/install.sh " + tmp + "/prog") { WorkingDirectory = Repo, UseShellExecute = false, RedirectStandardOutput = true }).WaitForExit();
                     IniFile ini = new IniFile(tmp + "/cfg/galrarel/ini/galrarel.ini");
                     ini.IniWriteValue("param", "tcpszerver", "127.0.0.1");
                     ini.IniWriteValue("param", "teszt", "1");
@@ -113,7 +114,6 @@ namespace galrarel.Tests
             finally
             {
                 l.Stop();
-                Form1.Kilep = false;
                 if (mentes != null) File.WriteAllText(Dnreg, mentes); else if (File.Exists(Dnreg)) File.Delete(Dnreg);
             }
         }
@@ -124,11 +124,9 @@ namespace galrarel.Tests
             "signkey=" + StringCipher.Encrypt("4f-9a2c-7e51d0b3c8a6TESZTALAIRO1", "CIPHER_KEY_PLACEHOLDER"),
             "exchangekey=" + StringCipher.Encrypt("TesztCsereKulcs1", "CIPHER_KEY_PLACEHOLDER"));
 
-        // The built program as a process with Futtat's galrarel.ini, after the installer stand-in
-        // (invoice root <tmp>/prog/).
+        // The built program as a process with Futtat's galrarel.ini and dnreg.ini.
         static int Program(string tmp, string mod)
         {
-            Process.Start(new ProcessStartInfo("bash", "stubs/install.sh " + tmp + "/prog") { WorkingDirectory = Repo, UseShellExecute = false, RedirectStandardOutput = true }).WaitForExit();
             var psi = new ProcessStartInfo("mono", Repo + "/src/bin/Debug/net48/galrarel.exe " + mod) { UseShellExecute = false };
             psi.EnvironmentVariables["XDG_CONFIG_HOME"] = tmp + "/cfg";
             Process p = Process.Start(psi);
@@ -176,7 +174,6 @@ namespace galrarel.Tests
                 Directory.CreateDirectory(root + "11223344");
                 File.WriteAllText(root + "11223344/nav.ini", NavIni("11223344-2-02", "17777777-5-44"));
                 new IniFile(tmp + "/cfg/galrarel/ini/galrarel.ini").IniWriteValue("param", "confreq", "1");
-                Directory.CreateDirectory(Path.GetDirectoryName(Dnreg));
                 new IniFile(Dnreg).IniWriteValue("REGISTRY", "default", Form1Tests.Demo(DateTime.Now.Date));
                 Assert.Equal(0, Program(tmp, "A"));
                 Assert.Equal("1", new IniFile(root + "11223344/nav.ini").IniReadValue("param", "autklxml"));

@@ -15,7 +15,7 @@ namespace galrarel.Tests
     /// Read_jtendo, Szamlakat_bekuld and GetSzamla_statuszok in-process, all against the NAV
     /// stand-in of NavStubFixture (which holds INV/1 to INV/4 of its first user).
     /// </summary>
-    public class SubmissionTests : IClassFixture<NavStubFixture>
+    public class SubmissionTests : Form1Statikusok, IClassFixture<NavStubFixture>
     {
         readonly NavStubFixture nav;
 

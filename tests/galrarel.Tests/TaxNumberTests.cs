@@ -9,7 +9,7 @@ using Xunit;
 namespace galrarel.Tests
 {
     /// <summary>Tax number checks against the NAV stand-in: the ell/dvnava requests and QTaxPayer.</summary>
-    public class TaxNumberTests : IClassFixture<NavStubFixture>
+    public class TaxNumberTests : Form1Statikusok, IClassFixture<NavStubFixture>
     {
         readonly NavStubFixture nav;
         readonly string root = Path.Combine(Path.GetTempPath(), "taxnumbertests_" + Guid.NewGuid().ToString("N")) + "/";
