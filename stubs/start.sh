@@ -6,7 +6,8 @@
 #     (the program's own defaults are written first when galrarel.ini does not exist yet),
 #  3. writes no licence data: the first start opens Regisztral on the Xvfb display, and its Demo
 #     button starts the 30-day demo,
-#  4. starts the NAV stand-in on 127.0.0.1:<port> (stubs/nav/navstub.txt) and the vendor's FTP
+#  4. starts the NAV stand-in on 127.0.0.1:<port> (stubs/nav/navstub.txt, keeping what it receives in
+#     <invoice root>/navstub.xml, so each root keeps its own) and the vendor's FTP
 #     (stubs/vendor/ftp.py, port 21) and message server (stubs/vendor/tcp.sh, port 1024) stand-ins,
 #     logging to $TMPDIR/galrarel-vendor-ftp.log and galrarel-vendor-tcp.log,
 #  5. runs src/bin/Debug/net48/galrarel.exe under xvfb-run with the trayer system tray (Debian
@@ -31,7 +32,7 @@ ini_set "$ini" param tesztinterfesz "http://127.0.0.1:$port"
 ini_set "$ini" param tcpszerver 127.0.0.1
 ini_set "$ini" param ftpszerver ftp://127.0.0.1
 
-mono stubs/nav/bin/Debug/net48/navstub.exe "$port" stubs/nav/navstub.txt &
+mono stubs/nav/bin/Debug/net48/navstub.exe "$port" stubs/nav/navstub.txt "$(realpath -m "$1")/navstub.xml" &
 nav=$!
 /usr/bin/python3 stubs/vendor/ftp.py 2> "${TMPDIR:-/tmp}/galrarel-vendor-ftp.log" &
 ftp=$!

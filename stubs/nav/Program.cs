@@ -2,9 +2,11 @@
 // It was written for this project, for local runs and tests. It is NOT the authority's service
 // and knows nothing of it beyond the request and answer shapes the program itself uses.
 // It listens on http://127.0.0.1:<port>/invoiceService/v3/<operation>, takes its technical users
-// and taxpayer registry from a plain data file, and keeps what it receives in memory.
+// and taxpayer registry from a plain data file, and keeps what it receives in memory and, when
+// given a keep file, also in that file (rewritten after each change, read again at start; a
+// decided state stays decided; tokens are not kept).
 //   dotnet build stubs/nav/navstub.csproj
-//   mono stubs/nav/bin/Debug/net48/navstub.exe <port> stubs/nav/navstub.txt
+//   mono stubs/nav/bin/Debug/net48/navstub.exe <port> stubs/nav/navstub.txt [keep file]
 // Operations: tokenExchange, manageInvoice, manageAnnulment, queryTransactionStatus,
 // queryInvoiceCheck, queryInvoiceData, queryInvoiceDigest, queryTaxpayer.
 // Answers use the authority's prefix layout: common namespace as default, api namespace as
@@ -16,6 +18,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
@@ -67,16 +70,17 @@ namespace navstub
         readonly List<Token> tokens = new List<Token>();
         readonly List<Transaction> transactions = new List<Transaction>();
         readonly Random rnd = new Random();
+        readonly string keepFile;
         int pageSize = 100;
 
         public static int Main(string[] args)
         {
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: navstub.exe <port> <data file>");
+                Console.Error.WriteLine("usage: navstub.exe <port> <data file> [keep file]");
                 return 2;
             }
-            new Program(args[1]).Run(int.Parse(args[0]));
+            new Program(args[1], args.Length > 2 ? args[2] : null).Run(int.Parse(args[0]));
             return 0;
         }
 
@@ -84,8 +88,9 @@ namespace navstub
         //   user;<login>;<password>;<sign key>;<exchange key>;<8-digit tax number>
         //   taxpayer;<tax number>;<name>;<short name>;<vat code>;<county code>;<postal code>;<city>;<street name>;<public place category>;<number>
         //   pagesize;<digests per page>
-        Program(string dataFile)
+        Program(string dataFile, string keep)
         {
+            keepFile = keep;
             foreach (string line in File.ReadAllLines(dataFile, Encoding.UTF8))
             {
                 if (line.Trim() == "" || line.TrimStart().StartsWith("#")) continue;
@@ -97,6 +102,58 @@ namespace navstub
                 else if (f[0] == "pagesize")
                     pageSize = int.Parse(f[1]);
             }
+            if (keepFile == null || !File.Exists(keepFile)) return;
+            XmlDocument doc = new XmlDocument();
+            doc.Load(keepFile);
+            foreach (XmlElement te in doc.DocumentElement.ChildNodes)
+            {
+                Transaction t = Get(te, new Transaction { InsDate = new DateTime(long.Parse(te.GetAttribute("InsDate")), DateTimeKind.Utc) });
+                transactions.Add(t);
+                foreach (XmlElement ie in te.ChildNodes)
+                {
+                    Item i = Get(ie, new Item { Tr = t });
+                    i.Messages.AddRange(ie.ChildNodes.Cast<XmlNode>().Select(m => m.InnerText));
+                    t.Items.Add(i);
+                }
+            }
+        }
+
+        // Keep file: every transaction with its items and their messages, rewritten after each change.
+        void Save()
+        {
+            if (keepFile == null) return;
+            XmlDocument doc = new XmlDocument();
+            XmlElement all = (XmlElement)doc.AppendChild(doc.CreateElement("navstub"));
+            foreach (Transaction t in transactions)
+            {
+                XmlElement te = Put(all, "transaction", t);
+                te.SetAttribute("InsDate", t.InsDate.Ticks.ToString());
+                foreach (Item i in t.Items)
+                {
+                    XmlElement ie = Put(te, "item", i);
+                    foreach (string m in i.Messages) ie.AppendChild(doc.CreateElement("message")).InnerText = m;
+                }
+            }
+            using (XmlWriter w = XmlWriter.Create(keepFile, new XmlWriterSettings { Indent = true })) doc.Save(w);
+        }
+
+        // The object's string, int and bool fields as attributes of a new element, and back.
+        static XmlElement Put(XmlElement parent, string name, object o)
+        {
+            XmlElement e = (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement(name));
+            foreach (FieldInfo f in Plain(o)) e.SetAttribute(f.Name, Convert.ToString(f.GetValue(o), CultureInfo.InvariantCulture));
+            return e;
+        }
+
+        static T Get<T>(XmlElement e, T o)
+        {
+            foreach (FieldInfo f in Plain(o)) f.SetValue(o, Convert.ChangeType(e.GetAttribute(f.Name), f.FieldType, CultureInfo.InvariantCulture));
+            return o;
+        }
+
+        static IEnumerable<FieldInfo> Plain(object o)
+        {
+            return o.GetType().GetFields().Where(f => f.FieldType.IsPrimitive || f.FieldType == typeof(string));
         }
 
         void Run(int port)
@@ -256,6 +313,7 @@ namespace navstub
             tr.Login = user.Login;
             tr.InsDate = DateTime.UtcNow;
             transactions.Add(tr);
+            Save();
             return "<ns2:transactionId>" + tr.Id + "</ns2:transactionId>";
         }
 
@@ -264,7 +322,11 @@ namespace navstub
             User user = CheckUser(root, "");
             Transaction tr = transactions.FirstOrDefault(t => t.Id == Text(root, "transactionId") && t.TaxNumber == user.TaxNumber);
             if (tr == null) return "";
-            if (!tr.Decided) Decide(tr);
+            if (!tr.Decided)
+            {
+                Decide(tr);
+                Save();
+            }
             bool original = Text(root, "returnOriginalRequest") == "true";
             StringBuilder sb = new StringBuilder("<ns2:processingResults>");
             foreach (Item i in tr.Items)

@@ -16,20 +16,22 @@ namespace galrarel.Tests
     /// <summary>
     /// The NAV stand-in (stubs/nav) as a process on 127.0.0.1, with its own data file at two
     /// digests a page, and four invoices of its first user accepted: INV/1 and INV/2 issued
-    /// 2024-03-01, INV/3 2024-03-05 and INV/4 2024-04-20.
+    /// 2024-03-01, INV/3 2024-03-05 and INV/4 2024-04-20. It keeps what it receives in Root + "nav.xml".
     /// </summary>
     public class NavStubFixture : IDisposable
     {
         public string Api, Login, Password, SignKey, ExchangeKey, Tax, Root;
         public string[] Taxpayer;
         Process proc;
+        string nav;
+        int port;
 
         public NavStubFixture()
         {
             string dir = Path.GetDirectoryName(typeof(NavStubFixture).Assembly.Location);
             while (!Directory.Exists(Path.Combine(dir, "stubs/nav")))
                 dir = Path.GetDirectoryName(dir.TrimEnd('/'));
-            string nav = Path.Combine(dir, "stubs/nav/");
+            nav = Path.Combine(dir, "stubs/nav/");
             if (!File.Exists(nav + "bin/Debug/net48/navstub.exe"))
                 Process.Start(new ProcessStartInfo("dotnet", "build \"" + nav + "navstub.csproj\" -nologo -v q") { UseShellExecute = false }).WaitForExit();
             string[] data = File.ReadAllLines(nav + "navstub.txt");
@@ -42,10 +44,25 @@ namespace galrarel.Tests
 
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
             Api = "http://127.0.0.1:" + port;
-            proc = Process.Start(new ProcessStartInfo("mono", "\"" + nav + "bin/Debug/net48/navstub.exe\" " + port + " \"" + Root + "nav.txt\"")
+            Start();
+            Send("INV/1", "2024-03-01");
+            Send("INV/2", "2024-03-01");
+            Send("INV/3", "2024-03-05");
+            Send("INV/4", "2024-04-20");
+        }
+
+        /// <summary>Starts the stand-in (again) on the same port and keep file.</summary>
+        public void Start()
+        {
+            if (proc != null)
+            {
+                proc.Kill();
+                proc.WaitForExit();
+            }
+            proc = Process.Start(new ProcessStartInfo("mono", "\"" + nav + "bin/Debug/net48/navstub.exe\" " + port + " \"" + Root + "nav.txt\" \"" + Root + "nav.xml\"")
             { UseShellExecute = false, RedirectStandardOutput = true });
             proc.OutputDataReceived += (s, e) => { };
             proc.BeginOutputReadLine();
@@ -54,10 +71,6 @@ namespace galrarel.Tests
                 try { new TcpClient("127.0.0.1", port).Close(); break; }
                 catch { System.Threading.Thread.Sleep(100); }
             }
-            Send("INV/1", "2024-03-01");
-            Send("INV/2", "2024-03-01");
-            Send("INV/3", "2024-03-05");
-            Send("INV/4", "2024-04-20");
         }
 
         string Post(string op, string body)
@@ -215,6 +228,16 @@ namespace galrarel.Tests
             bad.indit(false);
             Assert.False(bad.befogadva);
             Assert.Contains("INV/3", bad.hibaUzenet);
+        }
+
+        [Fact]
+        public void CQInvoiceData_FindsInvoiceSentBeforeTheStandInStartedAgain()
+        {
+            nav.Start();
+            CQInvoiceData q = new CQInvoiceData(null, "RID", nav.Tax, nav.Login, nav.Password, nav.SignKey, "INV/2", nav.Api);
+            q.indit(false);
+            Assert.True(q.befogadva);
+            Assert.Equal("11223344", q.vevoadoszama);
         }
 
         [Fact]
