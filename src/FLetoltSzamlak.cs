@@ -45,6 +45,8 @@ namespace galrarel
         public static string mmszamlatol;
         List<CDateList> LekerLista = new List<CDateList>();
         string mLekerIrany = "OUTBOUND";
+        string mLekerTax;
+        string mLekerCsopTax;
 
         public FLetoltSzamlak(object sender, string mrp, string pRID, DSNaplo.dtMonitorDataTable pData)
 
@@ -184,8 +186,10 @@ namespace galrarel
             if (leker.ln.Count > 0)
             {
                 dataGridView1.SuspendLayout();
-                // Mentés saves the lists under the direction they were queried in.
+                // Mentés saves the lists under the company and the direction they were queried in.
                 mLekerIrany = leker.Direction;
+                mLekerTax = mtax;
+                mLekerCsopTax = mCsopTax;
 
                 // minden lekérdezett napi listát betesz a LekerLista tömbbe
                 foreach (CDateList lj in leker.ln)
@@ -631,26 +635,26 @@ namespace galrarel
                     if (sr1 != adate.ToString("yyyy-MM-dd"))
                     {
                         // The folder uses the company's own prefix when a group number is set, and
-                        // the file name always uses mtax. Example: datum "2024-03-15" gives the
-                        // folders 2024/03 and the file szamlak_<mtax>_20240315.csv.
-                        if (mCsopTax == "")
+                        // the file name always uses mLekerTax. Example: datum "2024-03-15" gives the
+                        // folders 2024/03 and the file szamlak_<mLekerTax>_20240315.csv.
+                        if (mLekerCsopTax == "")
                         {
-                            dosszie = mRootPath + mtax + "/" + ((mLekerIrany == "INBOUND") ? "szamlab" : "szamla") + "/"
+                            dosszie = mRootPath + mLekerTax + "/" + ((mLekerIrany == "INBOUND") ? "szamlab" : "szamla") + "/"
                           + lj.datum.Substring(0, 4) + "/" + lj.datum.Replace("-", "").Substring(4, 2);
                         }
                         else
                         {
-                            dosszie = mRootPath + mCsopTax + "/" + ((mLekerIrany == "INBOUND") ? "szamlab" : "szamla") + "/"
+                            dosszie = mRootPath + mLekerCsopTax + "/" + ((mLekerIrany == "INBOUND") ? "szamlab" : "szamla") + "/"
                           + lj.datum.Substring(0, 4) + "/" + lj.datum.Replace("-", "").Substring(4, 2);
                         }
 
                         Directory.CreateDirectory(dosszie);
-                        string fullFilename = dosszie + "/szamlak_" + mtax + "_" + lj.datum.Replace("-", "") + ".csv";
+                        string fullFilename = dosszie + "/szamlak_" + mLekerTax + "_" + lj.datum.Replace("-", "") + ".csv";
                         // An existing file for that day is moved aside under a timestamped name
                         // before being overwritten, so its earlier contents are kept.
                         if (File.Exists(fullFilename))
                         {
-                            File.Move(fullFilename, dosszie + "/szamlak_" + mtax + "_" + lj.datum.Replace("-", "") + "_" + FoSender.idobelyeg(DateTime.Now) + ".cs");
+                            File.Move(fullFilename, dosszie + "/szamlak_" + mLekerTax + "_" + lj.datum.Replace("-", "") + "_" + FoSender.idobelyeg(DateTime.Now) + ".cs");
                         }
                         File.WriteAllLines(fullFilename, lj.lista.ToArray());
                     }

@@ -247,10 +247,10 @@ namespace galrarel
 					{
 						foreach (Company RCeg in FoSender.RCegek)
 						{
-							string pf = mszamlaxml_path + RCeg.adoszam;
-							if (File.Exists(pf + "/nav.ini"))
+							string pf = RCeg.rootpath + "nav.ini";
+							if (File.Exists(pf))
 							{
-								IniFile dnavFile = new IniFile(pf + "/nav.ini");
+								IniFile dnavFile = new IniFile(pf);
 								dnavFile.IniWriteValue("connection", "email", email);
 								dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
 							}
@@ -364,10 +364,10 @@ namespace galrarel
 					{
 						foreach (Company RCeg in FoSender.RCegek)
 						{
-							string pf = mszamlaxml_path + RCeg.adoszam;
-							if (File.Exists(pf + "/nav.ini"))
+							string pf = RCeg.rootpath + "nav.ini";
+							if (File.Exists(pf))
 							{
-								IniFile dnavFile = new IniFile(pf + "/nav.ini");
+								IniFile dnavFile = new IniFile(pf);
 								dnavFile.IniWriteValue("connection", "email", pEmail);
 								dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
 							}

@@ -106,7 +106,7 @@ namespace galrarel.Tests
         }
 
         [Fact]
-        public void FLetoltSzamlak_interval_query_shows_the_invoices_and_Mentes_files_them_by_the_queried_direction()
+        public void FLetoltSzamlak_interval_query_shows_the_invoices_and_Mentes_files_them_by_the_queried_company_and_direction()
         {
             FLetoltSzamlak f = Ablak(nav.Root + "lista/", out string ceg);
             bool ok = Form1.monitorxmlok;
@@ -124,11 +124,20 @@ namespace galrarel.Tests
                 Assert.Equal(string.Format("{0:N2} EUR", 300.0), C(f, "textNetto").Text);
                 Assert.Equal(string.Format("{0:N2} EUR", 381.0), C(f, "textBrutto").Text);
 
+                // Egy számla for another company between the query and Mentés.
+                Directory.CreateDirectory(nav.Root + "lista/87654321");
+                File.WriteAllLines(nav.Root + "lista/87654321/nav.ini", new[] { "[connection]", "tax=87654321-2-13", "name=Minta Bt." });
+                C(f, "cbAdoszam").Text = "87654321";
+                C(f, "textSzamlatol").Text = "INV/1";
+                Gomb(f, "btEgySzamla");
+                Application.OpenForms.OfType<Leker1Szamla>().Single().Close();
+
                 ((RadioButton)C(f, "rbBejovo")).Checked = true;
                 ((ToolStripMenuItem)typeof(FLetoltSzamlak).GetField("mentésToolStripMenuItem", B).GetValue(f)).PerformClick();
                 Assert.Equal(2, File.ReadAllLines(ceg + "szamla/2024/03/szamlak_" + nav.Tax + "_20240301.csv").Length);
                 Assert.Single(File.ReadAllLines(ceg + "szamla/2024/03/szamlak_" + nav.Tax + "_20240305.csv"));
                 Assert.False(Directory.Exists(ceg + "szamlab"));
+                Assert.False(Directory.Exists(nav.Root + "lista/87654321/szamla"));
                 Assert.Equal(new[] { "A lekérdezett számlák sikeresen mentve lettek napi bontásban!" }, dobozok);
             }
             finally

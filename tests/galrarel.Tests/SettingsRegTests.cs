@@ -306,13 +306,16 @@ namespace galrarel.Tests
         }
 
         // Regisztrációs szám igénylése: with an empty e-mail nothing is written into nav.ini; filled
-        // in, the e-mails go into nav.ini and the request file is uploaded to the FTP's regker/.
+        // in, the e-mails go into nav.ini (a VAT-group member's own too) and the request file is
+        // uploaded to the FTP's regker/.
         [Fact]
         public void Regisztral_RegKer_checks_the_fields_first_then_uploads_the_request()
         {
             Futtat((tmp, f, kapott) =>
             {
-                f.RCegek.Add(new Company { adoszam = "12345678", rootpath = tmp + "/prog/12345678/" });
+                Directory.CreateDirectory(tmp + "/prog/11223344");
+                File.WriteAllText(tmp + "/prog/11223344/nav.ini", NavIni("11223344-2-02", "17777777-5-44"));
+                M(f, "getCegek");
                 Regisztral r = new Regisztral(f, "GEP1", "12345678241", 30, false, "Példa Kft.", "", "3.0", tmp + "/prog/");
                 r.Show();
                 List<string> uzenetek = Dialogok(() => M(r, "btRegKer_Click", null, EventArgs.Empty), null, "Yes", "OK");
@@ -324,6 +327,7 @@ namespace galrarel.Tests
                 C(r, "textBoxSemail").Text = "support@company.example";
                 Dialogok(() => M(r, "btRegKer_Click", null, EventArgs.Empty), null, "Yes", "Yes", "OK", "OK");
                 Assert.Equal("uj@company.example", nav.IniReadValue("connection", "email"));
+                Assert.Equal("uj@company.example", new IniFile(tmp + "/prog/11223344/nav.ini").IniReadValue("connection", "email"));
                 string fn = Environment.MachineName + "_12345678241_30";
                 Assert.True(File.Exists(tmp + "/cfg/galrarel/tmp/" + fn));
                 Assert.Contains("Kapcsolattartó e-mail címe: uj@company.example", File.ReadAllText(tmp + "/ftp/regker/" + fn));
