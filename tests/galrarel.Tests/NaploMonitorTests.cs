@@ -135,7 +135,7 @@ namespace galrarel.Tests
         public void Timer_shows_the_error_icon_while_an_aborted_or_failed_row_is_unsettled()
         {
             Form1 f = UjForm(out string root);
-            typeof(Form1).GetField("aTimer", B).SetValue(null, new System.Timers.Timer());
+            Form1Tests.S(null, "aTimer", new System.Timers.Timer());
             DSNaplo.dtMonitorDataTable t = Tabla(f);
             // The timer sets the icon through Invoke, which needs the window's handle.
             IntPtr h = f.Handle;
