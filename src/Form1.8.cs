@@ -854,7 +854,8 @@ namespace galrarel
             System.Threading.Tasks.Task.Run(() =>
             {
                 int uj = sajat;
-                foreach (string fn in new dvftp(ftpCim, "FTP_USER", "FTP_PASSWORD").directoryListSimple(""))
+                dvftp ftpClient = new dvftp(ftpCim, "FTP_USER", "FTP_PASSWORD");
+                foreach (string fn in ftpClient.directoryListSimple(""))
                 {
                     int nn;
                     if (fn.StartsWith("galrarel") && fn.EndsWith("_setup.exe") && int.TryParse(fn.Substring(8, fn.Length - 18), out nn) && nn > uj)
@@ -872,7 +873,7 @@ namespace galrarel
                 {
                     if (!File.Exists(setup))
                     {
-                        new dvftp(ftpCim, "FTP_USER", "FTP_PASSWORD").download("galrarel" + uj + "_setup.exe", setup0);
+                        ftpClient.download("galrarel" + uj + "_setup.exe", setup0);
                         File.Move(setup0, setup);
                         dvnaploba_ir("Új GALRAREL verzió letöltve: " + setup, false);
                     }

@@ -241,22 +241,7 @@ namespace galrarel
 				lines.Add("Telepítés ideje: " + TelepitesIdeje.ToString("yyyy.MM.dd"));
 				File.WriteAllLines(cpRegKot, lines,Encoding.UTF8);
 
-				if (FoSender.RCegek.Count > 0)
-				{
-					if (MessageBox.Show("Módosítsam az összes korábban felvett adószámhoz a korábban rögzített email címeket az itt megadottakra?", "galrarel", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
-					{
-						foreach (Company RCeg in FoSender.RCegek)
-						{
-							string pf = RCeg.rootpath + "nav.ini";
-							if (File.Exists(pf))
-							{
-								IniFile dnavFile = new IniFile(pf);
-								dnavFile.IniWriteValue("connection", "email", email);
-								dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
-							}
-						}
-					}
-				}
+				emailek_atirasa(email);
                 regDate = drDate.Date.AddDays(RDemoNap - 30);
                 if (!RLicensz) { 
                     FoSender.DemoValidTo = regDate.AddDays(30);
@@ -325,6 +310,30 @@ namespace galrarel
 			}
 		}
 
+		/// <summary>
+		/// Asks, and on Yes writes the given e-mail and the support e-mail into the nav.ini of
+		/// every company read, each in its own folder (rootpath).
+		/// </summary>
+		private void emailek_atirasa(string pEmail)
+		{
+			if (FoSender.RCegek.Count > 0)
+			{
+				if (MessageBox.Show("Módosítsam az összes korábban felvett adószámhoz a korábban rögzített email címeket az itt megadottakra?", "galrarel", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
+				{
+					foreach (Company RCeg in FoSender.RCegek)
+					{
+						string pf = RCeg.rootpath + "nav.ini";
+						if (File.Exists(pf))
+						{
+							IniFile dnavFile = new IniFile(pf);
+							dnavFile.IniWriteValue("connection", "email", pEmail);
+							dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
+						}
+					}
+				}
+			}
+		}
+
 		private void btRegKer_Click(object sender, EventArgs e)
 		{
 			DateTime pregDate;
@@ -358,22 +367,7 @@ namespace galrarel
 				lines.Add("Gép azonosítója: " + Environment.MachineName);
 				File.WriteAllLines(cpRegKot, lines, Encoding.UTF8);
 				// The typed e-mails go into the nav.ini files only once they are checked.
-				if (FoSender.RCegek.Count > 0)
-				{
-					if (MessageBox.Show("Módosítsam az összes korábban felvett adószámhoz a korábban rögzített email címeket az itt megadottakra?", "galrarel", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
-					{
-						foreach (Company RCeg in FoSender.RCegek)
-						{
-							string pf = RCeg.rootpath + "nav.ini";
-							if (File.Exists(pf))
-							{
-								IniFile dnavFile = new IniFile(pf);
-								dnavFile.IniWriteValue("connection", "email", pEmail);
-								dnavFile.IniWriteValue("connection", "semail", textBoxSemail.Text);
-							}
-						}
-					}
-				}
+				emailek_atirasa(pEmail);
 					pregDate = DateTime.Now.Date.AddDays(RDemoNap - 30);
 					if (!RLicensz) {
 						FoSender.DemoValidTo = pregDate.AddDays(30);

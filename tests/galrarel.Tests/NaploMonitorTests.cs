@@ -16,7 +16,6 @@ namespace galrarel.Tests
     public class NaploMonitorTests : Form1Statikusok
     {
         const BindingFlags B = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        static object F(Type t, object o, string nev) => t.GetField(nev, B).GetValue(o);
         static object M(Type t, object o, string nev, params object[] a) => t.GetMethod(nev, B).Invoke(o, a);
         static T C<T>(Form f, string nev) where T : Control => (T)f.Controls.Find(nev, true)[0];
 
@@ -27,17 +26,6 @@ namespace galrarel.Tests
             Form1.mszamlaxml_path = root;
             return root;
         }
-
-        // An automatic-mode Form1 (no dialogs) saving into a new temporary root.
-        static Form1 UjForm(out string root)
-        {
-            root = UjGyoker();
-            Form1 f = new Form1("A");
-            typeof(Form1).GetField("mpath", B).SetValue(f, root.TrimEnd('/'));
-            return f;
-        }
-
-        static DSNaplo.dtMonitorDataTable Tabla(Form1 f) => ((DSNaplo)F(typeof(Form1), f, "dsNaplo1")).dtMonitor;
 
         static void Sor(DataTable t, string szamla, string status, string kuldes, object rendezve = null)
         {
@@ -90,10 +78,10 @@ namespace galrarel.Tests
         [Fact]
         public void Monitor_error_view_shows_unsettled_errors_and_a_tick_survives_Szures_and_reaches_monitor_xml()
         {
-            Form1 f = UjForm(out string root);
+            Form1 f = Form1Tests.UjForm(out string root);
             Form1.monitorxmlok = true;
             Form1.monitor_mentes_kell = false;
-            DSNaplo.dtMonitorDataTable t = Tabla(f);
+            DSNaplo.dtMonitorDataTable t = Form1Tests.Monitor(f);
             Sor(t, "A1", "ABORTED", "OK");
             Sor(t, "A2", null, "HIBA");
             Sor(t, "A3", "DONE", "OK");
@@ -134,12 +122,12 @@ namespace galrarel.Tests
         [Fact]
         public void Timer_shows_the_error_icon_while_an_aborted_or_failed_row_is_unsettled()
         {
-            Form1 f = UjForm(out string root);
+            Form1 f = Form1Tests.UjForm(out string root);
             Form1Tests.S(null, "aTimer", new System.Timers.Timer());
-            DSNaplo.dtMonitorDataTable t = Tabla(f);
+            DSNaplo.dtMonitorDataTable t = Form1Tests.Monitor(f);
             // The timer sets the icon through Invoke, which needs the window's handle.
             IntPtr h = f.Handle;
-            NotifyIcon ikon = (NotifyIcon)F(typeof(Form1), f, "notifyIcon1");
+            NotifyIcon ikon = (NotifyIcon)Form1Tests.F(f, "notifyIcon1");
             Func<string, bool> ez = nev => { M(typeof(Form1), f, "OnTimedEvent", null, EventArgs.Empty);
                 return ikon.Icon == typeof(Form1).Assembly.GetType("galrarel.Properties.Resources").GetProperty(nev, B).GetValue(null); };
             try
@@ -154,7 +142,7 @@ namespace galrarel.Tests
             }
             finally
             {
-                ((FileStream)F(typeof(Form1), f, "fsRun"))?.Close();
+                ((FileStream)Form1Tests.F(f, "fsRun"))?.Close();
                 f.Dispose();
             }
         }
