@@ -459,9 +459,11 @@ namespace galrarel
         private void OnTimedEvent(Object sender, EventArgs e)
         {
             // The timer is turned off for the whole handler so a slow run, such as NTP, upload or
-            // tax lookups, cannot start again on top of itself. It is turned back on at both
-            // exits.
+            // tax lookups, cannot start again on top of itself. It is turned back on however the
+            // handler ends, also after an exception.
             aTimer.Enabled = false;
+            try
+            {
 
             Boolean lefagyas = false;
             try
@@ -636,8 +638,14 @@ namespace galrarel
             if (pstatusz == 0)
             {
                 pstatusz = 1;
-                do_upload();
-                pstatusz = 0;
+                try
+                {
+                    do_upload();
+                }
+                finally
+                {
+                    pstatusz = 0;
+                }
             }
 
             //***ellenörzítt adószámok leválogatása      
@@ -651,10 +659,10 @@ namespace galrarel
             {
 
 
-                // This takes the 8 characters after the last underscore as the tax number, for
-                // example dvnava_12345678.txt gives 12345678. A shorter name makes Substring
-                // throw, and the exception is not caught here.
-                String eladoadoszam = f.Substring(f.LastIndexOf("_") + 1, 8);
+                // This takes at most 8 characters of the name after the last underscore as the tax
+                // number, for example dvnava_12345678.txt gives 12345678 and dvnava_1234.txt 1234.
+                String eladoadoszam = Path.GetFileNameWithoutExtension(f.Substring(f.LastIndexOf("_") + 1));
+                if (eladoadoszam.Length > 8) eladoadoszam = eladoadoszam.Substring(0, 8);
                 TQTaxnumber ttt = new TQTaxnumber(eladoadoszam, RCegek.ToArray());
                 string line = "";
                 List<String> linek = new List<string>();
@@ -698,7 +706,11 @@ namespace galrarel
 
 
             MostIndult = false;
-            aTimer.Enabled = true;
+            }
+            finally
+            {
+                aTimer.Enabled = true;
+            }
 
             // Closing is done after the timer is turned back on, and it happens on the UI thread.
             if (Kilep == true)

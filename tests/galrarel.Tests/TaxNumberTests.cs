@@ -22,13 +22,15 @@ namespace galrarel.Tests
         }
 
         // An interactive-mode timer step (TELJES, licence in force) whose upload pass and update
-        // check are not due, so only the ell/dvnava requests are worked through.
+        // check are not due, so only the ell/dvnava requests are worked through. A request whose
+        // name holds fewer than 8 digits is answered too, and the timer is on again after the step.
         [Fact]
-        public void dvnava_request_is_answered_for_valid_invalid_and_unreachable()
+        public void dvnava_request_is_answered_for_valid_invalid_short_and_unreachable()
         {
             Form1 f = new Form1("A");
             Form1Tests.S(f, "RFoUzemmod", "TELJES");
-            Form1Tests.S(null, "aTimer", new System.Timers.Timer());
+            System.Timers.Timer timer = new System.Timers.Timer();
+            Form1Tests.S(null, "aTimer", timer);
             Form1Tests.S(f, "ujabbErtesito", DateTime.Now);
             Form1Tests.S(f, "DLastStatusLeker", DateTime.Now);
             Form1Tests.S(f, "miConFreq", int.MaxValue);
@@ -40,8 +42,12 @@ namespace galrarel.Tests
             {
                 File.WriteAllText(root + "ell/dvnava_" + nav.Taxpayer[1] + ".txt", "");
                 File.WriteAllText(root + "ell/dvnava_99999999.txt", "");
+                File.WriteAllText(root + "ell/dvnava_12.txt", "");
                 lepes();
-                Assert.Equal(new[] { "dvnava_" + nav.Taxpayer[1] + ".tx", "dvnava_99999999.tx" }, Directory.GetFiles(root + "ell").Select(Path.GetFileName).OrderBy(n => n));
+                Assert.True(timer.Enabled);
+                Assert.Equal(0, Form1.pstatusz);
+                Assert.Equal(new[] { "dvnava_" + nav.Taxpayer[1] + ".tx", "dvnava_12.tx", "dvnava_99999999.tx" }, Directory.GetFiles(root + "ell").Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
+                Assert.StartsWith("12; Az adószám nem ellenőrizhető (Hibakód:", File.ReadAllLines(root + "ell/dvnava_12.tx").Single());
                 string[] ervenyes = File.ReadAllLines(root + "ell/dvnava_" + nav.Taxpayer[1] + ".tx");
                 Assert.StartsWith(nav.Taxpayer[1] + "; " + nav.Taxpayer[2] + ";" + nav.Taxpayer[6] + " " + nav.Taxpayer[7], ervenyes[0]);
                 Assert.Contains("Rövid név: " + nav.Taxpayer[3], ervenyes);
