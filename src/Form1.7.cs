@@ -929,7 +929,7 @@ namespace galrarel
                 msg.Body = uzenet;
 
                 smtpc.Port = 26;
-                smtpc.Credentials = new System.Net.NetworkCredential("galrarel@support.example", "SMTP_PASSWORD");
+                smtpc.Credentials = new System.Net.NetworkCredential("galrarel@support.example", beallitott_cim("smtpjelszo", ""));
                 smtpc.EnableSsl = true;
 
                 smtpc.Send(msg);

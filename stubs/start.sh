@@ -2,7 +2,8 @@
 # START SCRIPT for local runs, written for this project (not part of the product). In one go it
 #  1. runs the installer stand-in (stubs/install.sh <invoice root>),
 #  2. points the program at this machine: galrarel.ini [param] teszt=1 (test endpoint),
-#     tesztinterfesz=http://127.0.0.1:<port>, tcpszerver=127.0.0.1, ftpszerver=ftp://127.0.0.1
+#     tesztinterfesz=http://127.0.0.1:<port>, tcpszerver=127.0.0.1, ftpszerver=ftp://127.0.0.1,
+#     smtpjelszo (the password of the program's mail account)
 #     (the program's own defaults are written first when galrarel.ini does not exist yet),
 #  3. writes no licence data: the first start opens Regisztral on the Xvfb display, and its Demo
 #     button starts the 30-day demo,
@@ -31,6 +32,7 @@ ini_set "$ini" param teszt 1
 ini_set "$ini" param tesztinterfesz "http://127.0.0.1:$port"
 ini_set "$ini" param tcpszerver 127.0.0.1
 ini_set "$ini" param ftpszerver ftp://127.0.0.1
+ini_set "$ini" param smtpjelszo SMTP_PASSWORD
 
 mono stubs/nav/bin/Debug/net48/navstub.exe "$port" stubs/nav/navstub.txt "$(realpath -m "$1")/navstub.xml" &
 nav=$!
