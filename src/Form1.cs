@@ -187,10 +187,8 @@ namespace galrarel {
                         if (!System.IO.Directory.Exists("munka")) {
                             System.IO.Directory.CreateDirectory("munka");
                         }
-                        // This early answer is written in code page 852. Every later result file
-                        // is written in UTF-8, so callers see two encodings depending on which
-                        // path ran.
-                        System.IO.File.WriteAllText(outputFile, padoszam + "; NEM ÉRVÉNYES", System.Text.Encoding.GetEncoding(852));
+                        // This early answer is written in UTF-8, like every later result file.
+                        System.IO.File.WriteAllText(outputFile, padoszam + "; NEM ÉRVÉNYES", System.Text.Encoding.UTF8);
                     } catch {
                         System.Environment.Exit(1);
                     }
@@ -221,10 +219,11 @@ namespace galrarel {
             mszamlaxml_path = ini_path.IniReadValue("REGISTRY", "run");
             mmroot_path = mszamlaxml_path;
             try {
-                // Each subfolder whose name parses as an int and holds a nav.ini becomes one set
-                // of credentials. A missing or unreadable run path, or any failure inside the
-                // loop, is swallowed here, and the queries then go ahead with whatever companies
-                // were collected up to that point, possibly none.
+                // Each subfolder whose name parses as an int and holds a nav.ini with a tax value
+                // of at least 8 characters becomes one set of credentials. A missing or
+                // unreadable run path, or any failure inside the loop, is swallowed here, and the
+                // queries then go ahead with whatever companies were collected up to that point,
+                // possibly none.
                 foreach (string adszam in System.IO.Directory.GetDirectories(mszamlaxml_path)) {
                     int folderNumber;
                     bool isNumericFolder = int.TryParse(adszam.Substring(adszam.LastIndexOf(System.IO.Path.DirectorySeparatorChar) + 1), out folderNumber);
@@ -232,10 +231,11 @@ namespace galrarel {
                     if (isNumericFolder) {
                         if (System.IO.File.Exists(adszam + "/nav.ini")) {
                             IniFile navIni = new IniFile(adszam + "/nav.ini");
-                            // Substring(0, 8) throws when the stored tax value is shorter than 8
-                            // characters. The empty catch below then ends the whole scan, not just
-                            // this folder.
-                            tax = navIni.IniReadValue("connection", "tax").Substring(0, 8);
+                            // A tax value shorter than 8 characters leaves out this folder only.
+                            tax = navIni.IniReadValue("connection", "tax");
+                            if (tax.Length < 8)
+                                continue;
+                            tax = tax.Substring(0, 8);
                             mCsopTax = navIni.IniReadValue("connection", "grouptax");
                             // With a group tax number set, the group's first 8 digits become the
                             // company's tax number, and the company's own number is left in
@@ -306,8 +306,9 @@ namespace galrarel {
                 }
             }
             if (parameter == "F") {
+                string[] inputLines = new string[0];
                 try {
-                    string[] inputLines = System.IO.File.ReadAllLines(inputFile);
+                    inputLines = System.IO.File.ReadAllLines(inputFile);
                     int validCount = 0;
                     int errorCount = 0;
                     FFolyamatJelzo fFolyamatJelzo = new FFolyamatJelzo(inputLines.Length);
@@ -319,18 +320,18 @@ namespace galrarel {
                         // result does not produce an empty field.
                         if (sor.Length > 0 && sor.Substring(sor.Length - 1, 1) == ";")
                             sor = sor.Substring(0, sor.Length - 1);
-                        // The tax number is taken from the first 8 characters of the untrimmed
-                        // line. Leading spaces or a hyphen within those characters make the parse
-                        // fail, and the line is then reported as having no tax number.
-                        if (rawLine.Length >= 8)
-                            long.TryParse(rawLine.Substring(0, 8), out taxNumber);
+                        // The tax number is taken from the first 8 characters of the trimmed
+                        // line. A hyphen within those characters makes the parse fail, and the
+                        // line is then reported as having no tax number.
+                        if (sor.Length >= 8)
+                            long.TryParse(sor.Substring(0, 8), out taxNumber);
                         // A line whose first 8 characters parse as 0, such as "00000000", counts
                         // as missing, the same as a short or non-numeric line.
                         if (taxNumber == 0) {
                             outputLines.Add(sor + "; Nincs adószám megadva");
                             errorCount++;
                         } else {
-                            TQTaxnumber lineQuery = new TQTaxnumber(rawLine.Substring(0, 8), companies.ToArray());
+                            TQTaxnumber lineQuery = new TQTaxnumber(sor.Substring(0, 8), companies.ToArray());
                             if (lineQuery.HibaUzenet != string.Empty) {
                                 outputLines.Add(sor + "; Az adószám nem ellenőrizhető (Hibakód:" + lineQuery.HibaUzenet + ")");
                                 errorCount++;
@@ -351,9 +352,14 @@ namespace galrarel {
                     System.IO.File.WriteAllLines(inputFile, outputLines.ToArray(), System.Text.Encoding.UTF8);
                     fFolyamatJelzo.Close();
                 } catch (Exception ex) {
-                    // If anything in the loop throws, the whole file is replaced by a single
-                    // "Hiba:" line and the results gathered so far are lost.
-                    System.IO.File.WriteAllLines(inputFile, new string[]{"Hiba: " + ex.Message}, System.Text.Encoding.UTF8);
+                    // If anything in the loop throws, a "Hiba:" line goes first, then the results
+                    // gathered so far and the lines not reached yet, so the list is not lost.
+                    int kesz = outputLines.Count;
+                    outputLines.Insert(0, "Hiba: " + ex.Message);
+                    for (int i = kesz; i < inputLines.Length; i++) {
+                        outputLines.Add(inputLines[i]);
+                    }
+                    System.IO.File.WriteAllLines(inputFile, outputLines.ToArray(), System.Text.Encoding.UTF8);
                 }
             }
             System.Environment.Exit(0);
