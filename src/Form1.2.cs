@@ -700,11 +700,14 @@ namespace galrarel
                             {
                                 IniFile egyresz = new IniFile(dirtax + "/nav.ini");
                                 // The tax number is cut to its first 8 characters. For example,
-                                // "12345678-2-42" becomes "12345678". If the key is missing, or
-                                // shorter than 8 characters, Substring throws. That exception is
-                                // caught by the outer catch, which stops the scan of all remaining
-                                // company folders and sets hiba, so the timer never starts.
-                                mtax = egyresz.IniReadValue("connection", "tax").Substring(0, 8);
+                                // "12345678-2-42" becomes "12345678". A folder whose key is missing,
+                                // or shorter than 8 characters, is left out; the others still load.
+                                string navtax = egyresz.IniReadValue("connection", "tax");
+                                if (navtax.Length < 8)
+                                {
+                                    continue;
+                                }
+                                mtax = navtax.Substring(0, 8);
                                 mCsopTax = egyresz.IniReadValue("connection", "grouptax");
                                 // When a group tax number is present, the two values are swapped.
                                 // mtax then holds the first 8 characters of the group number,
@@ -845,6 +848,7 @@ namespace galrarel
                 {
                     Kilep = false;
                     Close();
+                    return;
                 }
 
                 softid = string.Empty;
@@ -1035,9 +1039,10 @@ namespace galrarel
                 foreach (Company c in RCegek)
                 {
                     Utolso5Datuma = utolso5_bekerese(c.adoszam);
+                    TcpClient kliens = null;
                     try
                     {
-                        TcpClient kliens = new TcpClient(beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
+                        kliens = new TcpClient(beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
                         // SendTimeout is in milliseconds, so this allows 5 ms.
                         kliens.SendTimeout = 5;
                         NetworkStream stream = kliens.GetStream();
@@ -1056,6 +1061,11 @@ namespace galrarel
                         kliens.Close();
                     }
                     catch { }
+                    finally
+                    {
+                        // Closing the client also closes its stream when the write failed.
+                        if (kliens != null) kliens.Close();
+                    }
                 }
                 #endregion
                 FormClosing -= Form1_FormClosing;

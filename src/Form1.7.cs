@@ -49,9 +49,10 @@ namespace galrarel
             settings.ValidationEventHandler += new ValidationEventHandler(ValidationCallBack);
             try
             {
-                XmlReader xml = XmlReader.Create(xmlpath, settings);
-                while (xml.Read()) ;
-                xml.Close();
+                using (XmlReader xml = XmlReader.Create(xmlpath, settings))
+                {
+                    while (xml.Read()) ;
+                }
             }
             catch (Exception e)
             {
@@ -231,7 +232,10 @@ namespace galrarel
             if (lbFeladasok.Items.Count > 0 && e.Index >= 0)
             {
 
-                g.DrawString(lbFeladasok.Items[e.Index].ToString(), e.Font, new SolidBrush(c), new PointF(e.Bounds.X, e.Bounds.Y));
+                using (SolidBrush ecset = new SolidBrush(c))
+                {
+                    g.DrawString(lbFeladasok.Items[e.Index].ToString(), e.Font, ecset, new PointF(e.Bounds.X, e.Bounds.Y));
+                }
 
             }
             e.DrawFocusRectangle();
@@ -267,7 +271,10 @@ namespace galrarel
             if (lbAdoszamok.Items.Count > 0 && e.Index >= 0)
             {
 
-                g.DrawString(lbAdoszamok.Items[e.Index].ToString(), e.Font, new SolidBrush(c), new PointF(e.Bounds.X, e.Bounds.Y));
+                using (SolidBrush ecset = new SolidBrush(c))
+                {
+                    g.DrawString(lbAdoszamok.Items[e.Index].ToString(), e.Font, ecset, new PointF(e.Bounds.X, e.Bounds.Y));
+                }
 
             }
             e.DrawFocusRectangle();
@@ -342,7 +349,7 @@ namespace galrarel
                     if ((DateTime.Now - t1).TotalHours > 24)
                     {
                         Utolso5Datuma = utolso5_bekerese(ptax);
-
+                        TcpClient c = null;
                         try
                         {
 
@@ -356,7 +363,7 @@ namespace galrarel
                             if (lastklxml == "") { lastklxml = "-"; }
                             if (lastblxml == "") { lastblxml = "-"; }
 
-                            TcpClient c = new TcpClient();
+                            c = new TcpClient();
                             c.SendTimeout = 5000;
                             c.ReceiveTimeout = 5000;
 
@@ -435,6 +442,11 @@ namespace galrarel
                                 dvemailkuld("galrarel@support.example", "", "PING", "Sikertelen kommunikáció az 1024-es porton a(z) " + myform1.RFoCegnev + " cégnél", u, null, 7200, RFoCegnev, mtax, mEmail, "", "",mCsopTax);
 
                             }
+                        }
+                        finally
+                        {
+                            // Closing the client also closes its stream, on the error paths too.
+                            if (c != null) c.Close();
                         }
                     }
 
