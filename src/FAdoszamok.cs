@@ -180,7 +180,8 @@ namespace galrarel
                 mymail.Attachments.Add(attachment);
             }
             smtp.Port = 26;
-            smtp.Credentials = new System.Net.NetworkCredential("reports@company.example", "SMTP_PASSWORD");
+            // The account's password is the galrarel.ini [param] cegsmtpjelszo key.
+            smtp.Credentials = new System.Net.NetworkCredential("reports@company.example", Form1.beallitott_cim("cegsmtpjelszo", ""));
             smtp.EnableSsl = false;
             smtp.Send(mymail);
             return true;

@@ -65,19 +65,30 @@ namespace galrarel
                 // Drops the last four characters, assuming a dot and three-letter extension; e.g.
                 // "a12.TXT" on machine PC7 becomes "a12_PC7.OLV".
                 targetfilename = targetfilename.Substring(0, targetfilename.Length - 4) + "_" + Environment.MachineName + ".OLV";
-                System.Net.FtpWebRequest request = (System.Net.FtpWebRequest)System.Net.FtpWebRequest.Create(new Uri(Form1.beallitott_cim("ftpszerver", "ftp://203.0.113.10") + "/uzen/" + targetfilename));
-                request.Credentials = new System.Net.NetworkCredential("uploader@files.example", "FTP_PASSWORD_PLACEHOLDER");
-                request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
-                using (var fileStream = File.OpenRead(filename))
-                using (var requestStream = request.GetRequestStream())
+                try
                 {
-                    fileStream.CopyTo(requestStream);
-                    requestStream.Close();
+                    System.Net.FtpWebRequest request = (System.Net.FtpWebRequest)System.Net.FtpWebRequest.Create(new Uri(Form1.beallitott_cim("ftpszerver", "ftp://203.0.113.10") + "/uzen/" + targetfilename));
+                    // The password of the upload account is the galrarel.ini [param] uzenftpjelszo key.
+                    request.Credentials = new System.Net.NetworkCredential("uploader@files.example", Form1.beallitott_cim("uzenftpjelszo", ""));
+                    request.Method = System.Net.WebRequestMethods.Ftp.UploadFile;
+                    using (var fileStream = File.OpenRead(filename))
+                    using (var requestStream = request.GetRequestStream())
+                    {
+                        fileStream.CopyTo(requestStream);
+                        requestStream.Close();
+                    }
+                    var response = (System.Net.FtpWebResponse)request.GetResponse();
+                    var ss = response.StatusDescription;
+                    response.Close();
+                    request = null;
                 }
-                var response = (System.Net.FtpWebResponse)request.GetResponse();
-                var ss = response.StatusDescription;
-                response.Close();
-                request = null;
+                catch
+                {
+                    // No receipt went out (server unreachable, file unreadable): the form still
+                    // closes, and the message is shown again at the next start.
+                    this.Close();
+                    return;
+                }
                 // The local file is renamed only after the server response, so an upload that
                 // throws leaves it unmarked.
                 string targetfilename1 = filename.Substring(0, filename.Length - 3) + "OLV";

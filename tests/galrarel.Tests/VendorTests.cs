@@ -22,7 +22,8 @@ namespace galrarel.Tests
         }
 
         // The vendor FTP stand-in (stubs/vendor/ftp.py) serving <tmp>/ftp, and an automatic-mode
-        // Form1 whose galrarel.ini (XDG_CONFIG_HOME) points ftpszerver at it; mpath is <tmp>/prog.
+        // Form1 whose galrarel.ini (XDG_CONFIG_HOME) points ftpszerver at it and holds the upload
+        // account's password (uzenftpjelszo, the stand-in's); mpath is <tmp>/prog.
         internal static void Futtat(Action<string, Form1> teszt, params string[] ftpFajlok)
         {
             string repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(VendorTests).Assembly.Location), "../../../../.."));
@@ -44,7 +45,7 @@ namespace galrarel.Tests
                 Assert.True(Var(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch { return false; } }, 10));
                 Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", tmp + "/cfg");
                 Directory.CreateDirectory(tmp + "/cfg/galrarel/ini");
-                File.WriteAllLines(tmp + "/cfg/galrarel/ini/galrarel.ini", new[] { "[param]", "ftpszerver=ftp://127.0.0.1:" + port });
+                File.WriteAllLines(tmp + "/cfg/galrarel/ini/galrarel.ini", new[] { "[param]", "ftpszerver=ftp://127.0.0.1:" + port, "uzenftpjelszo=FTP_PASSWORD_PLACEHOLDER" });
                 Directory.CreateDirectory(tmp + "/prog/tmp");
                 Form1 f = new Form1("A");
                 typeof(Form1).GetField("mpath", B).SetValue(f, tmp + "/prog");
@@ -59,8 +60,9 @@ namespace galrarel.Tests
             }
         }
 
-        // check_ftp takes the regker/ listing and fetches the message; it is shown once, and its OK
-        // leaves the .OLV receipt on the server and renames the local copy.
+        // check_ftp takes the regker/ listing and fetches the message; an OK while the server is
+        // gone closes it unread, the next check shows it again, and its OK leaves the .OLV receipt
+        // on the server and renames the local copy, so it is not shown again.
         [Fact]
         public void Uzenet_egyszer_jelenik_meg_es_OLV_nyugta_kerul_a_szerverre()
         {
@@ -71,6 +73,15 @@ namespace galrarel.Tests
                 Assert.Equal(new[] { gep + "_12345678_30_KI" }, f.Ftp_Regisztralt_Adoszamok);
                 MessageForm m = Application.OpenForms.OfType<MessageForm>().Single();
                 Assert.Equal("Új verzió érkezik.", m.szoveg1);
+                string ini = tmp + "/cfg/galrarel/ini/galrarel.ini";
+                string[] beall = File.ReadAllLines(ini);
+                File.WriteAllLines(ini, beall.Select(s => s.StartsWith("ftpszerver=") ? "ftpszerver=ftp://127.0.0.1:1" : s));
+                typeof(MessageForm).GetMethod("button1_Click", B).Invoke(m, new object[] { null, EventArgs.Empty });
+                Assert.Empty(Application.OpenForms.OfType<MessageForm>());
+                Assert.Equal(new[] { tmp + "/prog/uzen/hir1.TXT" }, Directory.GetFiles(tmp + "/prog/uzen"));
+                File.WriteAllLines(ini, beall);
+                typeof(Form1).GetMethod("check_ftp", B).Invoke(f, null);
+                m = Application.OpenForms.OfType<MessageForm>().Single();
                 typeof(MessageForm).GetMethod("button1_Click", B).Invoke(m, new object[] { null, EventArgs.Empty });
                 Assert.True(File.Exists(tmp + "/ftp/uzen/hir1_" + gep + ".OLV"));
                 Assert.Equal(new[] { tmp + "/prog/uzen/hir1.OLV" }, Directory.GetFiles(tmp + "/prog/uzen"));
