@@ -226,6 +226,7 @@ namespace galrarel
                 e.Cancel = true;
                 textConFreq.Select(0, textConFreq.Text.Length);
                 MessageBox.Show("A kapcsolat gyakorisága csak szám lehet!", "HIBA", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
             if (i < 10 || i > 60)
             {
@@ -250,6 +251,7 @@ namespace galrarel
                 e.Cancel = true;
                 textInvoiceMax.Select(0, textInvoiceMax.Text.Length);
                 MessageBox.Show("A tranzakció számla limit csak szám lehet!", "HIBA", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
             }
             if (i < 1)
             {

@@ -162,10 +162,12 @@ namespace galrarel
         uzenet = uzenet + "Üdvözlettel:\n";
         uzenet = uzenet + "A GALRAREL rendszer";
 
+        MailMessage mymail = null;
+        System.Net.Mail.SmtpClient smtp = null;
         try
         {
-            MailMessage mymail = new MailMessage();
-            System.Net.Mail.SmtpClient smtp = new SmtpClient("mail.company.example");
+            mymail = new MailMessage();
+            smtp = new SmtpClient("mail.company.example");
             Attachment attachment = null;
             if (pmelleklet != "")
             {
@@ -192,6 +194,18 @@ namespace galrarel
             MessageBox.Show("Az email elküldése sikertelen! " + ex.Message, "DEMO",
                                                   MessageBoxButtons.OK, MessageBoxIcon.Information);
             return false;
+        }
+        finally
+        {
+            // The message and the client let go of the connection, sent or not.
+            if (mymail != null)
+            {
+                mymail.Dispose();
+            }
+            if (smtp != null)
+            {
+                smtp.Dispose();
+            }
         }
     }
 
@@ -241,9 +255,10 @@ namespace galrarel
                 // Needs a tax number of at least 8 characters; a shorter one throws here after the
                 // folder has already been archived.
                 string code = Form1.utolso5_bekerese(mceg.adoszam.Substring(0, 8));
+                TcpClient client = null;
                 try
                 {
-                    TcpClient client = new TcpClient(Form1.beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
+                    client = new TcpClient(Form1.beallitott_cim("tcpszerver", "203.0.113.5"), 1024);
                     client.SendTimeout = 5;
                     NetworkStream ns = client.GetStream();
                     // Fields are separated by "\r" in a fixed order; ";" in the e-mail lists
@@ -262,6 +277,11 @@ namespace galrarel
                 }
                 catch
                 {
+                    // A write that fails after the connection opened still closes the socket.
+                    if (client != null)
+                    {
+                        client.Close();
+                    }
                 }
                 DateTime regidatum = new DateTime();
                 IniFile iniFileReg = new IniFile(Form1.regPath + "/dnreg.ini");

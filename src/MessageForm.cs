@@ -31,6 +31,7 @@ namespace galrarel
             {
                 var ffont = new Font("Consolas", 14, FontStyle.Bold);
                 label1.Font = ffont;
+                Disposed += delegate { ffont.Dispose(); };
                 label1.ForeColor = System.Drawing.Color.Red;
             }
 

@@ -258,9 +258,8 @@ namespace galrarel
                 foreach (string subdir in subdirs)
                 {
                     int num;
-                    // Only subfolders with a purely numeric name are scanned. A tax value shorter
-                    // than 8 characters throws in Substring, and the catch below then ends the
-                    // scan of the remaining folders.
+                    // Only subfolders with a purely numeric name are scanned. A folder whose tax
+                    // value is shorter than 8 characters is skipped, and the scan goes on.
                     bool isNum = Int32.TryParse(subdir.Substring(subdir.LastIndexOf(Path.DirectorySeparatorChar) + 1), out num);
                     string adoszam = string.Empty, nev = "";
                     if (isNum)
@@ -269,6 +268,10 @@ namespace galrarel
                         {
                             IniFile ini = new IniFile(subdir + "/nav.ini");
                             adoszam = ini.IniReadValue("connection", "tax");
+                            if (adoszam.Length < 8)
+                            {
+                                continue;
+                            }
                             adoszam = adoszam.Substring(0, 8);
                             nev = ini.IniReadValue("connection", "name");
                             cbAdoszam.Items.Add(adoszam + " " + nev);

@@ -202,8 +202,12 @@ namespace galrarel
                         {
                             IniFile ini = new IniFile(dir + "/nav.ini");
                             mtax = ini.IniReadValue("connection", "tax");
-                            // The tax value in nav.ini must be at least 8 characters long; only
-                            // its first 8 are used, and a shorter value throws.
+                            // Only the first 8 characters of the tax value in nav.ini are used; a
+                            // company whose value is shorter is skipped.
+                            if (mtax.Length < 8)
+                            {
+                                continue;
+                            }
                             mtax = mtax.Substring(0, 8);
                             mttax = mtax;
                             mCsopTax = ini.IniReadValue("connection", "grouptax");
@@ -622,6 +626,10 @@ namespace galrarel
                         {
                             IniFile ini = new IniFile(dir + "/nav.ini");
                             mtax = ini.IniReadValue("connection", "tax");
+                            if (mtax.Length < 8)
+                            {
+                                continue;
+                            }
                             mtax = mtax.Substring(0, 8);
                             mname = ini.IniReadValue("connection", "name");
                             cbAdoszam.Items.Insert(0, mtax + " " + mname);
@@ -672,7 +680,10 @@ namespace galrarel
             Graphics g = e.Graphics;
             if (listBox1.Items.Count > 0 && e.Index >= 0)
             {
-                g.DrawString(listBox1.Items[e.Index].ToString(), e.Font, new SolidBrush(drawitemcolor), new PointF((float)(e.Bounds.X), (float)(e.Bounds.Y)));
+                using (SolidBrush ecset = new SolidBrush(drawitemcolor))
+                {
+                    g.DrawString(listBox1.Items[e.Index].ToString(), e.Font, ecset, new PointF((float)(e.Bounds.X), (float)(e.Bounds.Y)));
+                }
             }
             e.DrawFocusRectangle();
         }

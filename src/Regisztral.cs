@@ -523,10 +523,12 @@ namespace galrarel
             cmail += "\n";
             cmail += "Üdvözlettel:\n";
             cmail += "A GALRAREL rendszer";
+            MailMessage msg = null;
+            SmtpClient smtp = null;
             try
             {
-                MailMessage msg = new MailMessage();
-                SmtpClient smtp = new SmtpClient("mail.vendor.example");
+                msg = new MailMessage();
+                smtp = new SmtpClient("mail.vendor.example");
 				Attachment data = null;
 				if (pmelleklet != "")
 				{
@@ -551,6 +553,18 @@ namespace galrarel
                 MessageBox.Show("Az email elküldése sikertelen! " + ex.Message, "DEMO", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return false;
 			}
+            finally
+            {
+                // The message lets go of the attached file and the client of its connection.
+                if (msg != null)
+                {
+                    msg.Dispose();
+                }
+                if (smtp != null)
+                {
+                    smtp.Dispose();
+                }
+            }
 		}
 
 		private void textNev_Validating( object sender, CancelEventArgs e )
