@@ -254,6 +254,10 @@ namespace galrarel.Tests
             // The running program's table, as its start read monitor.xml.
             DSNaplo.dtMonitorDataTable fut = Form1Tests.Monitor((Form1)typeof(MonitorRecover).GetField("FoSender", B).GetValue(m));
             fut.ReadXml(root + "monitor.xml");
+            // Over every company (MIND), one whose nav.ini holds a short tax value is passed over.
+            Directory.CreateDirectory(root + "11");
+            File.WriteAllLines(root + "11/nav.ini", new[] { "[connection]", "tax=1122" });
+            C(m, "cbAdoszam").Text = "MIND";
             ((Button)C(m, "button1")).PerformClick();
             Var(() => C(m, "button1").Enabled, 30);
             Assert.Equal("1", C(m, "textRecoverNumber").Text);
