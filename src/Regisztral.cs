@@ -542,7 +542,8 @@ namespace galrarel
 					msg.Attachments.Add(data);
 				}
                 smtp.Port = 26;
-                smtp.Credentials = new System.Net.NetworkCredential("registration@vendor.example", "SMTP_PASSWORD");
+                // The account's password is the galrarel.ini [param] regsmtpjelszo key.
+                smtp.Credentials = new System.Net.NetworkCredential("registration@vendor.example", Form1.beallitott_cim("regsmtpjelszo", ""));
 
                 smtp.EnableSsl = false;
 				smtp.Send(msg);

@@ -4,8 +4,8 @@
 #  2. points the program at this machine: galrarel.ini [param] teszt=1 (test endpoint),
 #     tesztinterfesz=http://127.0.0.1:<port>, tcpszerver=127.0.0.1, ftpszerver=ftp://127.0.0.1
 #     (the program's own defaults are written first when galrarel.ini does not exist yet),
-#     and the passwords the program reads from there (cegsmtpjelszo, uzenftpjelszo) with the
-#     placeholder values the code had,
+#     and the passwords the program reads from there (cegsmtpjelszo, uzenftpjelszo,
+#     regsmtpjelszo) with the placeholder values the code had,
 #  3. writes no licence data: the first start opens Regisztral on the Xvfb display, and its Demo
 #     button starts the 30-day demo,
 #  4. starts the NAV stand-in on 127.0.0.1:<port> (stubs/nav/navstub.txt, keeping what it receives in
@@ -35,6 +35,7 @@ ini_set "$ini" param tcpszerver 127.0.0.1
 ini_set "$ini" param ftpszerver ftp://127.0.0.1
 ini_set "$ini" param cegsmtpjelszo SMTP_PASSWORD
 ini_set "$ini" param uzenftpjelszo FTP_PASSWORD_PLACEHOLDER
+ini_set "$ini" param regsmtpjelszo SMTP_PASSWORD
 
 mono stubs/nav/bin/Debug/net48/navstub.exe "$port" stubs/nav/navstub.txt "$(realpath -m "$1")/navstub.xml" &
 nav=$!
