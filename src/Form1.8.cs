@@ -757,6 +757,8 @@ namespace galrarel
         /// <summary>
         /// galrarel.ini [param] keys that point the program at other hosts (tesztinterfesz,
         /// tcpszerver, ftpszerver); an empty or missing key keeps the address the code names.
+        /// The mail and FTP passwords (smtpjelszo, cegsmtpjelszo, uzenftpjelszo, regsmtpjelszo)
+        /// are read the same way, with an empty default.
         /// </summary>
         public static string beallitott_cim(string kulcs, string alap)
         {
