@@ -333,10 +333,13 @@ namespace galrarel
                 documento.PrinterSettings = ssp_print_dialog.PrinterSettings;
                 documento.PrintPage += new PrintPageEventHandler(PrintPage);
                 documento.PrinterSettings.DefaultPageSettings.Margins = margins;
-                // First throws InvalidOperationException if the printer offers no A4 size. Mono
+                // A printer that offers no A4 size prints on its own default paper. Mono
                 // reports a CUPS printer's A4 as Kind Custom, so the name counts too.
-                PaperSize psize = ssp_print_dialog.PrinterSettings.PaperSizes.Cast<PaperSize>().First(size => size.Kind == PaperKind.A4 || size.PaperName == "A4");
-                documento.DefaultPageSettings.PaperSize = psize;
+                PaperSize psize = ssp_print_dialog.PrinterSettings.PaperSizes.Cast<PaperSize>().FirstOrDefault(size => size.Kind == PaperKind.A4 || size.PaperName == "A4");
+                if (psize != null)
+                {
+                    documento.DefaultPageSettings.PaperSize = psize;
+                }
                 documento.Print();
                 documento.PrintPage -= new PrintPageEventHandler(PrintPage);
             }

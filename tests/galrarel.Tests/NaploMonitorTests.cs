@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -74,6 +76,47 @@ namespace galrarel.Tests
             Assert.Equal(lista.Skip(5), File.ReadAllLines(root + "lista.txt"));
             f.Close();
         }
+
+        [Fact]
+        public void FLeker_prints_the_listing_on_a_printer_that_lists_no_A4()
+        {
+            // A CUPS label printer, which offers label sizes only; stopped, so its jobs wait.
+            if (!File.Exists("/run/cups/cups.sock"))
+                Process.Start("cupsd").WaitForExit();
+            Process.Start("lpadmin", "-p galrarel_cimke -v socket://127.0.0.1:9100 -m drv:///sample.drv/dymo.ppd").WaitForExit();
+            Process.Start("cupsaccept", "galrarel_cimke").WaitForExit();
+            string root = UjGyoker();
+            Directory.CreateDirectory(root + "12345678");
+            File.WriteAllLines(root + "galrarel_" + DateTime.Now.ToString("yyyyMM") + ".txt", new[] {
+                DateTime.Now.ToString("yyyy.MM.dd") + " 08:00:00 - F - SZ-2 - 12345678", "  Feladás SZ-2" });
+            FLeker f = new FLeker(root);
+            // The print dialog: the label printer, then OK.
+            Timer t = new Timer { Interval = 200 };
+            t.Tick += (s, e) =>
+            {
+                foreach (Form d in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToArray())
+                {
+                    Alatt(d).OfType<ComboBox>().Single().SelectedItem = "galrarel_cimke";
+                    ((Button)d.AcceptButton).PerformClick();
+                }
+            };
+            try
+            {
+                f.Show();
+                C<Button>(f, "bLeker").PerformClick();
+                t.Start();
+                C<Button>(f, "button2").PerformClick();
+                Assert.Equal(2, typeof(FLeker).GetField("mSzurtInit", B).GetValue(f));
+            }
+            finally
+            {
+                t.Dispose();
+                f.Close();
+                Process.Start("lpadmin", "-x galrarel_cimke").WaitForExit();
+            }
+        }
+
+        static IEnumerable<Control> Alatt(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Alatt(x)));
 
         [Fact]
         public void Monitor_error_view_shows_unsettled_errors_and_a_tick_survives_Szures_and_reaches_monitor_xml()
