@@ -161,7 +161,7 @@ namespace galrarel
         {
             // The timer stays off while a run is working, so a slow run can never overlap the next
             // tick. The first tick comes after one second, and each later one comes half an hour
-            // after the previous run ends.
+            // after the previous run ends, also when the run ended with an exception.
             aTimer.Enabled = false;
             aTimer.Interval = 1800000; //1000*60*30 kb. fél óra
             CegekHibas.Clear();
@@ -177,9 +177,14 @@ namespace galrarel
 
             // Each run covers the same sliding window, from 61 days ago up to yesterday. Days
             // already saved are not rewritten unless patir is true.
-            Szamlakat_leker(DateTime.Now.AddDays(-61), DateTime.Now.AddDays(-1),false);
-
-            aTimer.Enabled = true;
+            try
+            {
+                Szamlakat_leker(DateTime.Now.AddDays(-61), DateTime.Now.AddDays(-1),false);
+            }
+            finally
+            {
+                aTimer.Enabled = true;
+            }
         }
 
         private void Szamlakat_leker(DateTime pkezd, DateTime pvege, bool patir)

@@ -220,6 +220,34 @@ namespace galrarel.Tests
             }
         }
 
+        [Fact]
+        public void TSzamla_leker_runs_again_after_a_run_whose_result_log_cannot_be_written()
+        {
+            string root = nav.Root + "naplohiba/";
+            Form1 program = Program(root);
+            string ceg = Ceg(root);
+            program.AutInvQuery = true;
+            program.EngedelyezettAdoszamok.Add(nav.Tax);
+            // For the next two minutes a folder stands where the run's result log goes.
+            DateTime most = DateTime.Now;
+            for (int i = 0; i < 120; i++)
+                Directory.CreateDirectory(ceg + "jtett/nkv_" + nav.Tax + "_" + program.idobelyeg(most.AddSeconds(i)) + ".nkg");
+            Type t = typeof(Form1).Assembly.GetType("galrarel.TSzamla_leker");
+            Activator.CreateInstance(t, program, "RID", nav.Api, root, new DSNaplo.dtMonitorDataTable());
+            System.Timers.Timer idozito = (System.Timers.Timer)t.GetField("aTimer", B).GetValue(null);
+            try
+            {
+                // The run has set the half-hour interval; its timer runs again.
+                Var(() => idozito.Interval == 1800000 && idozito.Enabled);
+                Assert.Contains(Directory.GetFiles(ceg + "jtett", "nkg_*.nkg"), f => File.ReadAllText(f).EndsWith(" nap lekérve."));
+                Assert.Empty(Directory.GetFiles(ceg + "jtett", "nkv_*.nkd"));
+            }
+            finally
+            {
+                idozito.Enabled = false;
+            }
+        }
+
         // Adatok helyreállítása over a company whose jtett folder of today holds the XML sent as
         // INV/3; q is the stand-in's record of that invoice.
         MonitorRecover Helyreallito(string root, DateTime kezdet, out CQInvoiceData q)
