@@ -283,7 +283,12 @@ namespace galrarel
                                         napihiba++;
                                     }
                                 }
-                                catch { }
+                                catch (Exception ex)
+                                {
+                                    // A day that could not be saved counts as an error below, so
+                                    // the company is queried again.
+                                    cq.hiba_uzenet = ex.Message;
+                                }
                             }
                         }
                         ido_jelzo = myform1.idobelyeg(DateTime.Now);
