@@ -252,32 +252,39 @@ namespace galrarel
             float mKozep = (e.PageBounds.Size.Width - e.MarginBounds.Size.Width) / 2;
             cim.Location = new PointF(250, 50);
             System.Drawing.Graphics graph = e.Graphics;
+            Font betu = new Font("Calibri", 10);
+            Font cimbetu = new Font("Calibri", 25);
+            Font labbetu = new Font("Calibri", 8);
 
-            graph.DrawString(DateTime.Now.Date.ToString(), new Font("Calibri", 10), Brushes.Black, mKozep, e.PageBounds.Top + 25);
-            e.Graphics.DrawString("Oldalszám :" + mOldalszam.ToString(), new Font("Calibri", 10), Brushes.Black, e.PageBounds.Size.Width - 180, e.PageBounds.Top + 25);
-            e.Graphics.DrawString("NAV adatszolgáltatás", new Font("Calibri", 25), Brushes.Black, cim);
-            e.Graphics.DrawString("Adószám:" + mAdoszam, new Font("Calibri", 10), Brushes.Black, mKozep, 100);
+            graph.DrawString(DateTime.Now.Date.ToString(), betu, Brushes.Black, mKozep, e.PageBounds.Top + 25);
+            e.Graphics.DrawString("Oldalszám :" + mOldalszam.ToString(), betu, Brushes.Black, e.PageBounds.Size.Width - 180, e.PageBounds.Top + 25);
+            e.Graphics.DrawString("NAV adatszolgáltatás", cimbetu, Brushes.Black, cim);
+            e.Graphics.DrawString("Adószám:" + mAdoszam, betu, Brushes.Black, mKozep, 100);
             if (rbIdoszak.Checked)
             {
-                e.Graphics.DrawString("Időszak: " + dtp1.Value.ToString() + " - " + dtp2.Value.ToString(), new Font("Calibri", 10), Brushes.Black, 180, 100);
+                e.Graphics.DrawString("Időszak: " + dtp1.Value.ToString() + " - " + dtp2.Value.ToString(), betu, Brushes.Black, 180, 100);
             }
             else
             {
-                e.Graphics.DrawString("Számlaszám: " + textSzamla.Text.ToString(), new Font("Calibri", 10), Brushes.Black, 180, 100);
+                e.Graphics.DrawString("Számlaszám: " + textSzamla.Text.ToString(), betu, Brushes.Black, 180, 100);
             }
             Pen blackPen = new Pen(Color.Black);
             PointF firstPoint = new PointF(mKozep, 120);
             PointF secondPoint = new PointF(mKozep + e.MarginBounds.Width, 120);
             e.Graphics.DrawLine(blackPen, firstPoint, secondPoint);
+            blackPen.Dispose();
             // Lines are 13 units apart from y = 150. With a margin height of 1069, y must stay
             // below 1049, which gives 70 lines per page.
             while (mOldal < Margins.Height- 20 && mSzurtInit <= szurtSorok.Count-1)
             {
-                e.Graphics.DrawString(szurtSorok[mSzurtInit], new Font("Calibri", 10), Brushes.Black, mKozep, mOldal);
+                e.Graphics.DrawString(szurtSorok[mSzurtInit], betu, Brushes.Black, mKozep, mOldal);
                 mOldal += 13;
                 mSzurtInit++;
             }
-            e.Graphics.DrawString("Minta Fejlesztő Bt.", new Font("Calibri", 8), Brushes.Black, e.PageBounds.Size.Width - 200, e.PageBounds.Size.Height - 60);
+            e.Graphics.DrawString("Minta Fejlesztő Bt.", labbetu, Brushes.Black, e.PageBounds.Size.Width - 200, e.PageBounds.Size.Height - 60);
+            betu.Dispose();
+            cimbetu.Dispose();
+            labbetu.Dispose();
             // While HasMorePages is true, PrintDocument calls PrintPage again for the next page.
             if (mSzurtInit < szurtSorok.Count)
             {
@@ -332,7 +339,7 @@ namespace galrarel
                 Margins margins = new Margins(50, 50, 50, 50);
                 documento.PrinterSettings = ssp_print_dialog.PrinterSettings;
                 documento.PrintPage += new PrintPageEventHandler(PrintPage);
-                documento.PrinterSettings.DefaultPageSettings.Margins = margins;
+                documento.DefaultPageSettings.Margins = margins;
                 // A printer that offers no A4 size prints on its own default paper. Mono
                 // reports a CUPS printer's A4 as Kind Custom, so the name counts too.
                 PaperSize psize = ssp_print_dialog.PrinterSettings.PaperSizes.Cast<PaperSize>().FirstOrDefault(size => size.Kind == PaperKind.A4 || size.PaperName == "A4");
