@@ -351,8 +351,8 @@ namespace galrarel
 
             try
             {
-                // Any exception, such as a tax value shorter than 8 characters, ends the scan.
-                // Items already added stay in the list.
+                // A folder whose tax value is shorter than 8 characters is skipped. Any other
+                // exception ends the scan; items already added stay in the list.
                 string[] tdmap = Directory.GetDirectories(mRootPath);
                 foreach (string tmap in tdmap)
                 {
@@ -366,6 +366,10 @@ namespace galrarel
                     {
                         IniFile cegIni = new IniFile(tmap + "/nav.ini");
                         tkod = cegIni.IniReadValue("connection", "tax");
+                        if (tkod.Length < 8)
+                        {
+                            continue;
+                        }
                         tkod = tkod.Substring(0, 8);
                         cegleir = cegIni.IniReadValue("connection", "name");
                         adoszMe = cegIni.IniReadValue("connection", "grouptax");
