@@ -40,6 +40,7 @@ namespace galrarel
 				}
 				catch (Exception ex)
 				{
+					naplodbf_con.Close();
 					string[] p = new string[2] { dbfname + " létrehozási hiba.", ex.Message };
 					naploba_ir("F", "HIBA", p);
 				}
@@ -545,9 +546,10 @@ namespace galrarel
 				// O''1.
 				string szuroSzamla = (tSzamla.szamlaszam ?? "").Replace("'", "''");
 				string szuroAdoszam = (myCeg.adoszam ?? "").Replace("'", "''");
-				// An invoice logged as sent but not yet in a final status has its file moved to
-				// today's jtett folder and is not queued again.
-				if (myform1.dsNaplo1.dtMonitor.Select("szamla='" + szuroSzamla + "' and adoszam='" + szuroAdoszam + "' and kuldes='OK' and status<>'ABORTED' and status<>'DONE' and status<>'DONE_WARN'").Count() > 0)
+				// An invoice logged as sent but not yet in a final status (also one with a
+				// transaction number whose status is not polled yet) has its file moved to today's
+				// jtett folder and is not queued again.
+				if (myform1.dsNaplo1.dtMonitor.Select("szamla='" + szuroSzamla + "' and adoszam='" + szuroAdoszam + "' and kuldes='OK' and (status<>'ABORTED' and status<>'DONE' and status<>'DONE_WARN' or status is null and trszam<>'')").Count() > 0)
 				{
 					string text = tSzamla.fajlnev.Substring(tSzamla.fajlnev.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 					// The date is cut up by position, so yyyy.MM.dd yields jtett/yyyy/MM/dd/.

@@ -232,23 +232,27 @@ namespace galrarel.Tests
         }
 
         // A queue file TSzamla cannot read goes to hibas/ with its HIBA log entry; an invoice
-        // that is in flight (sent, not final) is moved to jtett and not sent again.
+        // that is in flight (sent, not final, or with a transaction number not polled yet) is
+        // moved to jtett and not sent again.
         [Fact]
         public void Olvashatatlan_fajl_hibasba_kuldes_alatti_jtettbe_ujrakuldes_nelkul()
         {
             Form1 f = Ceg(out Company c, out string ceg);
             Sorba(ceg, "rossz.xml", "<InvoiceData xmlns=\"http://schemas.nav.gov.hu/OSA/3.0/data\"><invoiceNumber>R1", -2);
             Sorba(ceg, "inv3.xml", Szamla("INV/3", nav.Tax), -1);
+            Sorba(ceg, "inv4.xml", Szamla("INV/4", nav.Tax), -1);
             DataRow r = Form1Tests.Monitor(f).NewRow();
             r["szamla"] = "INV/3"; r["adoszam"] = nav.Tax; r["kuldes"] = "OK"; r["trszam"] = "T1"; r["status"] = "PROCESSING";
             Form1Tests.Monitor(f).Rows.Add(r);
+            Form1Tests.Sor(Form1Tests.Monitor(f), "szamla=INV/4", "adoszam=" + nav.Tax, "kuldes=OK", "trszam=T2");
             Form1Tests.M(null, "Read_jtendo", c);
 
             Assert.True(File.Exists(ceg + "hibas/rossz.xml"));
             Assert.Contains("rossz.xml XML hibás!", Naplo());
             Assert.Contains("Áthelyezve a HIBAS mappába!", Naplo());
             Assert.True(File.Exists(ceg + "jtett/" + DateTime.Now.ToString("yyyy/MM/dd") + "/inv3.xml"));
-            Assert.Single(Form1Tests.Monitor(f).Rows.Cast<DataRow>());
+            Assert.True(File.Exists(ceg + "jtett/" + DateTime.Now.ToString("yyyy/MM/dd") + "/inv4.xml"));
+            Assert.Equal(2, Form1Tests.Monitor(f).Rows.Count);
         }
     }
 }
