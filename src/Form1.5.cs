@@ -402,10 +402,9 @@ namespace galrarel
                                                         {
                                                             foreach (XmlNode txml in bmsg)
                                                             {
-                                                                // The pointer element is indexed without a null
-                                                                // check, so an INFO message without a pointer would
-                                                                // throw and abort this transaction.
-                                                                if (txml["validationResultCode", "http://schemas.nav.gov.hu/OSA/3.0/api"] != null && txml["validationResultCode", "http://schemas.nav.gov.hu/OSA/3.0/api"].InnerText == "INFO" && txml["pointer", "http://schemas.nav.gov.hu/OSA/3.0/api"]["value", "http://schemas.nav.gov.hu/OSA/3.0/api"] != null)
+                                                                // An INFO message without a pointer names no
+                                                                // invoice and is passed over.
+                                                                if (txml["validationResultCode", "http://schemas.nav.gov.hu/OSA/3.0/api"] != null && txml["validationResultCode", "http://schemas.nav.gov.hu/OSA/3.0/api"].InnerText == "INFO" && txml["pointer", "http://schemas.nav.gov.hu/OSA/3.0/api"] != null && txml["pointer", "http://schemas.nav.gov.hu/OSA/3.0/api"]["value", "http://schemas.nav.gov.hu/OSA/3.0/api"] != null)
                                                                 {
                                                                     anullaltok.Add(txml["pointer", "http://schemas.nav.gov.hu/OSA/3.0/api"]["value", "http://schemas.nav.gov.hu/OSA/3.0/api"].InnerText);
                                                                 }
@@ -417,9 +416,9 @@ namespace galrarel
                                                     {
                                                         string stitle = "Tartalmi hibák:";
 
-                                                        // If every business message is INFO, the status
-                                                        // becomes DONE_INFO. Otherwise DONE becomes
-                                                        // DONE_WARN. ABORTED is never changed.
+                                                        // If every business message is INFO, DONE becomes
+                                                        // DONE_INFO. Otherwise DONE becomes DONE_WARN.
+                                                        // ABORTED is never changed.
                                                         bool csakinf = true;
 
                                                         foreach (XmlNode tmsg in bmsg)
@@ -436,7 +435,10 @@ namespace galrarel
                                                         if (csakinf == true)
                                                         {
                                                             stitle = "Tájékoztatások:";
-                                                            iStatusz = "DONE_INFO";
+                                                            if (iStatusz == "DONE")
+                                                            {
+                                                                iStatusz = "DONE_INFO";
+                                                            }
                                                         }
                                                         else
                                                         {
@@ -757,6 +759,11 @@ namespace galrarel
                     }
                     catch (System.Exception ex)
                     {
+                        // An error file left open by a failed write is closed.
+                        if (fp_mihiba != null)
+                        {
+                            fp_mihiba.Close();
+                        }
                         // Gateway-timeout (504) errors are not logged. Other errors are logged
                         // only for companies whose addresses are on the vendor domain.
                         if (!ex.Message.Contains("(504)"))

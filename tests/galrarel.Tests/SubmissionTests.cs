@@ -5,6 +5,8 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -253,6 +255,62 @@ namespace galrarel.Tests
             Assert.True(File.Exists(ceg + "jtett/" + DateTime.Now.ToString("yyyy/MM/dd") + "/inv3.xml"));
             Assert.True(File.Exists(ceg + "jtett/" + DateTime.Now.ToString("yyyy/MM/dd") + "/inv4.xml"));
             Assert.Equal(2, Form1Tests.Monitor(f).Rows.Count);
+        }
+
+        // Status answers the stand-in never gives, served from 127.0.0.1 in the authority's layout:
+        // an ABORTED invoice with only INFO business messages (technical errors aborted it) stays
+        // ABORTED with its ABORTED notice; an annulment's INFO message without a pointer is passed
+        // over and the annulment reaches DONE_INFO with its notice.
+        [Fact]
+        public void Statusz_ABORTED_csak_INFO_uzenettel_marad_annullalas_pointer_nelkuli_INFO_mellett_DONE_INFO()
+        {
+            Form1 f = Ceg(out Company c, out string ceg);
+            Form1Tests.Sor(Form1Tests.Monitor(f), "adoszam=" + nav.Tax, "kuldes=OK", "trszam=TA", "tetel=1", "szamla=SUB-A", "operation=CREATE", "xmlfile=a.xml");
+            Form1Tests.Sor(Form1Tests.Monitor(f), "adoszam=" + nav.Tax, "kuldes=OK", "trszam=TN", "tetel=1", "szamla=INV/2", "operation=ANNUL", "xmlfile=n.xml");
+            string info = "<ns2:businessValidationMessages><ns2:validationResultCode>INFO</ns2:validationResultCode><ns2:validationErrorCode>INFO_KOD</ns2:validationErrorCode><ns2:message>Tájékoztatás</ns2:message>";
+            TcpListener szabad = new TcpListener(IPAddress.Loopback, 0);
+            szabad.Start();
+            f.RFoInterfesz = "http://127.0.0.1:" + ((IPEndPoint)szabad.LocalEndpoint).Port;
+            szabad.Stop();
+            HttpListener l = new HttpListener();
+            l.Prefixes.Add(f.RFoInterfesz + "/");
+            l.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext k = l.GetContext();
+                        bool abort = new StreamReader(k.Request.InputStream).ReadToEnd().Contains(">TA<");
+                        byte[] v = System.Text.Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><ns2:QueryTransactionStatusResponse xmlns=\"http://schemas.nav.gov.hu/NTCA/1.0/common\" " +
+                            "xmlns:ns2=\"http://schemas.nav.gov.hu/OSA/3.0/api\"><result><funcCode>OK</funcCode></result><ns2:processingResults><ns2:processingResult><ns2:index>1</ns2:index>" +
+                            (abort ? "<ns2:invoiceStatus>ABORTED</ns2:invoiceStatus><ns2:technicalValidationMessages><validationResultCode>ERROR</validationResultCode>" +
+                                "<validationErrorCode>SCHEMA_VIOLATION</validationErrorCode><message>Hibás elem</message></ns2:technicalValidationMessages>" + info + "</ns2:businessValidationMessages>"
+                            : "<ns2:invoiceStatus>DONE</ns2:invoiceStatus>" + info + "</ns2:businessValidationMessages>" + info +
+                                "<ns2:pointer><ns2:tag>annulmentReference</ns2:tag><ns2:value>INV/2</ns2:value></ns2:pointer></ns2:businessValidationMessages>") +
+                            "</ns2:processingResult></ns2:processingResults></ns2:QueryTransactionStatusResponse>");
+                        k.Response.ContentType = "application/xml";
+                        k.Response.OutputStream.Write(v, 0, v.Length);
+                        k.Response.Close();
+                    }
+                }
+                catch { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                Lekerdez(f, c);
+            }
+            finally
+            {
+                l.Close();
+            }
+
+            DSNaplo.dtMonitorDataTable t = Form1Tests.Monitor(f);
+            Assert.Equal("ABORTED", t.Select("szamla='SUB-A'").Single()["status"]);
+            Assert.Contains("SUB-A", File.ReadAllText(Directory.GetFiles(ceg + "DVEMAIL", "ABORTED*.txt").Single()));
+            Assert.Equal("DONE_INFO", t.Select("szamla='INV/2'").Single()["status"]);
+            Assert.Contains("  INV/2", File.ReadAllText(Directory.GetFiles(ceg + "DVEMAIL", "ANNUL*.txt").Single()));
         }
     }
 }
