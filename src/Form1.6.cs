@@ -265,10 +265,9 @@ namespace galrarel
                 }
                 if (elemList.Contains("ROOTXMLNS"))
                 {
-                    // When the missing root namespace is the only problem, or when errors are
-                    // allowed to pass, the list is cleared so the file is treated as error-free. A
-                    // separate notice email is sent instead.
-                    if (elemList.Count() == 1 || RHibasJelent)
+                    // When the missing root namespace is the only problem, the list is cleared so
+                    // the file is treated as error-free. A separate notice email is sent instead.
+                    if (elemList.Count() == 1)
                     { //csak ez a hiba
                         elemList.Clear();
                         //hibajelzi ilyen sémahibára, hogy elírá lett a SchemaLocation, de azért feldolgozta
@@ -845,21 +844,21 @@ namespace galrarel
 
                                     if (grpmembertaxno.Length >= 8)
                                     {
-                                        XmlNode firstGroup = xdisrvdoc.CreateElement("taxpayerId");
+                                        XmlNode firstGroup = xdisrvdoc.CreateElement("base", "taxpayerId", "http://schemas.nav.gov.hu/OSA/3.0/base");
                                         firstGroup.InnerText = grpmembertaxno.Substring(0, 8);
                                         groupTax.AppendChild(firstGroup);
                                     }
 
                                     if (grpmembertaxno.Length >= 9)
                                     {
-                                        XmlNode vatGroup = xdisrvdoc.CreateElement("vatCode");
+                                        XmlNode vatGroup = xdisrvdoc.CreateElement("base", "vatCode", "http://schemas.nav.gov.hu/OSA/3.0/base");
                                         vatGroup.InnerText = grpmembertaxno.Replace("-", "").Substring(8, 1);
                                         groupTax.AppendChild(vatGroup);
                                     }
 
                                     if (grpmembertaxno.Length >= 11)
                                     {
-                                        XmlNode countyGroup = xdisrvdoc.CreateElement("countyCode");
+                                        XmlNode countyGroup = xdisrvdoc.CreateElement("base", "countyCode", "http://schemas.nav.gov.hu/OSA/3.0/base");
                                         countyGroup.InnerText = grpmembertaxno.Replace("-", "").Substring(9, 2);
                                         groupTax.AppendChild(countyGroup);
                                     }
@@ -2050,7 +2049,7 @@ namespace galrarel
                                             double engedmenyertek = 0;
                                             // Both values are parsed, but neither is used. The
                                             // discount is written as the raw arengedm text.
-                                            double.TryParse(item["menny"].InnerText, out engedmenyszazalek);
+                                            double.TryParse(item["menny"]?.InnerText, out engedmenyszazalek);
                                             double.TryParse(item["arengedm"].InnerText, out engedmenyertek);
 
                                             XmlNode lineDiscount = xdisrvdoc.CreateElement("lineDiscountData");
@@ -3287,12 +3286,13 @@ namespace galrarel
                                     {
                                         // The name is the input name plus the invoice's index.
                                         // Example: "abc.xml" with two invoices gives abc_1.xml and
-                                        // abc_2.xml. A save failure is silently ignored.
+                                        // abc_2.xml. A save failure is this invoice's conversion
+                                        // error.
                                         xdisrvdoc.Save(mrootpath + "/jtendo/" + onlydir + "_" + aktelem.ToString() + ".xml"); //iktatott nevével
                                     }
                                     catch
                                     {
-
+                                        throw;
                                     }
                                 }
                             }
@@ -3300,14 +3300,14 @@ namespace galrarel
                             {
                                 Directory.CreateDirectory(mrootpath + "hiba");
                                 // A conversion error file is named by day, like the schema error
-                                // file but with the "tre" prefix.
+                                // file but with the "tre" prefix. Each failed invoice of the file
+                                // is added to it.
                                 string konvhibanev = "tre" + onlydir + "_" + myform1.idobelyeg(DateTime.Now).Substring(0, 8) + ".txt";
                                 string konvhibafajl = mrootpath + "/hiba/" + konvhibanev;
                                 string[] konvhibasorok = { onlydir + ".xml\n", ex.Message };
-                                File.WriteAllLines(konvhibafajl, konvhibasorok, Encoding.GetEncoding(852));
-                                // The input file is added only when the list is still empty. Files
-                                // that fail later in the run are not attached.
-                                if (hibasfilelist.Count == 0)
+                                File.AppendAllLines(konvhibafajl, konvhibasorok, Encoding.GetEncoding(852));
+                                // Each failing input file is attached once.
+                                if (!hibasfilelist.Contains(xmlfile))
                                 {
                                     hibasfilelist.Add(xmlfile);
                                 }

@@ -257,6 +257,34 @@ namespace galrarel.Tests
             Assert.Equal(2, Form1Tests.Monitor(f).Rows.Count);
         }
 
+        // Conversion: a supplier's VAT-group member tax number is written in the base namespace;
+        // an invoice whose output cannot be saved (a folder stands at its name) is a conversion
+        // error with its HIBA row and error file.
+        [Fact]
+        public void Konvertalas_csoporttag_adoszam_base_nevterben_mentesi_hiba_HIBA_sorral()
+        {
+            Form1 f = Ceg(out Company c, out string ceg);
+            f.RRegiXmlPath = "nav2016";
+            using (Stream xsd = typeof(Form1).Assembly.GetManifestResourceStream("galrarel.23_2014_szamlasema.xsd"))
+            using (FileStream ki = File.Create(Form1.mszamlaxml_path + "tmp/szamla.xsd"))
+                xsd.CopyTo(ki);
+            Directory.CreateDirectory(ceg + "nav2016");
+            string fej = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><szamlak xmlns=\"http://schemas.nav.gov.hu/2013/szamla\">" + Szoftver;
+            File.WriteAllText(ceg + "nav2016/a.xml", fej + RegiSzamla("K-1", false).Replace("<nev>Példa Kft.</nev>",
+                "<nev>Példa Kft.</nev><!--<csoptag_adoszam>87654321-2-13</csoptag_adoszam>-->") + "</szamlak>");
+            File.WriteAllText(ceg + "nav2016/b.xml", fej + RegiSzamla("K-2", false) + "</szamlak>");
+            Directory.CreateDirectory(ceg + "jtendo/b_1.xml");
+            Form1Tests.M(null, "offxml2online");
+
+            System.Xml.XmlDocument a = new System.Xml.XmlDocument();
+            a.Load(ceg + "jtendo/a_1.xml");
+            Assert.Equal(new[] { "base:taxpayerId=87654321", "base:vatCode=2", "base:countyCode=13" },
+                a.SelectNodes("//*[local-name()='groupMemberTaxNumber']/*").Cast<System.Xml.XmlNode>().Select(n => n.Name + "=" + n.InnerText));
+            DataRow hiba = Form1Tests.Monitor(f).Select("xmlfile='b.xml'").Single();
+            Assert.Equal("HIBA", hiba["kuldes"]);
+            Assert.StartsWith("b.xml", File.ReadAllText(ceg + "hiba/" + hiba["hfile"], System.Text.Encoding.GetEncoding(852)));
+        }
+
         // Status answers the stand-in never gives, served from 127.0.0.1 in the authority's layout:
         // an ABORTED invoice with only INFO business messages (technical errors aborted it) stays
         // ABORTED with its ABORTED notice; an annulment's INFO message without a pointer is passed
