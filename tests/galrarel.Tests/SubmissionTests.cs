@@ -5,6 +5,8 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -232,23 +234,111 @@ namespace galrarel.Tests
         }
 
         // A queue file TSzamla cannot read goes to hibas/ with its HIBA log entry; an invoice
-        // that is in flight (sent, not final) is moved to jtett and not sent again.
+        // that is in flight (sent, not final, or with a transaction number not polled yet) is
+        // moved to jtett and not sent again.
         [Fact]
         public void Olvashatatlan_fajl_hibasba_kuldes_alatti_jtettbe_ujrakuldes_nelkul()
         {
             Form1 f = Ceg(out Company c, out string ceg);
             Sorba(ceg, "rossz.xml", "<InvoiceData xmlns=\"http://schemas.nav.gov.hu/OSA/3.0/data\"><invoiceNumber>R1", -2);
             Sorba(ceg, "inv3.xml", Szamla("INV/3", nav.Tax), -1);
+            Sorba(ceg, "inv4.xml", Szamla("INV/4", nav.Tax), -1);
             DataRow r = Form1Tests.Monitor(f).NewRow();
             r["szamla"] = "INV/3"; r["adoszam"] = nav.Tax; r["kuldes"] = "OK"; r["trszam"] = "T1"; r["status"] = "PROCESSING";
             Form1Tests.Monitor(f).Rows.Add(r);
+            Form1Tests.Sor(Form1Tests.Monitor(f), "szamla=INV/4", "adoszam=" + nav.Tax, "kuldes=OK", "trszam=T2");
             Form1Tests.M(null, "Read_jtendo", c);
 
             Assert.True(File.Exists(ceg + "hibas/rossz.xml"));
             Assert.Contains("rossz.xml XML hibás!", Naplo());
             Assert.Contains("Áthelyezve a HIBAS mappába!", Naplo());
             Assert.True(File.Exists(ceg + "jtett/" + DateTime.Now.ToString("yyyy/MM/dd") + "/inv3.xml"));
-            Assert.Single(Form1Tests.Monitor(f).Rows.Cast<DataRow>());
+            Assert.True(File.Exists(ceg + "jtett/" + DateTime.Now.ToString("yyyy/MM/dd") + "/inv4.xml"));
+            Assert.Equal(2, Form1Tests.Monitor(f).Rows.Count);
+        }
+
+        // Conversion: a supplier's VAT-group member tax number is written in the base namespace;
+        // an invoice whose output cannot be saved (a folder stands at its name) is a conversion
+        // error with its HIBA row and error file.
+        [Fact]
+        public void Konvertalas_csoporttag_adoszam_base_nevterben_mentesi_hiba_HIBA_sorral()
+        {
+            Form1 f = Ceg(out Company c, out string ceg);
+            f.RRegiXmlPath = "nav2016";
+            using (Stream xsd = typeof(Form1).Assembly.GetManifestResourceStream("galrarel.23_2014_szamlasema.xsd"))
+            using (FileStream ki = File.Create(Form1.mszamlaxml_path + "tmp/szamla.xsd"))
+                xsd.CopyTo(ki);
+            Directory.CreateDirectory(ceg + "nav2016");
+            string fej = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><szamlak xmlns=\"http://schemas.nav.gov.hu/2013/szamla\">" + Szoftver;
+            File.WriteAllText(ceg + "nav2016/a.xml", fej + RegiSzamla("K-1", false).Replace("<nev>Példa Kft.</nev>",
+                "<nev>Példa Kft.</nev><!--<csoptag_adoszam>87654321-2-13</csoptag_adoszam>-->") + "</szamlak>");
+            File.WriteAllText(ceg + "nav2016/b.xml", fej + RegiSzamla("K-2", false) + "</szamlak>");
+            Directory.CreateDirectory(ceg + "jtendo/b_1.xml");
+            Form1Tests.M(null, "offxml2online");
+
+            System.Xml.XmlDocument a = new System.Xml.XmlDocument();
+            a.Load(ceg + "jtendo/a_1.xml");
+            Assert.Equal(new[] { "base:taxpayerId=87654321", "base:vatCode=2", "base:countyCode=13" },
+                a.SelectNodes("//*[local-name()='groupMemberTaxNumber']/*").Cast<System.Xml.XmlNode>().Select(n => n.Name + "=" + n.InnerText));
+            DataRow hiba = Form1Tests.Monitor(f).Select("xmlfile='b.xml'").Single();
+            Assert.Equal("HIBA", hiba["kuldes"]);
+            Assert.StartsWith("b.xml", File.ReadAllText(ceg + "hiba/" + hiba["hfile"], System.Text.Encoding.GetEncoding(852)));
+        }
+
+        // Status answers the stand-in never gives, served from 127.0.0.1 in the authority's layout:
+        // an ABORTED invoice with only INFO business messages (technical errors aborted it) stays
+        // ABORTED with its ABORTED notice; an annulment's INFO message without a pointer is passed
+        // over and the annulment reaches DONE_INFO with its notice.
+        [Fact]
+        public void Statusz_ABORTED_csak_INFO_uzenettel_marad_annullalas_pointer_nelkuli_INFO_mellett_DONE_INFO()
+        {
+            Form1 f = Ceg(out Company c, out string ceg);
+            Form1Tests.Sor(Form1Tests.Monitor(f), "adoszam=" + nav.Tax, "kuldes=OK", "trszam=TA", "tetel=1", "szamla=SUB-A", "operation=CREATE", "xmlfile=a.xml");
+            Form1Tests.Sor(Form1Tests.Monitor(f), "adoszam=" + nav.Tax, "kuldes=OK", "trszam=TN", "tetel=1", "szamla=INV/2", "operation=ANNUL", "xmlfile=n.xml");
+            string info = "<ns2:businessValidationMessages><ns2:validationResultCode>INFO</ns2:validationResultCode><ns2:validationErrorCode>INFO_KOD</ns2:validationErrorCode><ns2:message>Tájékoztatás</ns2:message>";
+            TcpListener szabad = new TcpListener(IPAddress.Loopback, 0);
+            szabad.Start();
+            f.RFoInterfesz = "http://127.0.0.1:" + ((IPEndPoint)szabad.LocalEndpoint).Port;
+            szabad.Stop();
+            HttpListener l = new HttpListener();
+            l.Prefixes.Add(f.RFoInterfesz + "/");
+            l.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext k = l.GetContext();
+                        bool abort = new StreamReader(k.Request.InputStream).ReadToEnd().Contains(">TA<");
+                        byte[] v = System.Text.Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"UTF-8\"?><ns2:QueryTransactionStatusResponse xmlns=\"http://schemas.nav.gov.hu/NTCA/1.0/common\" " +
+                            "xmlns:ns2=\"http://schemas.nav.gov.hu/OSA/3.0/api\"><result><funcCode>OK</funcCode></result><ns2:processingResults><ns2:processingResult><ns2:index>1</ns2:index>" +
+                            (abort ? "<ns2:invoiceStatus>ABORTED</ns2:invoiceStatus><ns2:technicalValidationMessages><validationResultCode>ERROR</validationResultCode>" +
+                                "<validationErrorCode>SCHEMA_VIOLATION</validationErrorCode><message>Hibás elem</message></ns2:technicalValidationMessages>" + info + "</ns2:businessValidationMessages>"
+                            : "<ns2:invoiceStatus>DONE</ns2:invoiceStatus>" + info + "</ns2:businessValidationMessages>" + info +
+                                "<ns2:pointer><ns2:tag>annulmentReference</ns2:tag><ns2:value>INV/2</ns2:value></ns2:pointer></ns2:businessValidationMessages>") +
+                            "</ns2:processingResult></ns2:processingResults></ns2:QueryTransactionStatusResponse>");
+                        k.Response.ContentType = "application/xml";
+                        k.Response.OutputStream.Write(v, 0, v.Length);
+                        k.Response.Close();
+                    }
+                }
+                catch { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                Lekerdez(f, c);
+            }
+            finally
+            {
+                l.Close();
+            }
+
+            DSNaplo.dtMonitorDataTable t = Form1Tests.Monitor(f);
+            Assert.Equal("ABORTED", t.Select("szamla='SUB-A'").Single()["status"]);
+            Assert.Contains("SUB-A", File.ReadAllText(Directory.GetFiles(ceg + "DVEMAIL", "ABORTED*.txt").Single()));
+            Assert.Equal("DONE_INFO", t.Select("szamla='INV/2'").Single()["status"]);
+            Assert.Contains("  INV/2", File.ReadAllText(Directory.GetFiles(ceg + "DVEMAIL", "ANNUL*.txt").Single()));
         }
     }
 }
